@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Lib;
-using GameId;
+using static GameId;
 
 /// <summary>
 /// Advグラフィックオブジェクトの情報クラス.

@@ -69,7 +69,7 @@ public class AdvShakeManager : MonoBehaviour
     /// <summary>
     /// 種別
     /// </summary>
-    public enum ObjType { Camera = 0, Model = 1, }
+    public enum ObjType { Camera = 0, Model = 1, Main = Camera, }
 
     /// <summary>
     /// コマンド終了待ち

@@ -17,6 +17,7 @@ public abstract class AdvUIManager : MonoBehaviour
 	{
 		Default,
 		HideMessageWindow,
+		UpdateUI = Default,
 	};
 
 	protected SystemType m_SystemType;

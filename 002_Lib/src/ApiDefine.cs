@@ -243,6 +243,7 @@ public class ItemData
     public string   m_FileName;			// ファイル名
     public int      m_ItemNum;			// 所持数
     public string   m_GetDate;			// 取得日時    
+    public enum ItemType { Costume = 0, Consumption = 1, Money = 2, ADV = 3, Unlock = 4, Movie = 5, Voice = 6, EventVoice = 7, BGM = 8, Stage = 9, Edit = 10 }	// GameId.ItemTypeと同じ値
 };
 
 //------------------------------------------------
@@ -271,5 +272,5 @@ public class LoginData
     /// The date after which the nickname may be changed again, kept as a string.
     /// </summary>
     public string m_NicknameNextUpdate;		// ニックネームの変更可能日
-    public TutorialType m_Tutorial;		// チュートリアル種別
+    public TutorialTypeData m_Tutorial;		// チュートリアル種別
 };

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using Lib;
-using GameId;
+using static GameId;
 
 
 /// <summary>

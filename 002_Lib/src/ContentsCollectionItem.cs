@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameId; 
+using static GameId; 
 using Lib;
 
 /// <summary>

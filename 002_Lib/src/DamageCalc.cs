@@ -66,7 +66,7 @@ public class DamageCalc{
         return single;
     }
 
-    public DamageData.Single Calc(UnitStatus atkStatus,UnitStatus defStatus,Option option)
+    public DamageData.Single Calc(UnitStatus atkStatus,UnitStatus defStatus,Option option = default(Option))
     {
         DamageData.Single single = new DamageData.Single();
 

@@ -1,5 +1,5 @@
 using System;
-using GameId;
+using static GameId;
 
 
 /// <summary>

@@ -25,6 +25,9 @@ public class DungeonEffectManager : MonoBehaviour
 
     private static DungeonEffectManager m_Instance = null;
 
+    // 2Dエフェクト（ヒットマーク）のエフェクトID. EffectIdの空き番号.
+    public static class Effect2D { public const int MarkHit = 280, MarkMiss = 281; }
+
     //描画順XYZ方向の設定
     public enum ZType
     {

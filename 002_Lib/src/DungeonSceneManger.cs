@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using MsgPack.Serialization;
 using System.Linq;
 using System;
-using GameId;
+using static GameId;
 using System.IO;
 using MsgPack;
 

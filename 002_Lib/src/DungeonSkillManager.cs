@@ -306,7 +306,7 @@ public class DungeonSkillManager : MonoBehaviour
 	/// <summary>
 	/// スキルを取得
 	/// </summary>
-	public DungeonSkillData GetSkill( int skillId, int costumeLv ) {
+	public DungeonSkillData GetSkill( int skillId, int costumeLv = 0 ) {
 		// costumeLv is not read. Matching is by id only, and the first entry with that id is
 		// returned.
 		int i;

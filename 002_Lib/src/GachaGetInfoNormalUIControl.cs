@@ -83,16 +83,16 @@ public class GachaGetInfoNormalUIControl : MonoBehaviour
 		// rarity_back asset names are then built from that empty name.
 		switch(rarity)
 		{
-		case (int)Rarity.NORMAL:
+		case (int)GameId.Rarity.Normal:
 			rarityName = GameId.Rarity.Normal.ToString().ToLower();
 			break;
-		case (int)Rarity.RARE:
+		case (int)GameId.Rarity.Rare:
 			rarityName = GameId.Rarity.Rare.ToString().ToLower();
 			break;
-		case (int)Rarity.SUPERRARE:
+		case (int)GameId.Rarity.SuperRare:
 			rarityName = GameId.Rarity.SuperRare.ToString().ToLower();
 			break;
-		case (int)Rarity.LEGEND:
+		case (int)GameId.Rarity.Legend:
 			rarityName = GameId.Rarity.Legend.ToString().ToLower();
 			break;
 		default:

@@ -344,7 +344,7 @@ public class GachaUsePointConfirmUIControl : MonoBehaviour {
         ui.SetYesEvent(() => {
             HomeSceneManager mng = m_SceneData.GetComponent<HomeSceneManager>();
             mng.IsPlaySE_ChangeMenu = false;
-            mng.ChangeMenu((int)GameId.HomeMenuType.ShopScene);
+            mng.ChangeMenu((int)GameId.MenuID.Shop);
         });
         ui.SetYesEvent(() => Destroy(this.gameObject));
     }

@@ -66,6 +66,8 @@ public class GameId
 		public static int m_GACHA_REQUIRED_STEPUP_STEP5 = 30;
 		/// <summary> ガチャドロップ数</summary>
 		public static int m_GACHA_CONTINITY_NUM = 11;
+		/// <summary> ガチャ種別（タブ） </summary>
+		public const int m_GACHA_TYPE_NORMAL = 1, m_GACHA_TYPE_CONTINITY = 2, m_GACHA_TYPE_STEPUP = 3, m_GACHA_TYPE_EVENT = 4;
 		/// <summary> スタミナ回復出来る最低値</summary>
 		public static int m_RECOVER_STAMINA_MIN = 2;
 		/// <summary> スタミナ回復値</summary>
@@ -175,6 +177,7 @@ public class GameId
 		/// select a costume update.
 		/// </summary>
 		None = 0,
+		Normal = 0,
 		Entry = 1,
 		Change = 2,
 		Live = 3,
@@ -520,7 +523,8 @@ public class GameId
 		/// </summary>
 		Gacha_Continity = 2,
 		Gacha_StepUp = 3,
-		Gacha_Event = 4
+		Gacha_Event = 4,
+		Normal = 1, Continuity = 2, Event = 3, PrivateEvent = 4
 	};
 	public enum InstallRequestType
 	{
@@ -673,6 +677,7 @@ public class GameId
 		FriendList,
 		/// <summary> VIPショップ画面 </summary>
 		VIPShop,
+		Schedule,
 
 	}
 	/// <summary>
@@ -716,6 +721,7 @@ public class GameId
 	/// <summary>
 	/// レアリティ
 	/// </summary>
+	public enum QualityType { Low = 0, Default = 1, High = 2 }
 	public enum Rarity
 	{
 		Normal = 0,

@@ -1,4 +1,4 @@
-using GameId;
+using static GameId;
 using Lib;
 using MsgPack;
 using System;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameId;
+using static GameId;
 using MsgPack;
 using Lib;
 using UnityEngine;

@@ -286,7 +286,7 @@ public class HomeScene_AuditionResult : MonoBehaviour
 				AdvSceneStarter_HomeScene_AuditionResult.GetInstance ().StartAdvSystem ();
 			} else {
 				//ADVがない場合DB読み込んで終了
-				GetComponent<HomeSceneManager> ().ChangeMenu ((int)HomeSceneManager.MenuData.Top);
+				GetComponent<HomeSceneManager> ().ChangeMenu ((int)GameId.MenuID.Home);
 			}
         }
         else
@@ -294,7 +294,7 @@ public class HomeScene_AuditionResult : MonoBehaviour
 			// Check mode is cleared here, so the next result screen fetches from the server
 			// instead of building dummy data again.
 			DebugManager.SetAuditionResultCheckMode(false);
-			GetComponent<HomeSceneManager> ().ChangeMenu ((int)HomeSceneManager.MenuData.Top);
+			GetComponent<HomeSceneManager> ().ChangeMenu ((int)GameId.MenuID.Home);
 			yield return null;
         }
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using GameId;
+using static GameId;
 using Lib;
 using System.Collections;
 using System.Collections.Generic;

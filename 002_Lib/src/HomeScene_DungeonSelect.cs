@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using MsgPack;
 using System;
 using UnityEngine.UI;
-using GameId;
+using static GameId;
 using Lib;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using GameId;
+using static GameId;
 
 /// <summary>
 /// ホームシーンライブの管理

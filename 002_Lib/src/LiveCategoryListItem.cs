@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameId;
+using static GameId;
 
 /// <summary>
 /// One entry in the live category list; the ID can be changed at runtime, while the category comes

@@ -755,7 +755,7 @@ public class LiveGameManager : MonoBehaviour
 				string assetBundleName = string.Format(DataPath.EnemyPrefabAssetBundleName, m_EnemyData.m_Database.m_ModelNo);
 				m_EnemyData.m_FilePath = string.Format(DataPath.EnemyPrefabPathFormat, m_EnemyData.m_Database.m_ModelNo, m_EnemyData.m_Database.m_ModelNo);
 
-				localData = DebugManager.UseLocalData();
+				bool localData = DebugManager.UseLocalData();
 				if (!localData)
 				{
 					string fileName = Path.GetFileName(m_EnemyData.m_FilePath);

@@ -62,7 +62,7 @@ public class LoadWait : MonoBehaviour
 	}
 
 	// ロード開始
-	public static IEnumerator CoLoadStart( ViewType type, InputType inputType )
+	public static IEnumerator CoLoadStart( ViewType type = ViewType.Default, InputType inputType = InputType.Lock )
 	{
 		// For nested calls only the count changes. Their view and input types are ignored.
 		LoadWait manager = GetInstance();

@@ -792,10 +792,12 @@ return false;
             Normal,                         //待機
             Leaving,                        //放置
             LimitLeaving,                   //放置(時限)
+            Costume,                        //衣装
             Substitute,                     //専用モーション
             Substitute_Accessory,           //専用モーション アクセサリー
             Substitute_Tops,                //専用モーション 衣装
             Substitute_Bottoms,             //専用モーション インナー
+            LimitSubstitute,                //専用モーション(時限)
             
         }
 

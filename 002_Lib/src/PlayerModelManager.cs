@@ -781,7 +781,7 @@ public class PlayerModelManager : MonoBehaviour
     /// <summary>
     /// レンダラーの表示・非表示サポート
     /// </summary>
-    public void SetRendererEnabled( bool enable, bool alwaysAnime )
+    public void SetRendererEnabled( bool enable, bool alwaysAnime = true )
     {
         for( int i = 0; i < m_Data.Length; ++i )
         {

@@ -190,7 +190,7 @@ public class RecoverStaminaConfirmUIControl : MonoBehaviour
         invalidWindow.SetYesEvent(delegate {
             HomeSceneManager scene = m_SceneData.GetComponent<HomeSceneManager>();
             scene.IsPlaySE_ChangeMenu = false;
-            scene.ChangeMenu(HomeSceneManager.MenuState.Shop);
+            scene.ChangeMenu((int)GameId.MenuID.Shop);
         });
         invalidWindow.SetYesEvent(delegate { Destroy(this.gameObject); });
     }

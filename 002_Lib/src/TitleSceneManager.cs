@@ -787,7 +787,7 @@ public class TitleSceneManager : MonoBehaviour
 
 
 
-            TutorialType tutorialData = result.m_Data.m_Tutorial;
+            TutorialTypeData tutorialData = result.m_Data.m_Tutorial;
             // The boolean flags are stored as 1 or 0. The floor counter is stored as its integer
             // value.
             PlayerPrefs.SetInt(GameId.TutorialType.Main.ToString(), System.Convert.ToInt32(tutorialData.m_Main));

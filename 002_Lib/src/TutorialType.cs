@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One flag per tutorial; m_DungeonFloor01_10 is an int, not a flag.
 /// </summary>
-public class TutorialType 
+public class TutorialTypeData 
 {
 	public bool m_Main;
 	public bool m_Home;

@@ -117,6 +117,7 @@ public class UnitStatus : MonoBehaviour
         CostumeSet,
         Etc,
         Num,
+        Abnormal,
     };
 
     [SerializeField]
@@ -566,7 +567,7 @@ public class UnitStatus : MonoBehaviour
     /// preCalculated = true is only valid right after a CalcBoostParam for the same BoostType.
     /// </summary>
     float[] m_TmpBoostPowers = new float[8];
-    public float GetBoostParam(BoostType type, CreateType checkType, bool preCalculated = false)
+    public float GetBoostParam(BoostType type, CreateType checkType = CreateType.None, bool preCalculated = false)
     {
         if (!preCalculated)
         {
@@ -725,7 +726,7 @@ public class UnitStatus : MonoBehaviour
         }
     }
 
-    public bool IsBoost(BoostType type, CreateType checkType, bool preCalculated = false)
+    public bool IsBoost(BoostType type, CreateType checkType = CreateType.None, bool preCalculated = false)
     {
         float a = GetBoostParam(type, checkType, preCalculated);
 

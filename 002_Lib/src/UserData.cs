@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using GameId;
+using static GameId;
 
 
 /// <summary>

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// 2Dの立ち絵、背景. Shows the sprite of the drawn AdvGraphicObjectInfo with a SpriteRenderer,
+/// sorted by its layer's order.
+/// </summary>
+public class AdvGraphicObjectSprite : AdvGraphicObjectBase
+{
+	private SpriteRenderer m_SpriteRenderer;
+
+	private SpriteRenderer SpriteRenderer
+	{
+		get
+		{
+			if (m_SpriteRenderer == null)
+			{
+				m_SpriteRenderer = GetComponent<SpriteRenderer>();
+				if (m_SpriteRenderer == null)
+				{
+					m_SpriteRenderer = gameObject.AddComponent<SpriteRenderer>();
+				}
+			}
+			return m_SpriteRenderer;
+		}
+	}
+
+	protected override void OnDraw(AdvGraphicDrawArgument argument)
+	{
+		AdvGraphicObjectInfo info = argument.GraphicObjectInfo;
+		if (info == null)
+		{
+			return;
+		}
+		SpriteRenderer.sprite = (info.File != null) ? info.File.Sprite : null;
+		SpriteRenderer.sortingOrder = Layer.LayerSettingData.Order;
+		transform.localScale = info.Scale;
+	}
+
+	protected override void SetAlpha(float alpha)
+	{
+		Color color = SpriteRenderer.color;
+		color.a = alpha;
+		SpriteRenderer.color = color;
+	}
+}

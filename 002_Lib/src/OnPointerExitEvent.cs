@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// ポインターが離れた時に登録した関数を呼ぶ
+/// Added at run time to a button; every callback gets the pointer event data.
+/// </summary>
+public class OnPointerExitEvent : MonoBehaviour, IPointerExitHandler
+{
+	private UnityAction<BaseEventData> m_Callback = null;
+
+	public void addCallback( UnityAction<BaseEventData> callback )
+	{
+		m_Callback += callback;
+	}
+
+	public void OnPointerExit( PointerEventData eventData )
+	{
+		if( m_Callback != null )
+		{
+			m_Callback( eventData );
+		}
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 入力ガード
+/// A full-screen transparent image that swallows every tap while it is active. Set and Clear are
+/// reference counted like LoadWait, so overlapping locks release only on the last Clear. It is
+/// created on first use when the scene has none, and then kept across scene loads.
+/// </summary>
+public class SystemInputGuard : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject		m_GuardObject;		// タップを受け止めるオブジェクト
+
+	[SerializeField]
+	[Disable]
+	private int				m_GuardCount = 0;	// ガードの参照カウント
+
+	private static SystemInputGuard m_Instance = null;
+
+	void Awake()
+	{
+		// ガードが無い場合は作る (最前面キャンバスに全画面の透明画像)
+		if( m_GuardObject == null )
+		{
+			m_GuardObject = new GameObject( "InputGuard" );
+			m_GuardObject.transform.SetParent( transform, false );
+			m_GuardObject.AddComponent<Canvas>().sortingOrder = short.MaxValue;
+
+			GameObject imageObject = new GameObject( "Guard", typeof( RectTransform ) );
+			imageObject.transform.SetParent( m_GuardObject.transform, false );
+			Image image = imageObject.AddComponent<Image>();
+			image.color = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
+			RectTransform rect = imageObject.GetComponent<RectTransform>();
+			if( rect != null )
+			{
+				rect.anchorMin = Vector2.zero;
+				rect.anchorMax = Vector2.one;
+				rect.sizeDelta = Vector2.zero;
+			}
+		}
+		m_GuardObject.SetActive( 0 < m_GuardCount );
+	}
+
+	// 入力ガードを有効にする
+	public static void SetInputGuard()
+	{
+		SystemInputGuard instance = GetInstance();
+		instance.m_GuardCount++;
+		instance.m_GuardObject.SetActive( true );
+	}
+
+	// 入力ガードを解除する
+	public static void ClearInputGuard()
+	{
+		SystemInputGuard instance = GetInstance();
+		if( 0 < instance.m_GuardCount )
+		{
+			instance.m_GuardCount--;
+		}
+		if( instance.m_GuardCount == 0 )
+		{
+			instance.m_GuardObject.SetActive( false );
+		}
+	}
+
+	private static SystemInputGuard GetInstance()
+	{
+		if( m_Instance == null )
+		{
+			m_Instance = FindObjectOfType<SystemInputGuard>();
+			if( m_Instance == null )
+			{
+				GameObject obj = new GameObject( "SystemInputGuard" );
+				m_Instance = obj.AddComponent<SystemInputGuard>();
+				DontDestroyOnLoad( obj );
+			}
+		}
+		return m_Instance;
+	}
+}
