@@ -53,7 +53,7 @@ public static class AdvAnalysisCommand
 	/// <summary>
 	/// The command id of a row (see the class comment).
 	/// </summary>
-	public static string AnalyzeCommandId(AdvGridRow row)
+	private static string AnalyzeCommandId(AdvGridRow row)
 	{
 		string command = row.ParseCell<string>(AdvColumnName.Command, string.Empty).Trim();
 		if (command.StartsWith("*"))

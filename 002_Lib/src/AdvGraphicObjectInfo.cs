@@ -22,8 +22,6 @@ public class AdvGraphicObjectInfo
 		m_File = file;
 	}
 
-	public string Label { get { return m_Label; } }
-
 	public string FileType { get { return m_FileType; } }
 
 	/// <summary>Anything but "3D" is drawn as a 2D sprite.</summary>

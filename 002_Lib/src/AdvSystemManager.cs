@@ -130,6 +130,15 @@ public class AdvSystemManager : AdvSingleton<AdvSystemManager>
 	/// <summary>True for the two frames after a scenario ends, while a next one may be started.</summary>
 	public bool IsFinishedAndNextWait { get { return m_State == AdvState.AdvFinishedAndNextWait; } }
 
+	/// <summary>
+	/// True while a move, rotation, scaling or shake that waits for the page turn (PageWait) runs;
+	/// the page cannot be turned until it ends.
+	/// </summary>
+	public bool IsPageWait
+	{
+		get { return MoveModelManager.IsPageWait || RotateModelManager.IsPageWait || ScaleMonoManager.IsPageWait || ShakeManager.IsPageWait; }
+	}
+
 	/// <summary>Called once, when all reading has finished (the starter's end step).</summary>
 	public Action FinishedReadingRunMethod
 	{

@@ -137,7 +137,7 @@ public class AdvTextController : MonoBehaviour
 		if (m_WaitTime > 0f)
 		{
 			m_WaitElapsedTime += Time.deltaTime;
-			if (m_WaitElapsedTime >= m_WaitTime)
+			if (m_WaitElapsedTime >= m_WaitTime && !AdvSingleton<AdvSystemManager>.GetInstance().IsPageWait)
 			{
 				m_IsWaitInput = false;
 			}
@@ -145,7 +145,8 @@ public class AdvTextController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player's tap: shows all of a text still appearing, or lets a fully shown one go on.
+	/// The player's tap: shows all of a text still appearing, or lets a fully shown one go on
+	/// (not while a PageWait movement still runs).
 	/// </summary>
 	public void InputNextText()
 	{
@@ -157,7 +158,7 @@ public class AdvTextController : MonoBehaviour
 		{
 			m_CharNum = m_FormattedTextLength;
 		}
-		else
+		else if (!AdvSingleton<AdvSystemManager>.GetInstance().IsPageWait)
 		{
 			m_IsWaitInput = false;
 		}

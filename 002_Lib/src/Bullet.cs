@@ -51,7 +51,7 @@ public class Bullet : MonoBehaviour
         }
     }
     //スキルIDの追加
-    public void AddSkillId(int id, float power, float addTime)
+    public void AddSkillId(int id, float power = 0f, float addTime = 0f)
     {
         SkillData data = new SkillData();
         data.m_SkillId = id;

@@ -272,7 +272,7 @@ public class DamageCalc{
         return single;
     }
 
-    public DamageData.Single RecoveryCalc(UnitStatus atkStatus, UnitStatus defStatus, Option option) {
+    public DamageData.Single RecoveryCalc(UnitStatus atkStatus, UnitStatus defStatus, Option option = default(Option)) {
         DamageData.Single single = new DamageData.Single();
         
         single.m_ItemDropDisable = option.m_ItemDropDisable;

@@ -172,7 +172,7 @@ public class DungeonEffectManager : MonoBehaviour
     }
 
     //２Ｄ再生用（IDでリソースをロードして再生）
-    public GameObject Play2DEffect(int id, ZType type, Vector3 pos, SSEffect.UpdateMode updateMode, int playCount, float delayTime)
+    public GameObject Play2DEffect(int id, ZType type, Vector3 pos, SSEffect.UpdateMode updateMode, int playCount = 0, float delayTime = 0.0f)
     {
         var parent = GetParent(type);
 

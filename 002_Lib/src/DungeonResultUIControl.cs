@@ -61,8 +61,8 @@ public class DungeonResultUIControl : MonoBehaviour
 	[SerializeField]
 	private Image m_GoldIcon;
 
-	[Header("その他")]
 	/// <summary>達成したボーナスの一覧.</summary>
+	[Header("その他")]
 	[SerializeField]
 	private Text m_BonusMessage;
 	/// <summary>オーディション終了のお知らせ.</summary>

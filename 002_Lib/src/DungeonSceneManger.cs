@@ -444,6 +444,8 @@ public class DungeonSceneManger : MonoBehaviour
             effectManager.AddLoadEffect(270);
             effectManager.AddLoadEffect(233);
             effectManager.AddLoadEffect(110);
+            effectManager.AddLoadEffect(DungeonEffectManager.Effect2D.MarkHit);
+            effectManager.AddLoadEffect(DungeonEffectManager.Effect2D.MarkMiss);
         }
 
 
@@ -2897,7 +2899,7 @@ public class DungeonSceneManger : MonoBehaviour
 
     }
 
-    public void Battle_NormalAttack(UnitStatus attack, UnitStatus target, DamageCalc.Option option)
+    public void Battle_NormalAttack(UnitStatus attack, UnitStatus target, DamageCalc.Option option = default(DamageCalc.Option))
     {
 
         DamageData ddata = new DamageData();

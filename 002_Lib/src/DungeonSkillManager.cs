@@ -326,8 +326,8 @@ public class DungeonSkillManager : MonoBehaviour
 		, GameObject user
 		, GameObject target
 		, UnitStatus.CreateType type
-		, float addPower
-		, float addTime
+		, float addPower = 0f
+		, float addTime = 0f
 	) {
 		//使用するレベルのスキルを取得
 		DungeonSkillData skillData = GetSkill( id, 0 );

@@ -96,7 +96,7 @@ public class EventManager : MonoBehaviour
             m_ObjectWork = null;
 			if (m_EventOnlyCamera != null)
 			{
-				Destroy(m_EventOnlyCamera);
+				Object.Destroy(m_EventOnlyCamera);
 				m_EventOnlyCamera = null;
 			}
 			m_EventSpriteStudioRenderer = null;

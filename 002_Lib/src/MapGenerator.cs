@@ -571,7 +571,7 @@ public class MapGenerator : MonoBehaviour
 	/// <summary>
 	/// 敵生成.
 	/// </summary>
-	public GameObject EnemyGenerate(short enemyId, Vector3 pos, bool parentCorrect)
+	public GameObject EnemyGenerate(short enemyId, Vector3 pos, bool parentCorrect = false)
 	{
 		EnemyData data = GetEnemyData (enemyId);
 		if (data == null ||

@@ -67,9 +67,9 @@ public class SSEffect : MonoBehaviour {
 
 	/**
 	 * プレイ処理
-	 * loopCount ループ回数(0だと無限)
+	 * loopCount ループ回数(0で1回、負数だと無限)
 	 */
-	public void Play(int loopCount, UpdateMode updateMode, float delayTime = 0.0f) {
+	public void Play(int loopCount = 0, UpdateMode updateMode = UpdateMode.Normal, float delayTime = 0.0f) {
 
 		// 初期値設定
 		transform.localScale = new Vector3(m_DefaultScale, m_DefaultScale, m_DefaultScale);

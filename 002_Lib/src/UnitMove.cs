@@ -313,7 +313,7 @@ public class UnitMove : MonoBehaviour
 	///	<summary>
 	/// <para>目的位置Set.</para>
 	///	</summary>
-	public	void	SetMove( Vector3 pos, int moveFrame, MoveType type )
+	public	void	SetMove( Vector3 pos, int moveFrame, MoveType type = MoveType.Normal )
 	{
 		// Starting a new move drops the old one where it stands; the next start point is the
 		// current position.

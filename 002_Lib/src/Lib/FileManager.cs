@@ -59,7 +59,7 @@ namespace Lib
 
         // ファイルの読み込みリクエスト
         public static FileWork Load(string assetBundleName, string filePath, AssetFileType fileType
-                                    , AssetFileStrageType strageType, LoadPriority loadPriority = LoadPriority.Default)
+                                    , AssetFileStrageType strageType = AssetFileStrageType.WWW, LoadPriority loadPriority = LoadPriority.Default)
         {
             FileManager instance = GetInstance();
 

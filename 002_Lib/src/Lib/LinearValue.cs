@@ -20,7 +20,7 @@ namespace Lib
         {
         }
 
-        public void Init(float time, float valueBegin, float valueEnd, bool loop)
+        public void Init(float time, float valueBegin, float valueEnd, bool loop = false)
         {
 
             m_TimeLimit = time;
