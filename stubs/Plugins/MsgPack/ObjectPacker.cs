@@ -1,6 +1,6 @@
 // Stands in for the MsgPack plug-in (msgpack-cs) class MsgPack.ObjectPacker: Pack(object) and Unpack<T>(byte[]).
-// Hands on to the MessagePack package with its contractless resolver: an object is written as a map keyed by member
-// name (the public m_ fields of the result classes), and read back by those names.
+// Hands on to the MessagePack package with its contractless resolver: an object is written as a map keyed by field
+// name (public and private fields, as the result classes keep some private [SerializeField] ones), read back by name.
 // Bytes that are not one whole MessagePack value of the asked shape throw System.FormatException, which the callers catch.
 using System;
 using MessagePack;
@@ -10,7 +10,7 @@ namespace MsgPack
 {
 	public class ObjectPacker
 	{
-		static readonly MessagePackSerializerOptions s_Options = ContractlessStandardResolver.Options;
+		static readonly MessagePackSerializerOptions s_Options = ContractlessStandardResolverAllowPrivate.Options;
 
 		public byte[] Pack(object o)
 		{

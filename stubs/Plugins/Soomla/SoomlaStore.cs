@@ -130,6 +130,10 @@ namespace Soomla.Store
 	{
 		const float SheetSeconds = 0.5f;
 		static Dictionary<string, string> s_NextReceipt;
+		internal static readonly HashSet<string> s_Paid = new HashSet<string>();
+
+		// True for a receipt that a purchase delivered paid (what the game server stand-in checks).
+		public static bool IsPaid(string originalJson, string signature) { return s_Paid.Contains(originalJson + "\n" + signature); }
 
 		public static void BuyItem(string itemId)
 		{
@@ -202,7 +206,7 @@ namespace Soomla.Store
 			PurchasableVirtualItem item = m_Item;
 			m_Item = null;
 			Destroy(gameObject);
-			if (m_Receipt != null) StoreEvents.OnMarketPurchase(item, string.Empty, m_Receipt);
+			if (m_Receipt != null) { StoreInventory.s_Paid.Add(m_Receipt["originalJson"] + "\n" + m_Receipt["signature"]); StoreEvents.OnMarketPurchase(item, string.Empty, m_Receipt); }
 			else StoreEvents.OnMarketPurchaseCancelled(item);
 		}
 	}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class AdvScenarioTests : IDisposable
+{
+    readonly string m_Folder = Path.Combine(Path.GetTempPath(), "adv-" + Path.GetRandomFileName());
+    readonly List<string> m_Shown = new List<string>();
+
+    public AdvScenarioTests()
+    {
+        Engine.Reset();
+        Engine.PersistentDataPath = m_Folder;
+        // the system objects the title leaves behind (local data), and the scene's ADV system
+        new GameObject("DebugManager").AddComponent<DebugManager>();
+        new GameObject("FileManager").AddComponent<Lib.FileManager>();
+        new GameObject("UserData").AddComponent<UserData>();
+        new GameObject("AdvSystemManager").AddComponent<AdvSystemManager>();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
+    }
+
+    static AdvTextController Text { get { return AdvSingleton<AdvSystemManager>.GetInstance().TextController; } }
+
+    // the words in the message window's Text (the window breaks lines to fit its width)
+    static string WindowText()
+    {
+        Text text = UnityEngine.Object.FindObjectOfType<AdvMessageWindow>().GetComponentsInChildren<Text>(true).First(t => t.name == "m_Text");
+        return text.text.Replace("\n", "");
+    }
+
+    // runs frames until the page's text is fully shown (and recorded), or the starter has finished
+    void RunToPageEnd(AdvSceneStarter starter)
+    {
+        for (int i = 0; i < 1500 && !starter.IsFinishedAdvSystem; i++)
+        {
+            Engine.Frame();
+            if (Text.IsWaitNextText && (m_Shown.Count == 0 || m_Shown[m_Shown.Count - 1] != WindowText()))
+            {
+                m_Shown.Add(WindowText());
+                return;
+            }
+        }
+    }
+
+    [Fact]
+    public void Tutorial_PlaysPageByPageAsInputIsGiven_ShowsEachTextInTheWindow_AndFinishes()
+    {
+        var starter = new GameObject("AdvSceneStarter").AddComponent<AdvSceneStarter_Tutorial>();
+        Engine.Frame();
+        starter.StartAdvSystem("scene_tutorial_0003");
+
+        RunToPageEnd(starter);
+        for (int i = 0; i < 60; i++) Engine.Frame();        // no input: the page stays
+        Assert.Equal(new[] { "レッスンを始めます。" }, m_Shown);
+        Assert.Equal("レッスンを始めます。", WindowText());
+
+        while (!starter.IsFinishedAdvSystem && m_Shown.Count < 10)
+        {
+            Text.InputNextText();
+            RunToPageEnd(starter);
+        }
+
+        Assert.True(starter.IsFinishedAdvSystem);
+        Assert.Equal(new[] { "レッスンを始めます。", "右へ一歩、そしてターン。", "よくできました。" }, m_Shown);
+        Assert.True(AdvSingleton<AdvSystemManager>.GetInstance().IsFinishedReadingAll);
+    }
+
+    [Fact]
+    public void LiveScenarios_PlayedInARow_JumpFromTheEncoreLabelToOutro_AndTheTimedLastPageGoesOnByItself()
+    {
+        var starter = new GameObject("AdvSceneStarter").AddComponent<AdvSceneStarter_HomeScene_Live>();
+        Engine.Frame();
+        starter.StartAdvSystem(new[] { "adv_live/scene_live_0001", "adv_live/scene_live_0005" });
+
+        RunToPageEnd(starter);
+        while (!starter.IsFinishedAdvSystem && m_Shown.Count < 4)
+        {
+            Text.InputNextText();
+            RunToPageEnd(starter);
+        }
+        for (int i = 0; i < 150 && !starter.IsFinishedAdvSystem; i++) Engine.Frame();   // no input on the last page
+
+        Assert.Equal(new[] { "いよいよ初めてのライブです。", "お客さんが待っていますよ。", "ライブおつかれさまでした。", "次のステージも楽しみですね。" }, m_Shown);
+        Assert.True(starter.IsFinishedAdvSystem);
+    }
+
+    [Fact]
+    public void ParseCell_ReadsCellsByHeaderName_ConvertsThemToTheAskedType_AndGivesTheDefaultForBlankMissingOrBadCells()
+    {
+        var grid = new AdvGrid("test", "Command,Arg1,Arg2,Arg4,Arg6,Arg7,Text\r\n"
+            + "*start,,,,,,\r\n"
+            + "Fade,black,1,operateeffect,0.5,false,\"Hello, \"\"you\"\"\"\r\n"
+            + "// a comment,,,,,,\r\n"
+            + ",,,,,,\r\n"
+            + "Fade,white,x,,,,", 1);
+
+        Assert.Equal(1, grid.DataTopRow);
+        Assert.Equal(new[] { false, false, false, true, true, false }, grid.Rows.Select(r => r.IsEmpty));
+        AdvGridRow row = grid.Rows[2];
+        Assert.Equal("Hello, \"you\"", row.ParseCell<string>("Text"));
+        Assert.Equal(1, row.ParseCell<int>("Arg2", 9));
+        Assert.Equal(0.5f, row.ParseCell<float>("Arg6", 0.2f));
+        Assert.False(row.ParseCell<bool>("Arg7", true));
+        Assert.Equal(AdvFullScreenFadeManager.FadeZType.OperateEffect, row.ParseCell("Arg4", AdvFullScreenFadeManager.FadeZType.BustupEffect));
+
+        AdvGridRow blank = grid.Rows[5];
+        Assert.Equal(0.2f, blank.ParseCell<float>("Arg6", 0.2f));
+        Assert.Equal(9, blank.ParseCell<int>("Arg2", 9));
+        Assert.Equal("none", blank.ParseCell<string>("Voice", "none"));
+        // a label row without a target in Arg1 jumps to itself
+        Assert.Equal("start", new AdvCommandScenarioLabel(grid.Rows[1]).GetScenario());
+    }
+}
