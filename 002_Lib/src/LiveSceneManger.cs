@@ -162,6 +162,45 @@ public class LiveSceneManger : MonoBehaviour
             {
                 if (stage.m_Id == stageId) m_StageData = stage;
             }
+
+            // 曲データ取得 (the title installs only its own files; the song is fetched here, as the dungeon does)
+            postData = new WWWForm();
+            postData.AddField("request_type", 2);
+            postData.AddField("tag", m_BGMData.m_CpkName + ".cpk");
+            yield return StartCoroutine(connectionManager.Request(DataPath.APIServerAddress + "/version/getFileVersionList.php", postData, false));
+            if (connectionManager.IsConnectionFailed)
+            {
+                yield break;
+            }
+            ConnectionResult<FileVersionData[]> versions = null;
+            try
+            {
+                versions = packer.Unpack<ConnectionResult<FileVersionData[]>>(connectionManager.GetResult().bytes);
+            }
+            catch (System.FormatException)
+            {
+                Debug.LogError(connectionManager.GetResult().text);
+                StartCoroutine(SystemViewLayer.CoCreateErrorMessage(MessageData.m_MSG_INFOTITLE, ErrorCodeList.Message + ErrorCodeList.Code.E128, false));
+                yield break;
+            }
+            if (versions == null || versions.m_Status.m_Code != 200)
+            {
+                StartCoroutine(SystemViewLayer.CoCreateErrorMessage(MessageData.m_MSG_INFOTITLE, ErrorCodeList.Message + (versions == null ? ErrorCodeList.Code.E128 + "U" : "E" + versions.m_Status.m_Code), false));
+                yield break;
+            }
+            Lib.FileInstall.ReadyInstall(versions.m_Data.Length);
+            foreach (FileVersionData file in versions.m_Data)
+            {
+                Lib.FileInstall.Install(DataPath.ResourceServerAddress + "media/" + DataPath.Platform + "/" + file.m_Filename, DataPath.FileInstallPath + file.m_Filename, file.m_Version, file.m_MD5);
+            }
+            while (Lib.FileInstall.IsInstalled())
+            {
+                if (Lib.FileInstall.IsInstallFailed())
+                {
+                    yield break;
+                }
+                yield return null;
+            }
         }
         LoadWait.UpdateBar(0.30f);
 

@@ -241,8 +241,9 @@ namespace GameServer
 			});
 			Auth("dungeon/getDungeonData.php", (r, u) =>
 			{
-				var d = Dungeon(u.DungeonId);
-				if (d == null || !u.Resume) return Fail(404, "not in a dungeon");
+				// a new player (home tutorial not done) plays the tutorial dungeon without entering one
+				var d = u.Resume ? Dungeon(u.DungeonId) : u.Tutorial.m_Home ? null : Cat("tutorialDungeon");
+				if (d == null) return Fail(404, "not in a dungeon");
 				var parts = Enumerable.Range(0, 4).Select(i => DungeonPart(u, i)).ToArray();
 				int[] skills = { SkillOf(parts[1].m_CostumeID), SkillOf(parts[3].m_CostumeID), SkillOf(parts[2].m_CostumeID) };
 				var reward = d.Value.GetProperty("reward");
@@ -253,7 +254,7 @@ namespace GameServer
 					m_ActiveSkillID = skills[0], m_PassiveSkillID = skills[1], m_AttackLineID = skills[2], m_CostumeSetSkillID = 0,
 					m_SkillBaseList = skills.Where(s => s > 0).Distinct().Select(s => Make<SkillBaseData>(Skill(s).Value)).ToArray(),
 					m_SkillCoditionList = List("conditions").Select(Make<SkillCoditionData>).ToArray(),
-					m_MapFile = S(d.Value, "map"), m_Floor = u.DungeonFloor, m_TotalFriendCapacity = FriendCapacity(u), m_AddFriendCapacity = u.AddFriendCapacity,
+					m_MapFile = S(d.Value, "map"), m_Floor = u.Resume ? u.DungeonFloor : I(d.Value, "floor"), m_TotalFriendCapacity = FriendCapacity(u), m_AddFriendCapacity = u.AddFriendCapacity,
 					m_StaimaTicketNum = u.StaminaTickets, m_ReviveTicketNum = u.ReviveTickets, m_PaidPointNum = u.PaidPoint,
 					m_RewardItemID = I(reward, "id"), m_RewardItemType = I(reward, "type"), m_RewardItemName = S(reward, "name"), m_RewardItemNum = I(reward, "num"),
 					m_RewardItemFileName = S(reward, "file"), m_GotRewrd = u.Done.Contains("dungeonReward." + u.DungeonId), m_BGMData = bgm,
@@ -268,6 +269,7 @@ namespace GameServer
 					var e = Find(Cat("enemies"), "m_Id", id);
 					var x = Make<EnemyData>(e ?? Cat("enemyTemplate"));
 					x.m_Id = id;
+					foreach (var f in typeof(EnemyData).GetFields().Where(f => f.FieldType == typeof(string) && f.GetValue(x) == null)) f.SetValue(x, "");   // an unused drop slot is ""
 					return x;
 				}).ToArray();
 				var skills = enemies.SelectMany(e => new[] { e.m_Skill_1, e.m_Skill_2, e.m_Skill_3 }).Where(s => s > 0 && Skill(s) != null).Distinct();

@@ -16,16 +16,14 @@ public class AdvScenarioTests : IDisposable
     {
         Engine.Reset();
         Engine.PersistentDataPath = m_Folder;
-        // the system objects the title leaves behind (local data), and the scene's ADV system
-        new GameObject("DebugManager").AddComponent<DebugManager>();
-        new GameObject("FileManager").AddComponent<Lib.FileManager>();
-        new GameObject("UserData").AddComponent<UserData>();
-        new GameObject("AdvSystemManager").AddComponent<AdvSystemManager>();
+        // the setup object the title leaves (local data, offline)
+        UnityEngine.Object.DontDestroyOnLoad(new GameObject("SetupAssetData", typeof(DebugManager), typeof(Lib.FileManager), typeof(UserData)));
     }
 
     public void Dispose()
     {
         Engine.Reset();
+        PlayerPrefs.Save();   // nothing left to write into the folder later
         if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
     }
 
@@ -55,9 +53,10 @@ public class AdvScenarioTests : IDisposable
     [Fact]
     public void Tutorial_PlaysPageByPageAsInputIsGiven_ShowsEachTextInTheWindow_AndFinishes()
     {
-        var starter = new GameObject("AdvSceneStarter").AddComponent<AdvSceneStarter_Tutorial>();
-        Engine.Frame();
-        starter.StartAdvSystem("scene_tutorial_0003");
+        // the tutorial scene starts its scenario by itself (TutorialAdvSceneManager)
+        Host.Scenes.Register();
+        Engine.LoadScene(SceneName.Tutorial_Adv);
+        var starter = UnityEngine.Object.FindObjectOfType<AdvSceneStarter_Tutorial>();
 
         RunToPageEnd(starter);
         for (int i = 0; i < 60; i++) Engine.Frame();        // no input: the page stays
@@ -78,6 +77,7 @@ public class AdvScenarioTests : IDisposable
     [Fact]
     public void LiveScenarios_PlayedInARow_JumpFromTheEncoreLabelToOutro_AndTheTimedLastPageGoesOnByItself()
     {
+        new GameObject("AdvSystemManager").AddComponent<AdvSystemManager>();
         var starter = new GameObject("AdvSceneStarter").AddComponent<AdvSceneStarter_HomeScene_Live>();
         Engine.Frame();
         starter.StartAdvSystem(new[] { "adv_live/scene_live_0001", "adv_live/scene_live_0005" });

@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [Collection("Engine")]
 public class DungeonRuleTests : IDisposable
@@ -16,22 +16,19 @@ public class DungeonRuleTests : IDisposable
     {
         Engine.Reset();
         Engine.PersistentDataPath = m_Folder;
-        new GameObject("DebugManager").AddComponent<DebugManager>();
-        new GameObject("FileManager").AddComponent<Lib.FileManager>();
-        new GameObject("UserData").AddComponent<UserData>();
-        // the dungeon scene's manager object (Host scene table); its own start (server, map) is the dungeon job's
-        m_SceneManager = new GameObject("SceneManager");
-        m_SceneManager.AddComponent<DungeonSceneManger>().enabled = false;
-        foreach (Type t in new[] { typeof(DamageView), typeof(DungeonEffectManager), typeof(DungeonOperateManager), typeof(HitMarkControl), typeof(DungeonConditionManager), typeof(DungeonSkillManager) })
-            m_SceneManager.AddComponent(t);
-        // a blank made for a window's link back to the manager would be a second manager: the scene links the one
-        foreach (DungeonSceneManger blank in m_SceneManager.GetComponentsInChildren<DungeonSceneManger>(true).Skip(1))
-            UnityEngine.Object.DestroyImmediate(blank.gameObject);
+        // the setup object the title leaves (local data, offline), and the dungeon scene; the scene manager's own start
+        // (server, map, unit) is the dungeon job's, so it is kept from starting
+        Object.DontDestroyOnLoad(new GameObject("SetupAssetData", typeof(DebugManager), typeof(Lib.FileManager), typeof(UserData)));
+        Host.Scenes.Register();
+        Engine.LoadScene(SceneName.Dungeon);
+        m_SceneManager = Object.FindObjectOfType<DungeonSceneManger>().gameObject;
+        m_SceneManager.GetComponent<DungeonSceneManger>().enabled = false;
     }
 
     public void Dispose()
     {
         Engine.Reset();
+        PlayerPrefs.Save();   // nothing left to write into the folder later
         if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
     }
 
@@ -73,17 +70,6 @@ public class DungeonRuleTests : IDisposable
         Assert.Equal(90, calc.Calc(player, enemy).m_Damage);
     }
 
-    // sets a field as the scene file (or, for m_Player and m_UnitStatus, the manager's own start) leaves it
-    static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
     [Fact]
     public void AnEnemysAttack_TakesTheCalculatedDamageFromThePlayersHp_ShowsIt_AndStaggersThePlayerForAWhile()
     {
@@ -91,9 +77,10 @@ public class DungeonRuleTests : IDisposable
         UnitStatus player = Unit("Player", UnitStatus.UnitType.Player, 100, 40, 500);
         player.gameObject.AddComponent<Player>().Init(300, null);
         UnitStatus enemy = Unit("Enemy", UnitStatus.UnitType.Enemy, 60, 50, 300);
-        Set(manager, "m_Unit", player.gameObject);
-        Set(manager, "m_UnitStatus", player);
-        Set(manager, "m_Player", player.GetComponent<Player>());
+        // the unit as the manager's start leaves it
+        Host.Scenes.Set(manager, "m_Unit", player.gameObject);
+        Host.Scenes.Set(manager, "m_UnitStatus", player);
+        Host.Scenes.Set(manager, "m_Player", player.GetComponent<Player>());
         // the hit effects, loaded as the manager's start loads them
         var effects = m_SceneManager.GetComponent<DungeonEffectManager>();
         effects.Init(null);
@@ -108,7 +95,7 @@ public class DungeonRuleTests : IDisposable
         Assert.Equal(44, damage);
         Assert.Equal(500 - 44, player.Hp);
         Assert.Equal("456/500", m_SceneManager.GetComponentsInChildren<Text>(true).First(t => t.name == "m_HPText").text);
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageTextData>(), d => d.DamageText.text == "44");
+        Assert.Contains(Object.FindObjectsOfType<DamageTextData>(), d => d.DamageText.text == "44");
         Assert.True(player.GetComponent<Player>().IsUnitThrough());
         for (int i = 0; i < 60; i++) Engine.Frame();                               // the 1.5 s stagger ends
         Assert.False(player.GetComponent<Player>().IsUnitThrough());
