@@ -3,6 +3,8 @@
 //   press Type.Method [args]  calls that method on the live component of that type, as a button wired to it would
 //                             (args converted to the parameter types; a coroutine is started on the component;
 //                             an event-data parameter left out gets a left-button tap, as an EventTrigger passes)
+//   press Type.field          taps the Button held by that field (or property): every listener of its onClick runs,
+//                             as a tap would, only when the button is active and interactable
 //   type Type.field text      sets the text of that InputField and fires its end-edit event (for a Dropdown field:
 //                             chooses the option with that text)
 //   show                      prints the active scene and the text of every active Text
@@ -75,6 +77,13 @@ namespace Host
 			List<string> words = Split(args);
 			if (words.Count == 0) throw new FormatException("press Type.Method [args]");
 			Component target = Live(words[0], out string name);
+			if (words.Count == 1 && Member(target, name) is Selectable button && button is IPointerClickHandler tap)
+			{
+				if (!button.IsActive() || !button.IsInteractable()) { m_Out.WriteLine("press: " + words[0] + " is not active and interactable"); return; }
+				try { tap.OnPointerClick(new PointerEventData(EventSystem.current)); }
+				catch (Exception e) { Debug.LogException(e); }   // as the engine logs a listener's
+				return;
+			}
 			string[] given = words.Skip(1).ToArray();
 			MethodInfo m = null;
 			for (System.Type t = target.GetType(); t != null && m == null; t = t.BaseType)
@@ -95,14 +104,7 @@ namespace Host
 			int sp = args.IndexOf(' ');
 			string target = sp < 0 ? args : args.Substring(0, sp), text = sp < 0 ? "" : args.Substring(sp + 1);
 			if (text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"') text = text.Substring(1, text.Length - 2);
-			Component owner = Live(target, out string name);
-			object field = null;
-			for (System.Type t = owner.GetType(); t != null && field == null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, Members);
-				PropertyInfo p = f == null ? t.GetProperty(name, Members) : null;
-				if (f != null) field = f.GetValue(owner); else if (p != null && p.GetIndexParameters().Length == 0) field = p.GetValue(owner);
-			}
+			object field = Member(Live(target, out string name), name);
 			if (field is InputField input)
 			{
 				input.text = text;
@@ -115,6 +117,19 @@ namespace Host
 				menu.value = index;
 			}
 			else throw new ArgumentException(target + " is not an InputField or a Dropdown" + (field == null ? " (none)" : ""));
+		}
+
+		// the value of the component's field or property of that name (private ones too), or null
+		static object Member(Component owner, string name)
+		{
+			for (System.Type t = owner.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, Members);
+				PropertyInfo p = f == null ? t.GetProperty(name, Members) : null;
+				if (f != null) return f.GetValue(owner);
+				if (p != null && p.GetIndexParameters().Length == 0) return p.GetValue(owner);
+			}
+			return null;
 		}
 
 		public void Show()

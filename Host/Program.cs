@@ -15,7 +15,7 @@ namespace Host
   --offline      PlayerPrefs debug_network = offline (the code's offline branches); default online
   --server URL   use a game server stand-in already running at this loopback address
   COMMAND-FILE   read the commands from this file instead of standard input
-commands: frames N | press Type.Method [args] | type Type.field text | show | quit";
+commands: frames N | press Type.Method [args] | press Type.field (taps that Button) | type Type.field text | show | quit";
 
 		public static string DefaultDataPath { get { return Path.Combine(Path.GetTempPath(), "GameHost", "persistent"); } }
 
