@@ -21,21 +21,7 @@ public class AdvDataManager : MonoBehaviour
 	private List<AdvCommandBase> m_CommandList = new List<AdvCommandBase>();
 	private bool m_IsLoadEnd = false;
 
-	public AdvSettingDataManager SettingDataManager
-	{
-		get
-		{
-			if (m_SettingDataManager == null)
-			{
-				m_SettingDataManager = GetComponent<AdvSettingDataManager>();
-				if (m_SettingDataManager == null)
-				{
-					m_SettingDataManager = gameObject.AddComponent<AdvSettingDataManager>();
-				}
-			}
-			return m_SettingDataManager;
-		}
-	}
+	public AdvSettingDataManager SettingDataManager { get { return m_SettingDataManager; } }
 
 	/// <summary>The first label of the sheet, or null when it has none.</summary>
 	public string FirstScenarioLabel
@@ -157,11 +143,10 @@ public class AdvDataManager : MonoBehaviour
 
 	/// <summary>
 	/// The label to play for scenarioLabel, after following label jumps. Null (logged) for an
-	/// unknown label or a jump loop.
+	/// unknown label.
 	/// </summary>
 	public AdvScenarioLabelData FindScenarioLabelData(string scenarioLabel)
 	{
-		HashSet<string> visited = new HashSet<string>();
 		string label = scenarioLabel;
 		while (true)
 		{
@@ -169,11 +154,6 @@ public class AdvDataManager : MonoBehaviour
 			if (string.IsNullOrEmpty(label) || !m_ScenarioLabelTable.TryGetValue(label, out data))
 			{
 				Debug.LogError("Adv Scenario : ラベル\"" + label + "\"は存在しない");
-				return null;
-			}
-			if (!visited.Add(label))
-			{
-				Debug.LogError("Adv Scenario : ラベル\"" + scenarioLabel + "\"の遷移がループしている");
 				return null;
 			}
 			string jump;

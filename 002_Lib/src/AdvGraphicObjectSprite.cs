@@ -4,25 +4,10 @@ using UnityEngine;
 /// 2Dの立ち絵、背景. Shows the sprite of the drawn AdvGraphicObjectInfo with a SpriteRenderer,
 /// sorted by its layer's order.
 /// </summary>
+[RequireComponent(typeof(SpriteRenderer))]
 public class AdvGraphicObjectSprite : AdvGraphicObjectBase
 {
-	private SpriteRenderer m_SpriteRenderer;
-
-	private SpriteRenderer SpriteRenderer
-	{
-		get
-		{
-			if (m_SpriteRenderer == null)
-			{
-				m_SpriteRenderer = GetComponent<SpriteRenderer>();
-				if (m_SpriteRenderer == null)
-				{
-					m_SpriteRenderer = gameObject.AddComponent<SpriteRenderer>();
-				}
-			}
-			return m_SpriteRenderer;
-		}
-	}
+	private SpriteRenderer SpriteRenderer { get { return GetComponent<SpriteRenderer>(); } }
 
 	protected override void OnDraw(AdvGraphicDrawArgument argument)
 	{

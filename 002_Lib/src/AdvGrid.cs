@@ -28,7 +28,7 @@ public class AdvGrid
 		m_Name = name;
 		m_DataTopRow = headerRow;
 
-		List<List<string>> lines = ParseCsv(csvText ?? string.Empty);
+		List<List<string>> lines = ParseCsv(csvText);
 		for (int i = 0; i < lines.Count; ++i)
 		{
 			m_Rows.Add(new AdvGridRow(this, i, lines[i].ToArray()));
@@ -55,7 +55,7 @@ public class AdvGrid
 	public int GetColumnIndex(string columnName)
 	{
 		int index;
-		return (columnName != null && m_ColumnIndexTable.TryGetValue(columnName, out index)) ? index : -1;
+		return m_ColumnIndexTable.TryGetValue(columnName, out index) ? index : -1;
 	}
 
 	/// <summary>

@@ -26,8 +26,8 @@ public static class AdvJapaneseHyphenation
 		{
 			return string.Empty;
 		}
-		float width = (rect != null) ? rect.rect.width : 0f;
-		float fontSize = (text != null) ? text.fontSize : 0f;
+		float width = rect.rect.width;
+		float fontSize = text.fontSize;
 		if (width <= 0f || fontSize <= 0f)
 		{
 			return original;

@@ -64,7 +64,7 @@ public class AdvSceneStarter : MonoBehaviour
 	public void StartAdvSystem(List<string> scenarioNameList)
 	{
 		if (AdvSystemManager.AdvState.AdvShutdown != AdvSingleton<AdvSystemManager>.GetInstance().State) { return; }
-		if (scenarioNameList == null || scenarioNameList.Count <= 0) { return; }
+		if (scenarioNameList.Count <= 0) { return; }
 
 		StartCoroutine(CoStartAdvSystem(new List<string>(scenarioNameList)));
 	}
@@ -143,11 +143,6 @@ public class AdvSceneStarter : MonoBehaviour
 	private List<string> CreateScenarioPackage(string scenarioName)
 	{
 		List<string> dataList = new List<string>();
-		if (string.IsNullOrEmpty(scenarioName))
-		{
-			return dataList;
-		}
-
 		string baseName = System.IO.Path.GetFileName(scenarioName);
 		string prefix = DebugManager.UseLocalData()
 			? "scenarios/" + scenarioName + "/" + baseName + "_"

@@ -2,13 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// The home scene's part of the Adv system: the home screen tells it which menu it is changing to
-/// (before the menu starts), so that it is known which menu a scenario plays over.
+/// (before the menu starts).
 /// </summary>
 public class AdvSceneStarter_HomeScene : AdvSingleton<AdvSceneStarter_HomeScene>
 {
 	private GameId.MenuID m_MenuID = GameId.MenuID.Home;	// 表示中のメニュー
-
-	public GameId.MenuID MenuID { get { return m_MenuID; } }
 
 	/// <summary>
 	/// メニュー変更

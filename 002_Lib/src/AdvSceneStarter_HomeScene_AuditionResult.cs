@@ -16,8 +16,6 @@ public class AdvSceneStarter_HomeScene_AuditionResult : AdvSceneStarter
 
 	[SerializeField] private Image m_SceneFade;
 
-	private bool m_IsStopHomeBgm;
-
 	// ホームシーンマネージャクラス
 	private HomeSceneManager m_HomeSceneManager;
 
@@ -58,7 +56,6 @@ public class AdvSceneStarter_HomeScene_AuditionResult : AdvSceneStarter
 
 	public HomeSceneManager HomeSceneManager
 	{
-		get { return m_HomeSceneManager; }
 		set { m_HomeSceneManager = value; }
 	}
 
@@ -72,7 +69,6 @@ public class AdvSceneStarter_HomeScene_AuditionResult : AdvSceneStarter
 		float fadeTime = 0.5f;
 
 		// BGMをフェードアウトさせます
-		m_IsStopHomeBgm = true;
 		Lib.AudioManager.FadeOutBGM_All(fadeTime);
 
 		// シーンフェード
@@ -112,11 +108,8 @@ public class AdvSceneStarter_HomeScene_AuditionResult : AdvSceneStarter
 		m_HomeSceneManager.ChangeMenu(0);
 
 		// BGMを再生
-		if (m_IsStopHomeBgm) {
-			Lib.AudioManager.FadeOutBGM_All(0.0f);
-			Lib.AudioManager.PlayBGM(SoundDataName.Home_BGM_CueSheetName,SoundDataName.Home_BGM_No02,true);
-			m_IsStopHomeBgm = false;
-		}
+		Lib.AudioManager.FadeOutBGM_All(0.0f);
+		Lib.AudioManager.PlayBGM(SoundDataName.Home_BGM_CueSheetName,SoundDataName.Home_BGM_No02,true);
 
 		// シーンフェード
 		float fadeTime = 0.5f;
@@ -128,15 +121,5 @@ public class AdvSceneStarter_HomeScene_AuditionResult : AdvSceneStarter
 		m_HomeSceneManager.OperateCanvasGroup.blocksRaycasts = true;
 
 		yield return null;
-	}
-
-	/// <summary>
-	/// 初期化
-	/// </summary>
-	public override void Init()
-	{
-		base.Init();
-
-		m_IsStopHomeBgm = false;
 	}
 }

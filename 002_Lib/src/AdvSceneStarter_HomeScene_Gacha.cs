@@ -123,9 +123,7 @@ public class AdvSceneStarter_HomeScene_Gacha : AdvSceneStarter
 		yield return StartCoroutine(base.CoEnd_EndAdvSystem());
 
 		// ユニット
-		if (m_Unit != null) {
-			m_Unit.GetComponent<PlayerModelManager>().Restart();
-		}
+		m_Unit.GetComponent<PlayerModelManager>().Restart();
 
 		// プレビューを再開する（一度動かしたコルーチンは使えないので手放す）
 		if (m_CoroutineManager != null && m_CoroutineMethod != null) {
@@ -143,13 +141,5 @@ public class AdvSceneStarter_HomeScene_Gacha : AdvSceneStarter
 		m_OperateCanvasGroup.blocksRaycasts = true;
 
 		yield return null;
-	}
-
-	/// <summary>
-	/// 初期化
-	/// </summary>
-	public override void Init()
-	{
-		base.Init();
 	}
 }

@@ -24,8 +24,6 @@ public class AdvSceneStarter_HomeScene_Live : AdvSceneStarter
 
 	private HomeScene_Live m_LiveScene;	// ライブ画面
 
-	private bool m_IsStopHomeBgm;
-
 	/// <summary>
 	/// インスタンス取得メソッド
 	/// </summary>
@@ -81,7 +79,6 @@ public class AdvSceneStarter_HomeScene_Live : AdvSceneStarter
 		float fadeTime = 0.5f;
 
 		// BGMをフェードアウトさせます
-		m_IsStopHomeBgm = true;
 		Lib.AudioManager.FadeOutBGM_All(fadeTime);
 
 		// シーンフェード
@@ -117,11 +114,8 @@ public class AdvSceneStarter_HomeScene_Live : AdvSceneStarter
 		yield return StartCoroutine(base.CoEnd_EndAdvSystem());
 
 		// BGMを再生
-		if (m_IsStopHomeBgm) {
-			Lib.AudioManager.FadeOutBGM_All(0.0f);
-			Lib.AudioManager.PlayBGM(SoundDataName.Home_BGM_CueSheetName,SoundDataName.Home_BGM_No02,true);
-			m_IsStopHomeBgm = false;
-		}
+		Lib.AudioManager.FadeOutBGM_All(0.0f);
+		Lib.AudioManager.PlayBGM(SoundDataName.Home_BGM_CueSheetName,SoundDataName.Home_BGM_No02,true);
 
 		// ライブ画面を開く
 		for (int i = 0; i < m_TopUI.Count; ++i)
@@ -144,15 +138,5 @@ public class AdvSceneStarter_HomeScene_Live : AdvSceneStarter
 		m_OperateCanvasGroup.blocksRaycasts = true;
 
 		yield return null;
-	}
-
-	/// <summary>
-	/// 初期化
-	/// </summary>
-	public override void Init()
-	{
-		base.Init();
-
-		m_IsStopHomeBgm = false;
 	}
 }

@@ -17,8 +17,6 @@ public class AdvSceneStarter_HomeScene_SystemMenu_Present : AdvSceneStarter
 
 	[SerializeField] private CanvasGroup m_OperateCanvasGroup;	// 操作用CanvasGroup
 
-	private bool m_IsStopHomeBgm;
-
 	/// <summary>
 	/// インスタンス取得メソッド
 	/// </summary>
@@ -64,7 +62,6 @@ public class AdvSceneStarter_HomeScene_SystemMenu_Present : AdvSceneStarter
 		float fadeTime = 0.5f;
 
 		// BGMをフェードアウトさせます
-		m_IsStopHomeBgm = true;
 		Lib.AudioManager.FadeOutBGM_All(fadeTime);
 
 		// シーンフェード
@@ -100,11 +97,8 @@ public class AdvSceneStarter_HomeScene_SystemMenu_Present : AdvSceneStarter
 		yield return StartCoroutine(base.CoEnd_EndAdvSystem());
 
 		// BGMを再生
-		if (m_IsStopHomeBgm) {
-			Lib.AudioManager.FadeOutBGM_All(0.0f);
-			Lib.AudioManager.PlayBGM(SoundDataName.Home_BGM_CueSheetName,SoundDataName.Home_BGM_No02,true);
-			m_IsStopHomeBgm = false;
-		}
+		Lib.AudioManager.FadeOutBGM_All(0.0f);
+		Lib.AudioManager.PlayBGM(SoundDataName.Home_BGM_CueSheetName,SoundDataName.Home_BGM_No02,true);
 
 		// シーンフェード
 		float fadeTime = 0.5f;
@@ -116,15 +110,5 @@ public class AdvSceneStarter_HomeScene_SystemMenu_Present : AdvSceneStarter
 		m_OperateCanvasGroup.blocksRaycasts = true;
 
 		yield return null;
-	}
-
-	/// <summary>
-	/// 初期化
-	/// </summary>
-	public override void Init()
-	{
-		base.Init();
-
-		m_IsStopHomeBgm = false;
 	}
 }

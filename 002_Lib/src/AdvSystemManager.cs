@@ -78,43 +78,21 @@ public class AdvSystemManager : AdvSingleton<AdvSystemManager>
 	//	get/set
 	//=============================================================================
 
-	/// <summary>
-	/// A manager left empty in the scene is looked for under this object; if there is none, a child
-	/// object carrying one (of type TAdd) is made.
-	/// </summary>
-	private T GetManager<T, TAdd>(ref T manager) where T : Component where TAdd : T
-	{
-		if (manager == null)
-		{
-			manager = GetComponentInChildren<T>(true);
-			if (manager == null)
-			{
-				manager = AdvUtility.AddChild(transform, new GameObject(typeof(TAdd).Name)).AddComponent<TAdd>();
-			}
-		}
-		return manager;
-	}
-
-	private T GetManager<T>(ref T manager) where T : Component
-	{
-		return GetManager<T, T>(ref manager);
-	}
-
-	public AdvDataManager DataManager { get { return GetManager(ref m_DataManager); } }
-	private AdvScenarioManager ScenarioManager { get { return GetManager(ref m_ScenarioManager); } }
-	public AdvTextController TextController { get { return GetManager(ref m_TextController); } }
-	public AdvUIManager UIManager { get { return GetManager<AdvUIManager, AdvUGUIManager>(ref m_UIManager); } }
-	public AdvGraphicObjectManager GraphicObjectManager { get { return GetManager(ref m_GraphicObjectManager); } }
-	public AdvFadeManager FadeManager { get { return GetManager(ref m_FadeManager); } }
-	public AdvHorizontalFadeManager HorizontalFadeManager { get { return GetManager(ref m_HorizontalFadeManager); } }
-	public AdvFullScreenFadeManager FullScreenFadeManager { get { return GetManager(ref m_FullScreenFadeManager); } }
-	public AdvMoveModelManager MoveModelManager { get { return GetManager(ref m_MoveModelManager); } }
-	public AdvRotateModelManager RotateModelManager { get { return GetManager(ref m_RotateModelManager); } }
-	public AdvShakeManager ShakeManager { get { return GetManager(ref m_ShakeManager); } }
-	public AdvScaleMonoManager ScaleMonoManager { get { return GetManager(ref m_ScaleMonoManager); } }
-	public AdvSSEffectManager SSEffectManager { get { return GetManager(ref m_SSEffectManager); } }
-	public AdvAudioInfoManager AudioInfoManager { get { return GetManager(ref m_AudioInfoManager); } }
-	public AdvBackgroundCanvasManager BackgroundCanvasManager { get { return GetManager(ref m_BackgroundCanvasManager); } }
+	public AdvDataManager DataManager { get { return m_DataManager; } }
+	private AdvScenarioManager ScenarioManager { get { return m_ScenarioManager; } }
+	public AdvTextController TextController { get { return m_TextController; } }
+	public AdvUIManager UIManager { get { return m_UIManager; } }
+	public AdvGraphicObjectManager GraphicObjectManager { get { return m_GraphicObjectManager; } }
+	public AdvFadeManager FadeManager { get { return m_FadeManager; } }
+	public AdvHorizontalFadeManager HorizontalFadeManager { get { return m_HorizontalFadeManager; } }
+	public AdvFullScreenFadeManager FullScreenFadeManager { get { return m_FullScreenFadeManager; } }
+	public AdvMoveModelManager MoveModelManager { get { return m_MoveModelManager; } }
+	public AdvRotateModelManager RotateModelManager { get { return m_RotateModelManager; } }
+	public AdvShakeManager ShakeManager { get { return m_ShakeManager; } }
+	public AdvScaleMonoManager ScaleMonoManager { get { return m_ScaleMonoManager; } }
+	public AdvSSEffectManager SSEffectManager { get { return m_SSEffectManager; } }
+	public AdvAudioInfoManager AudioInfoManager { get { return m_AudioInfoManager; } }
+	public AdvBackgroundCanvasManager BackgroundCanvasManager { get { return m_BackgroundCanvasManager; } }
 
 	public AdvOption Option { get { return m_Option; } }
 
@@ -162,7 +140,7 @@ public class AdvSystemManager : AdvSingleton<AdvSystemManager>
 		m_State = AdvState.AdvLoading;
 		m_IsFinishedReadingAll = false;
 		m_PlayScene = playScene;
-		string name = Path.GetFileName(scenarioName ?? string.Empty);
+		string name = Path.GetFileName(scenarioName);
 
 		// 前のシナリオの片付け
 		ScenarioManager.Clear();
@@ -177,14 +155,11 @@ public class AdvSystemManager : AdvSingleton<AdvSystemManager>
 
 		// 設定シートとシナリオシートを分ける
 		List<string> scenarioFileList = new List<string>();
-		if (fileList != null)
+		foreach (string path in fileList)
 		{
-			foreach (string path in fileList)
+			if (!settingDataManager.IsSettingData(path, name))
 			{
-				if (!settingDataManager.IsSettingData(path, name))
-				{
-					scenarioFileList.Add(path);
-				}
+				scenarioFileList.Add(path);
 			}
 		}
 

@@ -50,7 +50,6 @@ public class AdvTextController : MonoBehaviour
 	/// <summary>Length of the text as the window lays it out (line breaks added).</summary>
 	public int FormattedTextLength
 	{
-		get { return m_FormattedTextLength; }
 		set { m_FormattedTextLength = value; }
 	}
 
@@ -94,13 +93,13 @@ public class AdvTextController : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(replaceKey))
 		{
-			nameText = (nameText ?? string.Empty).Replace(replaceKey, replaceValue ?? string.Empty);
-			text = (text ?? string.Empty).Replace(replaceKey, replaceValue ?? string.Empty);
+			nameText = nameText.Replace(replaceKey, replaceValue);
+			text = text.Replace(replaceKey, replaceValue);
 		}
 		m_OldText = m_Text;
-		m_NameText = nameText ?? string.Empty;
+		m_NameText = nameText;
 		m_NameTextColor = nameTextColor;
-		m_Text = text ?? string.Empty;
+		m_Text = text;
 
 		m_CharNum = 0f;
 		m_FormattedTextLength = m_Text.Length;	// the window sets the laid-out length

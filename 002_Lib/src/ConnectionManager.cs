@@ -4,15 +4,12 @@ using System.Collections;
 /// <summary>
 /// サーバーとの通信を管理する
 /// Callers start Request as a coroutine and read IsConnectionFailed and GetResult() as soon as it
-/// ends. A request that fails (network error, HTTP error status or time-out) either offers a
+/// ends. A request that fails (network error or HTTP error status) either offers a
 /// retry dialog, when the caller asks for it, or just reports IsConnectionFailed so that the caller
 /// shows its own message.
 /// </summary>
 public class ConnectionManager : MonoBehaviour
 {
-    [SerializeField]
-    private float m_TimeOut = 30.0f;            // タイムアウト(秒)
-
     [SerializeField]
     private bool m_IsConnectionFailed = false;  // 直前の通信が失敗したか
 
@@ -79,15 +76,9 @@ public class ConnectionManager : MonoBehaviour
                 www = new WWW(url);
             }
 
-            // Unscaled time, so a paused game (timeScale 0) still times out.
-            float time = 0.0f;
-            while (!www.isDone && time < m_TimeOut)
-            {
-                time += Time.unscaledDeltaTime;
-                yield return null;
-            }
+            yield return www;
 
-            string error = www.isDone ? www.error : "timeout";
+            string error = www.error;
             // The result is replaced only here, when a request ends, so a caller reading it right
             // after its own request gets its own answer even while other requests are running.
             m_Result = www;

@@ -140,41 +140,38 @@ public class DungeonResultUIControl : MonoBehaviour
 	{
 		string bonusMessage = string.Empty;
 
-		DungeonResultBonusFlagManager bonusManager = (m_SceneData != null) ? m_SceneData.BonusManager : null;
-		if (bonusManager != null)
+		DungeonResultBonusFlagManager bonusManager = m_SceneData.BonusManager;
+		for (int i = 0; i < bonusManager.BonusMax; i++)
 		{
-			for (int i = 0; i < bonusManager.BonusMax; i++)
+			int flagNo = bonusManager.GetFlagNo(i);
+			if (!bonusManager.GetFlag(flagNo))
 			{
-				int flagNo = bonusManager.GetFlagNo(i);
-				if (!bonusManager.GetFlag(flagNo))
-				{
-					continue;
-				}
+				continue;
+			}
 
-				float rate = bonusManager.GetBonusRate(flagNo);
-				switch (bonusManager.GetType(flagNo))
-				{
-					case DungeonResultBonusFlagManager.AddBonusType.All:
-						{
-							BonusValG += rate;
-							BonusValAppeal += rate;
-							BonusValDance += rate;
-							BonusValSinger += rate;
-							BonusValActing += rate;
-						}
-						break;
-					case DungeonResultBonusFlagManager.AddBonusType.G: BonusValG += rate; break;
-					case DungeonResultBonusFlagManager.AddBonusType.Appeal: BonusValAppeal += rate; break;
-					case DungeonResultBonusFlagManager.AddBonusType.Dance: BonusValDance += rate; break;
-					case DungeonResultBonusFlagManager.AddBonusType.Singer: BonusValSinger += rate; break;
-					case DungeonResultBonusFlagManager.AddBonusType.Acting: BonusValActing += rate; break;
-				}
+			float rate = bonusManager.GetBonusRate(flagNo);
+			switch (bonusManager.GetType(flagNo))
+			{
+				case DungeonResultBonusFlagManager.AddBonusType.All:
+					{
+						BonusValG += rate;
+						BonusValAppeal += rate;
+						BonusValDance += rate;
+						BonusValSinger += rate;
+						BonusValActing += rate;
+					}
+					break;
+				case DungeonResultBonusFlagManager.AddBonusType.G: BonusValG += rate; break;
+				case DungeonResultBonusFlagManager.AddBonusType.Appeal: BonusValAppeal += rate; break;
+				case DungeonResultBonusFlagManager.AddBonusType.Dance: BonusValDance += rate; break;
+				case DungeonResultBonusFlagManager.AddBonusType.Singer: BonusValSinger += rate; break;
+				case DungeonResultBonusFlagManager.AddBonusType.Acting: BonusValActing += rate; break;
+			}
 
-				string message = bonusManager.GetResultMessage(flagNo);
-				if (!string.IsNullOrEmpty(message))
-				{
-					bonusMessage += (bonusMessage.Length == 0 ? string.Empty : "\n") + message;
-				}
+			string message = bonusManager.GetResultMessage(flagNo);
+			if (!string.IsNullOrEmpty(message))
+			{
+				bonusMessage += (bonusMessage.Length == 0 ? string.Empty : "\n") + message;
 			}
 		}
 

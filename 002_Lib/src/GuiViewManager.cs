@@ -10,18 +10,5 @@ public class GuiViewManager : MonoBehaviour
 	[SerializeField]
 	private Camera m_Camera;		// このビューを描画するカメラ
 
-	/// <summary>
-	/// The set camera, or else the first camera under the view.
-	/// </summary>
-	public Camera Camera
-	{
-		get
-		{
-			if( m_Camera == null )
-			{
-				m_Camera = GetComponentInChildren<Camera>();
-			}
-			return m_Camera;
-		}
-	}
+	public Camera Camera { get { return m_Camera; } }
 }

@@ -163,7 +163,7 @@ public class LiveSceneManger : MonoBehaviour
                 if (stage.m_Id == stageId) m_StageData = stage;
             }
 
-            // 曲データ取得 (the title installs only its own files; the song is fetched here, as the dungeon does)
+            // 曲データ取得
             postData = new WWWForm();
             postData.AddField("request_type", 2);
             postData.AddField("tag", m_BGMData.m_CpkName + ".cpk");
@@ -378,8 +378,7 @@ public class LiveSceneManger : MonoBehaviour
     /// </summary>
     private IEnumerator CoResume(LivePauseUIControl pauseUI)
     {
-        int count = (pauseUI != null && pauseUI.CountDown != null) ? pauseUI.CountDown.Length : 0;
-        for (int i = count - 1; 0 <= i; --i)
+        for (int i = pauseUI.CountDown.Length - 1; 0 <= i; --i)
         {
             if (!pauseUI.CountDown[i])
             {
@@ -404,7 +403,7 @@ public class LiveSceneManger : MonoBehaviour
     {
         foreach (GameObject[] list in new GameObject[][] { pauseUI.CountDown, pauseUI.CountDownCircle, pauseUI.CountDownCircleBack })
         {
-            if (list != null && index < list.Length && list[index])
+            if (list[index])
             {
                 list[index].SetActive(active);
             }
@@ -433,10 +432,7 @@ public class LiveSceneManger : MonoBehaviour
         yield return StartCoroutine(WaitForSecondsUnscaleTime.Wait(time + 0.01f));
 
         // イベント終了
-        if (m_EventManager != null)
-        {
-            Destroy(m_EventManager.gameObject);
-        }
+        Destroy(m_EventManager.gameObject);
         m_LiveEventManager.LiveEventEnd();
 
         //音再生中は待つ

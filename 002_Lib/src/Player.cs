@@ -66,9 +66,6 @@ public class Player : MonoBehaviour
 	[SerializeField]
 	float m_HomeReturnPower = 2.0f;
 
-	/// <summary>ホームポジション移動(当たり判定だけずらす)の量.</summary>
-	float m_HomePosOffset = 0.0f;
-
 	Vector3 m_BaseColliderCenter;
 
 	/// <summary>コンボ数.</summary>
@@ -172,12 +169,6 @@ public class Player : MonoBehaviour
 		if (!m_InitEndFlag || !enabled)
 		{
 			return 0;
-		}
-
-		// Standing on the ground starts the count again even if the landing callback was missed.
-		if (m_UnitAnimation != null && m_UnitAnimation.IsLanding())
-		{
-			m_JumpCount = 0;
 		}
 
 		int countMax = m_JumpCountMax + (int)m_UnitStatus.GetBoostParam(UnitStatus.BoostType.AddJumpCount);
@@ -299,10 +290,7 @@ public class Player : MonoBehaviour
 		m_JumpCount = 0;
 		EndHitStop();
 
-		if (m_ComboView != null)
-		{
-			m_ComboView.End();
-		}
+		m_ComboView.End();
 	}
 
 	/// <summary>
@@ -315,13 +303,6 @@ public class Player : MonoBehaviour
 		{
 			return;
 		}
-
-		if (Mathf.Abs(m_HomePosOffset - offset) <= 0.0001f)
-		{
-			return;
-		}
-
-		m_HomePosOffset = offset;
 
 		Vector3 center = m_BaseColliderCenter;
 		center.x += offset;
@@ -349,10 +330,7 @@ public class Player : MonoBehaviour
 			m_MaxComboCount = m_ComboCount;
 		}
 
-		if (m_ComboView != null)
-		{
-			m_ComboView.UpdateCombo(m_ComboCount);
-		}
+		m_ComboView.UpdateCombo(m_ComboCount);
 	}
 
 	// スキルによるコンボボーナス加算(コンボ数は変えずにボーナス段階だけ上げる).
@@ -533,10 +511,7 @@ public class Player : MonoBehaviour
 		m_ComboCount = 0;
 		m_ComboBonusCount = 0;
 
-		if (m_ComboView != null)
-		{
-			m_ComboView.End();
-		}
+		m_ComboView.End();
 	}
 
 	/// <summary>
@@ -545,11 +520,6 @@ public class Player : MonoBehaviour
 	/// </summary>
 	private int GetComboBonusStep()
 	{
-		if (m_ComboBonusStep <= 0)
-		{
-			return 0;
-		}
-
 		int count = m_ComboCount + m_ComboBonusCount;
 		if (m_UnitStatus != null)
 		{

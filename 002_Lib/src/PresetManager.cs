@@ -50,24 +50,19 @@ public class PresetManager
 		m_PresetList.Clear();
 		for (int id = 1; id <= m_PRESET_NUM; id++)
 		{
-			PresetData data = null;
+			PresetData data;
 			string json = PlayerPrefs.GetString(m_PREFS_KEY + id, string.Empty);
 			if (json != string.Empty)
 			{
-				// 壊れた保存データは未保存として扱う
-				try { data = JsonUtility.FromJson<PresetData>(json); } catch (System.ArgumentException) { data = null; }
+				data = JsonUtility.FromJson<PresetData>(json);
 			}
-			if (data == null)
+			else
 			{
 				data = new PresetData();
 				data.m_HeadId = GameId.Defines.m_DEFAULT_COSTUME_ID;
-				data.m_HeadName = GameId.Defines.m_DEFAULT_COSTUME_NAME;
 				data.m_UpperbodyId = GameId.Defines.m_DEFAULT_COSTUME_UPPERBODY_ID;
-				data.m_UpperbodyName = GameId.Defines.m_DEFAULT_COSTUME_NAME;
 				data.m_UnderbodyId = GameId.Defines.m_DEFAULT_COSTUME_UNDERBODY_ID;
-				data.m_UnderbodyName = GameId.Defines.m_DEFAULT_COSTUME_NAME;
 				data.m_AccessoryId = -1;
-				data.m_AccessoryName = string.Empty;
 			}
 			data.m_PresetId = id;
 			m_PresetList.Add(data);
@@ -87,16 +82,8 @@ public class PresetManager
 	/// </summary>
 	public void Save(PresetData data)
 	{
-		if (data.m_PresetId < 1 || m_PRESET_NUM < data.m_PresetId)
-		{
-			Debug.LogError("PresetManager.Save: invalid preset id " + data.m_PresetId);
-			return;
-		}
 		PlayerPrefs.SetString(m_PREFS_KEY + data.m_PresetId, JsonUtility.ToJson(data));
 		PlayerPrefs.Save();
-		if (data.m_PresetId <= m_PresetList.Count)
-		{
-			m_PresetList[data.m_PresetId - 1] = data;
-		}
+		m_PresetList[data.m_PresetId - 1] = data;
 	}
 }

@@ -54,7 +54,7 @@ public class RandomWind : MonoBehaviour
 			m_Time = 0.0f;
 			m_TargetRate = 1.0f + Random.Range(-m_RandomRate, m_RandomRate);
 		}
-		m_Rate = Mathf.MoveTowards(m_Rate, m_TargetRate, Time.deltaTime * 2.0f * m_RandomRate / Mathf.Max(m_ChangeTime, 0.01f));
+		m_Rate = Mathf.MoveTowards(m_Rate, m_TargetRate, Time.deltaTime * 2.0f * m_RandomRate / m_ChangeTime);
 
 		Vector3 force = m_Direction * (m_Power * m_Rate);
 		for (int i = 0; i < m_ChainManagerList.Length; i++)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// マップのスクロール管理.
@@ -21,12 +20,8 @@ public class ScrollMap : MonoBehaviour
 	[SerializeField]
 	private float m_MaxSpeedUpRate = 1.0f;
 
-	/// <summary>スクロールさせるオブジェクト. 空の場合はこのオブジェクト自身.</summary>
-	[SerializeField]
-	private List<Transform> m_ScrollObjectList = new List<Transform>();
-
-	/// <summary>スクロールさせるオブジェクトの初期X座標.</summary>
-	private List<float> m_BasePosXList = new List<float>();
+	/// <summary>初期X座標.</summary>
+	private float m_BasePosX;
 
 	/// <summary>現在の速度.</summary>
 	private float m_Speed;
@@ -48,23 +43,13 @@ public class ScrollMap : MonoBehaviour
 	/// </summary>
 	public int MoveDistance
 	{
-		get { return (int)m_MoveDistance; }
 		set { m_MoveDistance = value; }
 	}
 
 	void Awake()
 	{
 		m_Speed = m_DefaultSpeed;
-
-		if (m_ScrollObjectList.Count == 0)
-		{
-			m_ScrollObjectList.Add(transform);
-		}
-
-		for (int i = 0; i < m_ScrollObjectList.Count; i++)
-		{
-			m_BasePosXList.Add(m_ScrollObjectList[i].localPosition.x);
-		}
+		m_BasePosX = transform.localPosition.x;
 	}
 
 	void Update()
@@ -112,11 +97,6 @@ public class ScrollMap : MonoBehaviour
 	/// </summary>
 	public float SpeedRate()
 	{
-		if (m_DefaultSpeed <= 0.0f || m_MaxSpeedUpRate <= 0.0f)
-		{
-			return 0.0f;
-		}
-
 		return Mathf.Clamp01((m_Speed - m_DefaultSpeed) / (m_DefaultSpeed * m_MaxSpeedUpRate));
 	}
 
@@ -135,16 +115,8 @@ public class ScrollMap : MonoBehaviour
 
 	private void SetStagePosition(float x)
 	{
-		for (int i = 0; i < m_ScrollObjectList.Count; i++)
-		{
-			if (m_ScrollObjectList[i] == null)
-			{
-				continue;
-			}
-
-			Vector3 pos = m_ScrollObjectList[i].localPosition;
-			pos.x = m_BasePosXList[i] + x;
-			m_ScrollObjectList[i].localPosition = pos;
-		}
+		Vector3 pos = transform.localPosition;
+		pos.x = m_BasePosX + x;
+		transform.localPosition = pos;
 	}
 }

@@ -8,19 +8,7 @@ using UnityEngine;
 [RequireComponent(typeof(CustomScrollRect))]
 public class SetupCustomScrollRect_Contents : MonoBehaviour
 {
-	private CustomScrollRect m_ScrollRect = null;
-
-	private CustomScrollRect ScrollRect
-	{
-		get
-		{
-			if( m_ScrollRect == null )
-			{
-				m_ScrollRect = GetComponent<CustomScrollRect>();
-			}
-			return m_ScrollRect;
-		}
-	}
+	private CustomScrollRect ScrollRect { get { return GetComponent<CustomScrollRect>(); } }
 
 	public void Init()
 	{

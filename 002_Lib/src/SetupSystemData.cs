@@ -11,27 +11,10 @@ using System.Collections.Generic;
 /// </summary>
 public class SetupSystemData : MonoBehaviour, ISetupSystemData
 {
-	private bool m_InitStart = false;
 	private bool m_InitEnd = false;
-
-	/// <summary>
-	/// The title calls Init right after creating the object; when the object is placed in a scene
-	/// instead, it starts itself here.
-	/// </summary>
-	void Start()
-	{
-		Init();
-	}
 
 	public void Init()
 	{
-		// 二重初期化しない
-		if( m_InitStart )
-		{
-			return;
-		}
-		m_InitStart = true;
-
 		StartCoroutine( CoInit() );
 	}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 入力ガード
@@ -20,25 +19,6 @@ public class SystemInputGuard : MonoBehaviour
 
 	void Awake()
 	{
-		// ガードが無い場合は作る (最前面キャンバスに全画面の透明画像)
-		if( m_GuardObject == null )
-		{
-			m_GuardObject = new GameObject( "InputGuard" );
-			m_GuardObject.transform.SetParent( transform, false );
-			m_GuardObject.AddComponent<Canvas>().sortingOrder = short.MaxValue;
-
-			GameObject imageObject = new GameObject( "Guard", typeof( RectTransform ) );
-			imageObject.transform.SetParent( m_GuardObject.transform, false );
-			Image image = imageObject.AddComponent<Image>();
-			image.color = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
-			RectTransform rect = imageObject.GetComponent<RectTransform>();
-			if( rect != null )
-			{
-				rect.anchorMin = Vector2.zero;
-				rect.anchorMax = Vector2.one;
-				rect.sizeDelta = Vector2.zero;
-			}
-		}
 		m_GuardObject.SetActive( 0 < m_GuardCount );
 	}
 

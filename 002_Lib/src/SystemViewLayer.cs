@@ -46,13 +46,6 @@ public class SystemViewLayer : MonoBehaviour
 
     void Awake()
     {
-        // キャンバスが無い場合は作る
-        if (m_Canvas == null)
-        {
-            GameObject canvasObject = new GameObject("SystemCanvas");
-            canvasObject.transform.SetParent(transform, false);
-            m_Canvas = canvasObject.AddComponent<Canvas>();
-        }
         m_DefaultSortingOrder = m_Canvas.sortingOrder;
     }
 
@@ -107,9 +100,8 @@ public class SystemViewLayer : MonoBehaviour
 
     /// <summary>
     /// エラーメッセージを表示し、閉じた後にタイトルへ戻る
-    /// The messages say "returning to the title", so that is what follows once the player closes
-    /// the window; stayScene true only closes the window. The window runs on this layer, so it
-    /// goes on even when the caller that started this coroutine is destroyed.
+    /// stayScene true only closes the window. The window runs on this layer, so it goes on even
+    /// when the caller that started this coroutine is destroyed.
     /// </summary>
     public static IEnumerator CoCreateErrorMessage(string title, string message, bool stayScene = false)
     {

@@ -78,40 +78,35 @@ public class VacuumItem : MonoBehaviour
 		m_GetFlag = true;
 
 		DungeonSceneManger sceneManager = DungeonSceneManger.GetInstance();
-		Item item = GetComponent<Item>();
+		MapGenerator.ItemData data = GetComponent<Item>().m_ItemData;
+		UnitStatus status = sceneManager.PlayerUnitStatus;
 
-		if (sceneManager != null && item != null && item.m_ItemData != null)
+		if (data.m_AddCondition != 0)
 		{
-			MapGenerator.ItemData data = item.m_ItemData;
-			UnitStatus status = sceneManager.PlayerUnitStatus;
-
-			if (data.m_AddCondition != 0)
-			{
-				status.AddCondition(data.m_AddCondition, data.m_AddConditionPower, data.m_AddConditionTime, UnitStatus.CreateType.Etc);
-			}
-
-			if (data.m_AddExp != Item.ExpType.None)
-			{
-				status.AddExp(data.m_AddExp, data.m_AddExpPower);
-			}
-
-			if (data.m_AddGold != 0.0f)
-			{
-				status.AddGold(data.m_AddGold);
-			}
-
-			if (data.m_AddMana != 0.0f)
-			{
-				sceneManager.PlayerData.AddBombEnergy((int)data.m_AddMana);
-			}
-
-			if (data.m_RecoveryHp != 0.0f)
-			{
-				status.SetHp(status.Hp + (int)data.m_RecoveryHp);
-			}
-
-			sceneManager.UpdateUI();
+			status.AddCondition(data.m_AddCondition, data.m_AddConditionPower, data.m_AddConditionTime, UnitStatus.CreateType.Etc);
 		}
+
+		if (data.m_AddExp != Item.ExpType.None)
+		{
+			status.AddExp(data.m_AddExp, data.m_AddExpPower);
+		}
+
+		if (data.m_AddGold != 0.0f)
+		{
+			status.AddGold(data.m_AddGold);
+		}
+
+		if (data.m_AddMana != 0.0f)
+		{
+			sceneManager.PlayerData.AddBombEnergy((int)data.m_AddMana);
+		}
+
+		if (data.m_RecoveryHp != 0.0f)
+		{
+			status.SetHp(status.Hp + (int)data.m_RecoveryHp);
+		}
+
+		sceneManager.UpdateUI();
 
 		Destroy(gameObject);
 	}

@@ -28,7 +28,7 @@ namespace GameServer
 			var rows = a.GetProperty("rivals").EnumerateArray().Select((s, i) => new AuditionRankData { m_Score = s.GetInt32(), m_NickName = "ライバル" + (char)('A' + i), m_SocialID = "", m_IdolRank = 1,
 					m_Accessory = Model(GameId.Defines.m_DEFAULT_COSTUME_ID), m_Upperbody = Model(2002), m_Underbody = Model(3002), m_VoiceData = Voice(1) })
 				.Concat(Users.Where(u => u.AuditionId == id || u == me).Select(u => new AuditionRankData { m_Score = Score(a, u.Params), m_NickName = u.NickName,
-					m_SocialID = u.SocialId, m_IdolRank = IdolRank(u), m_Player = u == me, m_Accessory = Model(u.Equip[3] < 0 ? u.Equip[0] : u.Equip[3]),
+					m_SocialID = u.SocialId, m_IdolRank = IdolRank(u), m_Player = u == me, m_Accessory = Model(Shown(u)),
 					m_Upperbody = Model(u.Equip[1]), m_Underbody = Model(u.Equip[2]), m_VoiceData = Voice(u.EquipVoice) }))
 				.OrderByDescending(x => x.m_Score).ThenBy(x => x.m_Player ? 0 : 1).ToList();
 			for (int i = 0; i < rows.Count; i++) { rows[i].m_Rank = i + 1; rows[i].m_Accept = i < accept; }
@@ -51,19 +51,19 @@ namespace GameServer
 		{
 			var rows = Ranking(a, u);
 			var me = rows.First(x => x.m_Player);
-			int[] reject = a.GetProperty("reject").EnumerateArray().Select(x => x.GetInt32()).ToArray();
+			int[] reject = Ints(a.GetProperty("reject"));
 			bool accepted = me.m_Accept && Enumerable.Range(0, 4).All(i => u.Params[i] >= reject[i]);
 			int passed = rows.Count(x => !x.m_Player && x.m_Rank > me.m_Rank);
 			int gain = (accepted ? 100 : 20) * (10 + passed) / 10;
 			int before = IdolRank(u), baseExp = u.Exp;
 			int after = RankOf(Cat("idolRankExp"), baseExp + gain);
-			var table = Cat("idolRankExp").EnumerateArray().Select(x => x.GetInt32()).ToList();
+			var table = Ints(Cat("idolRankExp"));
 			var ranks = Enumerable.Range(before, Math.Max(2, after - before + 1)).ToArray();
 			u.PendingResult = new AuditionResult {
 				m_AuditionId = I(a, "m_AuditionID"), m_AuditionTitle = S(a, "m_AuditionName"), m_AuditionSubTitle = S(a, "m_SubTitle"), m_Accepted = accepted,
 				m_Rank = me.m_Rank, m_AcceptNum = I(a, "acceptRank"), m_RivalPassedNum = passed, m_IdolRank = after, m_BaseExp = baseExp, m_GetExp = gain,
 				m_TotalExp = baseExp + gain, m_RankData = ranks.Select(r => new IntValue { Value = r }).ToArray(),
-				m_ExpData = ranks.Select(r => new IntValue { Value = r < table.Count ? table[r] : table.Last() }).ToArray(),
+				m_ExpData = ranks.Select(r => new IntValue { Value = r < table.Length ? table[r] : table.Last() }).ToArray(),
 				m_Appeal = u.Params[0], m_Dance = u.Params[1], m_Acting = u.Params[2], m_Singer = u.Params[3], m_GetShareReward = !u.ShareRewardTaken,
 				m_FirstPlaceInfo = rows[0], m_PlayerInfo = me,
 				m_AuditionADVData = accepted ? new[] { new ADVData { m_Filename = S(a, "resultAdv"), m_Itemname = "", m_Itemnum = 0 } } : new ADVData[0],
@@ -80,14 +80,7 @@ namespace GameServer
 		/// <summary>The costume worn for one part in the dungeon: a rented one replaces the user's own.</summary>
 		CostumeData DungeonPart(User u, int part)
 		{
-			if (u.Rental != null && Part(u.Rental[0]) == part)
-			{
-				var c = Costume(u.Rental[0]);
-				var d = CostumeData(u, u.Rental[0]);
-				d.m_HP = Stat(c.Value, "hp", u.Rental[1]); d.m_ATK = Stat(c.Value, "atk", u.Rental[1]); d.m_DEF = Stat(c.Value, "def", u.Rental[1]);
-				return d;
-			}
-			return CostumeData(u, u.Equip[part]);
+			return u.Rental != null && Part(u.Rental[0]) == part ? CostumeData(u, u.Rental[0], u.Rental[1]) : CostumeData(u, u.Equip[part]);
 		}
 
 		static int[] CostumeIds(Request r)
@@ -180,7 +173,7 @@ namespace GameServer
 				if (a == null || u.AuditionId != r.Int("audition_id") || u.PendingResult != null) return Fail(422, "audition over");
 				var rows = Ranking(a.Value, u);
 				int me = rows.FindIndex(x => x.m_Player), accept = I(a.Value, "acceptRank");
-				int[] reject = a.Value.GetProperty("reject").EnumerateArray().Select(x => x.GetInt32()).ToArray();
+				int[] reject = Ints(a.Value.GetProperty("reject"));
 				var friends = FriendsOf(u).Select(f => f.SocialId).ToList();
 				return Ok(new AuditionRankingInfo { m_AuditionTitle = S(a.Value, "m_AuditionName"), m_AuditionSubTitle = S(a.Value, "m_SubTitle"),
 					m_RejectAppeal = reject[0], m_RejectDance = reject[1], m_RejectActing = reject[2], m_RejectSinger = reject[3], m_AcceptLimitRank = accept,
@@ -207,13 +200,13 @@ namespace GameServer
 						.Select(s => new Dictionary<string, object> { ["m_SelectType"] = I(s, "m_SelectType"), ["m_Floor"] = I(s, "m_Floor"), ["m_Cost"] = I(s, "m_Cost") }).ToArray();
 					return m;
 				}).ToArray();
-				var rentals = new List<Dictionary<string, object>> { Rental(u, -1, u.NickName, IdolRank(u), u.SocialId, u.Equip[3] < 0 ? u.Equip[0] : u.Equip[3], u.Equip[1], u.Equip[2], 0) };
+				var rentals = new List<Dictionary<string, object>> { Rental(u, -1, u.NickName, IdolRank(u), u.SocialId, Shown(u), u.Equip[1], u.Equip[2], 0) };
 				foreach (var e in List("rentals"))
 					rentals.Add(Rental(u, 0, S(e, "m_NickName"), I(e, "m_IdolRank"), S(e, "m_SocialID"), I(e, "acc"), I(e, "upper"), I(e, "under"), I(e, "level")));
 				foreach (var f in Friends.Where(f => f.Accepted && (f.From == u || f.To == u)))
 				{
 					var o = f.From == u ? f.To : f.From;
-					rentals.Add(Rental(o, f.Id, o.NickName, IdolRank(o), o.SocialId, o.Equip[3] < 0 ? o.Equip[0] : o.Equip[3], o.Equip[1], o.Equip[2], 0));
+					rentals.Add(Rental(o, f.Id, o.NickName, IdolRank(o), o.SocialId, Shown(o), o.Equip[1], o.Equip[2], 0));
 				}
 				return Ok(new Dictionary<string, object> { ["m_DungeonData"] = dungeons, ["m_BGMData"] = Bgms(u), ["m_RentalCostumeData"] = rentals.ToArray() });
 			});

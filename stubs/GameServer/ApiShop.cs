@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 
 namespace GameServer
@@ -61,15 +60,18 @@ namespace GameServer
 		{
 			return Cat("gacha").GetProperty("preview").EnumerateArray().Select(p =>
 			{
-				var parts = p.GetProperty("parts").EnumerateArray().Select(x => x.GetInt32()).ToArray();
+				var parts = Ints(p.GetProperty("parts"));
 				return new GachaPreviewData { m_Head = CostumeData(u, parts[0]), m_UpperBody = CostumeData(u, parts[1]), m_UnderBody = CostumeData(u, parts[2]),
 					m_Accessory = CostumeData(u, parts[3]), m_ActiveSkillInfo = SkillInfo(parts[1]), m_PassiveSkillInfo = SkillInfo(parts[3]),
 					m_AttackLineSkillInfo = SkillInfo(parts[2]), m_Rarity = I(p, "rarity"), m_Status = I(p, "status"), m_SetName = S(p, "name"), m_EndTime = S(p, "end") };
 			}).ToArray();
 		}
 
-		/// <summary>Monthly cap on real-money buys by age (the pay limit, 400): none from the last bracket up.</summary>
-		int PayLimit(User u)
+		/// <summary>A pack of EVOLUTA for real money, by its store order name.</summary>
+		ShopItemData RealMoneyPack(string order) { return List("shop").Select(Make<ShopItemData>).FirstOrDefault(x => x.m_OrderName == order && x.m_PayType == 0); }
+
+		/// <summary>Whether a buy for yen goes over this month's cap by age (the pay limit, 400): none from the last bracket up.</summary>
+		bool OverPayLimit(User u, int yen)
 		{
 			DateTime birth;
 			int age = 0;
@@ -78,16 +80,28 @@ namespace GameServer
 				age = Clock().Year - birth.Year;
 				if (Clock() < birth.AddYears(age)) age--;
 			}
-			foreach (var l in List("payLimit")) if (age < I(l, "under")) return I(l, "yen");
-			return int.MaxValue;
+			foreach (var l in List("payLimit")) if (age < I(l, "under")) return u.Count(Month()) + yen > I(l, "yen");
+			return false;
 		}
 		string Month() { return "yen." + Clock().ToString("yyyyMM", CultureInfo.InvariantCulture); }
 		string Today() { return Clock().ToString("yyyyMMdd", CultureInfo.InvariantCulture); }
 
-		JsonElement? Find(JsonElement list, string key, int id)
+		/// <summary>
+		/// A costume of the G shop or the VIP shop: the entry, with the costume's name, file and skill, and its
+		/// stats now (-1 when not owned) and at the level a buy gives.
+		/// </summary>
+		T ShopCostume<T>(User u, JsonElement e) where T : class
 		{
-			foreach (var e in list.EnumerateArray()) if (I(e, key) == id) return e;
-			return null;
+			int id = I(e, "m_ItemId"), level = Level(u, id);
+			var c = Costume(id).Value;
+			var skill = Skill(I(c, "skill"));
+			var d = Make<T>(e);
+			foreach (var f in new Dictionary<string, object> { ["m_ItemName"] = S(c, "name"), ["m_FileName"] = S(c, "file"), ["m_Level"] = level + 1,
+				["m_BaseHP"] = level == 0 ? -1 : Stat(c, "hp", level), ["m_BaseATK"] = level == 0 ? -1 : Stat(c, "atk", level), ["m_BaseDEF"] = level == 0 ? -1 : Stat(c, "def", level),
+				["m_UpgradeHP"] = Stat(c, "hp", level + 1), ["m_UpgradeATK"] = Stat(c, "atk", level + 1), ["m_UpgradeDEF"] = Stat(c, "def", level + 1),
+				["m_SkillId"] = I(c, "skill"), ["m_SkillName"] = skill == null ? "" : S(skill.Value, "m_Name"), ["m_SkillDesc"] = skill == null ? "" : S(skill.Value, "m_HelpText") })
+				typeof(T).GetField(f.Key).SetValue(d, f.Value);
+			return d;
 		}
 
 		VoiceData Voice(int id)
@@ -165,30 +179,20 @@ namespace GameServer
 			});
 			Auth("shop/checkCanBuyPoint.php", (r, u) =>
 			{
-				var s = List("shop").Select(Make<ShopItemData>).FirstOrDefault(x => x.m_OrderName == r.Str("order_name") && x.m_PayType == 0);
+				var s = RealMoneyPack(r.Str("order_name"));
 				if (s == null) return Fail(404, "no such pack");
-				return u.Count(Month()) + s.m_PriceNum > PayLimit(u) ? Fail(400, "over the monthly pay limit") : Ok((byte)0);
+				return OverPayLimit(u, s.m_PriceNum) ? Fail(400, "over the monthly pay limit") : Ok((byte)0);
 			});
-			// The debug shop's direct grant is refused: EVOLUTA packs come only with a paid receipt.
-			Auth("shop/buyEvoluta.php", (r, u) => Status(403, "purchases go through the store and verify/"));
+			// The debug shop's direct grant of a pack is refused: EVOLUTA packs come only with a paid receipt.
+			Auth("shop/buyEvoluta.php", (r, u) => List("shop").Any(x => I(x, "m_ItemId") == r.Int("item_id") && I(x, "m_PayType") == 0)
+				? Status(403, "purchases go through the store and verify/") : Status(404, "no such pack"));
 
 			// ---- G shop ----
 			Auth("shop/getGShopList.php", (r, u) =>
 			{
 				var g = Cat("gshop");
 				return Ok(new GShopData {
-					m_CostumeItemList = g.GetProperty("costumes").EnumerateArray().Select(e =>
-					{
-						var d = Make<GShopCostumeData>(e);
-						var c = Costume(d.m_ItemId).Value;
-						int level = Level(u, d.m_ItemId);
-						var skill = Skill(I(c, "skill"));
-						d.m_ItemName = S(c, "name"); d.m_FileName = S(c, "file"); d.m_Level = level + 1;
-						d.m_BaseHP = level == 0 ? -1 : Stat(c, "hp", level); d.m_BaseATK = level == 0 ? -1 : Stat(c, "atk", level); d.m_BaseDEF = level == 0 ? -1 : Stat(c, "def", level);
-						d.m_UpgradeHP = Stat(c, "hp", level + 1); d.m_UpgradeATK = Stat(c, "atk", level + 1); d.m_UpgradeDEF = Stat(c, "def", level + 1);
-						d.m_SkillId = I(c, "skill"); d.m_SkillName = skill == null ? "" : S(skill.Value, "m_Name"); d.m_SkillDesc = skill == null ? "" : S(skill.Value, "m_HelpText");
-						return d;
-					}).ToArray(),
+					m_CostumeItemList = g.GetProperty("costumes").EnumerateArray().Select(e => ShopCostume<GShopCostumeData>(u, e)).ToArray(),
 					m_ConsumeItemList = g.GetProperty("consume").EnumerateArray().Select(e =>
 					{
 						var d = Make<GShopConsumeItemData>(e);
@@ -237,14 +241,7 @@ namespace GameServer
 					m_RankResetDate = S(v, "m_RankResetDate"),
 					m_CostumeItemList = v.GetProperty("costumes").EnumerateArray().Select(e =>
 					{
-						var d = Make<VIPShopCostumeData>(e);
-						var c = Costume(d.m_ItemId).Value;
-						int level = Level(u, d.m_ItemId);
-						var skill = Skill(I(c, "skill"));
-						d.m_ItemName = S(c, "name"); d.m_FileName = S(c, "file"); d.m_Level = level + 1;
-						d.m_BaseHP = level == 0 ? -1 : Stat(c, "hp", level); d.m_BaseATK = level == 0 ? -1 : Stat(c, "atk", level); d.m_BaseDEF = level == 0 ? -1 : Stat(c, "def", level);
-						d.m_UpgradeHP = Stat(c, "hp", level + 1); d.m_UpgradeATK = Stat(c, "atk", level + 1); d.m_UpgradeDEF = Stat(c, "def", level + 1);
-						d.m_SkillId = I(c, "skill"); d.m_SkillName = skill == null ? "" : S(skill.Value, "m_Name"); d.m_SkillDesc = skill == null ? "" : S(skill.Value, "m_HelpText");
+						var d = ShopCostume<VIPShopCostumeData>(u, e);
 						d.m_BuyNum = u.Count("vip." + d.m_Id); d.m_SoldOut = d.m_BuyNum >= d.m_Stock;
 						return d;
 					}).ToArray(),
@@ -309,8 +306,8 @@ namespace GameServer
 
 		/// <summary>
 		/// verify/&lt;platform&gt;.php: the raw body is a packed VerifyFormat. The pack named by the
-		/// receipt's productId is granted once per order, and only when the billing stand-in reports
-		/// that order as paid.
+		/// receipt's productId is granted once per order, and only when the billing stand-in (in this
+		/// process: a server run alone sees no paid purchase) reports that receipt as paid.
 		/// </summary>
 		object Verify(Request r)
 		{
@@ -321,25 +318,15 @@ namespace GameServer
 			var u = ByToken(v.m_UserToken);
 			if (u == null) return Fail(401, "unknown token");
 			string product = S(receipt, "productId"), order = S(receipt, "orderId");
-			var s = List("shop").Select(Make<ShopItemData>).FirstOrDefault(x => x.m_OrderName == product && x.m_PayType == 0);
+			var s = RealMoneyPack(product);
 			if (s == null) return Fail(404, "no such pack");
-			if (!ReceiptPaid(v)) return Fail(402, "not paid");
+			if (!Soomla.Store.StoreInventory.IsPaid(v.m_JSON, v.m_Signature)) return Fail(402, "not paid");
 			if (!u.Done.Add("receipt." + order)) return Fail(409, "receipt used");
-			if (u.Count(Month()) + s.m_PriceNum > PayLimit(u)) return Fail(400, "over the monthly pay limit");
+			if (OverPayLimit(u, s.m_PriceNum)) return Fail(400, "over the monthly pay limit");
 			u.Add(Month(), s.m_PriceNum);
 			u.PaidYen += s.m_PriceNum;
 			Give(u, 2, 6001, s.m_ItemNum, s.m_ItemName, "evoluta");
 			return Ok((byte)0);
-		}
-
-		/// <summary>
-		/// Whether the billing stand-in (Soomla's StoreInventory, in this process) reports the receipt
-		/// as paid. A server run alone, or a stand-in with no such record, has no paid purchase.
-		/// </summary>
-		static bool ReceiptPaid(VerifyFormat v)
-		{
-			var paid = typeof(Soomla.Store.StoreInventory).GetMethod("IsPaid", BindingFlags.Public | BindingFlags.Static);
-			return paid != null && (bool)paid.Invoke(null, new object[] { v.m_JSON, v.m_Signature });
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace GameServer
 		FriendData FriendData(Friendship f, User other)
 		{
 			return new FriendData { m_FriendDataMasterID = f.Id, m_NickName = other.NickName, m_IdolRank = IdolRank(other), m_SocialID = other.SocialId,
-				m_Message = "", m_LastPlayDays = "0", m_Accessory = Model(other.Equip[3] < 0 ? other.Equip[0] : other.Equip[3]), m_AccessoryLevel = Level(other, other.Equip[3]),
+				m_Message = "", m_LastPlayDays = "0", m_Accessory = Model(Shown(other)), m_AccessoryLevel = Level(other, other.Equip[3]),
 				m_Upperbody = Model(other.Equip[1]), m_UpperbodyLevel = Level(other, other.Equip[1]), m_Underbody = Model(other.Equip[2]),
 				m_UnderbodyLevel = Level(other, other.Equip[2]), m_VoiceData = Voice(other.EquipVoice) };
 		}
@@ -129,20 +129,17 @@ namespace GameServer
 				return Ok(LoginData(NewUser(name)));
 			});
 
-			m_Api["user/login.php"] = r =>
+			Auth("user/login.php", (r, u) =>
 			{
-				var u = ByToken(r.Str("token"));
-				if (u == null) return Fail(401, "unknown token");
 				if (u.Banned) return Fail(-u.Id, "banned");
 				// The device's own tutorial progress is kept too.
 				u.Tutorial.m_Dungeon |= r.Int("tutorial_dungeon") != 0;
 				u.Tutorial.m_IdolRankUp |= r.Int("tutorial_idolrankup") != 0;
 				u.Tutorial.m_Live |= r.Int("tutorial_live") != 0;
 				u.Tutorial.m_DungeonFloor01_10 = Math.Max(u.Tutorial.m_DungeonFloor01_10, r.Int("tutorial_dungeon_floor"));
-				Regen(u);
 				DailyLogin(u);
 				return Ok(LoginData(u));
-			};
+			});
 
 			Open("user/inheritUser.php", r =>
 			{

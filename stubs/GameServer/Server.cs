@@ -35,15 +35,10 @@ namespace GameServer
 
 	public partial class Server
 	{
-		/// <summary>The address of the Local server setting (DataPath.DevAPIServerAddress_Local).</summary>
-		public static string DefaultPrefix { get { return DataPath.DevAPIServerAddress_Local; } }
-
 		/// <summary>The folder holding catalogue.json and media/.</summary>
 		public string Root { get; private set; }
 		/// <summary>The prefix listened on, with its real port, once started.</summary>
 		public string Prefix { get; private set; }
-		/// <summary>Every request received, as "path?field=value&amp;...", for tests to look at.</summary>
-		public readonly List<string> Log = new List<string>();
 
 		readonly Dictionary<string, Func<Request, object>> m_Api = new Dictionary<string, Func<Request, object>>();
 		readonly object m_Lock = new object();
@@ -53,7 +48,7 @@ namespace GameServer
 		public Server(string root = null)
 		{
 			Root = root ?? FindRoot();
-			Catalogue = JsonDocument.Parse(File.ReadAllText(System.IO.Path.Combine(Root, "catalogue.json"))).RootElement;
+			m_Catalogue = JsonDocument.Parse(File.ReadAllText(System.IO.Path.Combine(Root, "catalogue.json"))).RootElement;
 			RegisterUser();
 			RegisterShop();
 			RegisterPlay();
@@ -74,12 +69,12 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Starts listening at a loopback prefix (default: the Local server address). Port 0 picks a
-		/// free port; Prefix then tells which.
+		/// Starts listening at a loopback prefix (default: the Local server address,
+		/// DataPath.DevAPIServerAddress_Local). Port 0 picks a free port; Prefix then tells which.
 		/// </summary>
 		public void Start(string prefix = null)
 		{
-			var uri = new Uri(prefix ?? DefaultPrefix);
+			var uri = new Uri(prefix ?? DataPath.DevAPIServerAddress_Local);
 			if (!uri.IsLoopback) throw new ArgumentException("The game server stand-in listens on loopback only: " + uri);
 			int port = uri.Port;
 			if (port == 0)
@@ -120,9 +115,8 @@ namespace GameServer
 				var body = new MemoryStream();
 				ctx.Request.InputStream.CopyTo(body);
 				string path = ctx.Request.Url.AbsolutePath;
+				while (path.Contains("//")) path = path.Replace("//", "/");   // some callers join with a doubled slash
 				path = path.StartsWith(m_BasePath) ? path.Substring(m_BasePath.Length) : path.TrimStart('/');
-				while (path.Contains("//")) path = path.Replace("//", "/");
-				path = path.TrimStart('/');
 				var r = new Request { Path = path, Body = body.ToArray(), Query = ctx.Request.QueryString };
 				byte[] reply; string type = "application/x-msgpack"; int status = 200;
 				lock (m_Lock)
@@ -132,8 +126,6 @@ namespace GameServer
 						var f = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(r.Body));
 						foreach (string k in f.AllKeys) if (k != null) r.Form[k] = f[k];
 					}
-					if (Log.Count >= 1000) Log.RemoveAt(0);
-					Log.Add(path + (r.Form.Count == 0 ? "" : "?" + string.Join("&", r.Form.Select(p => p.Key + "=" + p.Value))));
 					Func<Request, object> api;
 					string page = Page(r);
 					if (page != null) { reply = Encoding.UTF8.GetBytes(page); type = "text/html; charset=utf-8"; }
@@ -189,12 +181,18 @@ namespace GameServer
 
 		// ---- files ----
 
-		/// <summary>media/&lt;platform&gt;/&lt;name&gt;: the file media/&lt;name&gt;, whatever the platform.</summary>
-		byte[] Media(string path)
+		/// <summary>The rest of "first/&lt;platform&gt;/rest", whatever the platform, or null.</summary>
+		static string After(string path, string first)
 		{
 			var parts = path.Split('/');
-			if (parts.Length < 3 || parts[0] != "media" || parts.Any(p => p == ".." || p.Length == 0)) return null;
-			var file = System.IO.Path.Combine(Root, "media", string.Join("/", parts.Skip(2)));
+			return parts.Length < 3 || parts[0] != first || parts.Any(p => p == ".." || p.Length == 0) ? null : string.Join("/", parts.Skip(2));
+		}
+
+		/// <summary>media/&lt;platform&gt;/&lt;name&gt;: the file media/&lt;name&gt;.</summary>
+		byte[] Media(string path)
+		{
+			var rest = After(path, "media");
+			var file = rest == null ? null : System.IO.Path.Combine(Root, "media", rest);
 			return File.Exists(file) ? File.ReadAllBytes(file) : null;
 		}
 
@@ -204,11 +202,10 @@ namespace GameServer
 		/// </summary>
 		byte[] Bundle(string path)
 		{
-			var parts = path.Split('/');
-			if (parts.Length < 3 || parts[0] != "assetBundles" || parts.Any(p => p == ".." || p.Length == 0)) return null;
+			var rest = After(path, "assetBundles");
 			string dir = null;
-			for (var d = new DirectoryInfo(Root); d != null && dir == null; d = d.Parent)
-				if (Directory.Exists(System.IO.Path.Combine(d.FullName, "002_Lib", "Resources"))) dir = System.IO.Path.Combine(d.FullName, "002_Lib", "Resources", string.Join("/", parts.Skip(2)));
+			for (var d = new DirectoryInfo(Root); d != null && dir == null && rest != null; d = d.Parent)
+				if (Directory.Exists(System.IO.Path.Combine(d.FullName, "002_Lib", "Resources"))) dir = System.IO.Path.Combine(d.FullName, "002_Lib", "Resources", rest);
 			if (dir == null || !Directory.Exists(dir)) return null;
 			var mem = new MemoryStream();
 			using (var zip = new ZipArchive(mem, ZipArchiveMode.Create, true))

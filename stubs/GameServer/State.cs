@@ -29,7 +29,7 @@ namespace GameServer
 		public int[] Params = new int[4], AuditionCostume;                      // appeal, dance, acting, singer
 		public AuditionResult PendingResult;
 		public bool Resume, LoginBonusPending, ShareRewardTaken;
-		public int DungeonId, DungeonFloor, LoginDays, EquipVoice = 1, PaidYen, PaidYenMonth;
+		public int DungeonId, DungeonFloor, LoginDays, EquipVoice = 1, PaidYen;
 		public string LastLoginDay;
 		public Dictionary<int, int> BestFloor = new Dictionary<int, int>();
 		public HashSet<string> Done = new HashSet<string>();                    // one-time things: bought contents, rewards, serials, receipts
@@ -47,17 +47,23 @@ namespace GameServer
 	{
 		public readonly List<User> Users = new List<User>();
 		public readonly List<Friendship> Friends = new List<Friendship>();
-		/// <summary>The server's clock; a test may fix it.</summary>
-		public Func<DateTime> Clock = () => DateTime.Now;
-		public JsonElement Catalogue { get; private set; }
+		readonly JsonElement m_Catalogue;
 		int m_NextFriendId = 1;
 
 		static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions { IncludeFields = true };
 
-		JsonElement Cat(string name) { return Catalogue.GetProperty(name); }
+		static DateTime Clock() { return DateTime.Now; }
+		JsonElement Cat(string name) { return m_Catalogue.GetProperty(name); }
 		IEnumerable<JsonElement> List(string name) { return Cat(name).EnumerateArray(); }
+		/// <summary>The entry of a catalogue list whose field key is id, or null.</summary>
+		static JsonElement? Find(JsonElement list, string key, int id)
+		{
+			foreach (var e in list.EnumerateArray()) if (I(e, key) == id) return e;
+			return null;
+		}
 		static int I(JsonElement e, string name) { JsonElement v; return e.TryGetProperty(name, out v) ? v.GetInt32() : 0; }
 		static string S(JsonElement e, string name) { JsonElement v; return e.TryGetProperty(name, out v) ? v.GetString() : ""; }
+		static int[] Ints(JsonElement e) { return e.EnumerateArray().Select(x => x.GetInt32()).ToArray(); }
 
 		/// <summary>
 		/// Makes a game class from a catalogue entry: each property sets the field of that name,
@@ -120,7 +126,7 @@ namespace GameServer
 			u.Stamina = I(n, "stamina"); u.FreePoint = I(n, "freePoint"); u.PaidPoint = I(n, "paidPoint"); u.Money = I(n, "money");
 			u.StaminaTickets = I(n, "staminaTickets"); u.ReviveTickets = I(n, "reviveTickets");
 			u.LastUseStamina = Clock();
-			foreach (var c in n.GetProperty("costumes").EnumerateArray()) GiveCostume(u, c.GetInt32());
+			foreach (int c in Ints(n.GetProperty("costumes"))) GiveCostume(u, c);
 			Users.Add(u);
 			return u;
 		}
@@ -135,11 +141,13 @@ namespace GameServer
 		int VipRank(User u) { return RankOf(Cat("vipRankExp"), u.VipExp) - 1; }
 		int NextVipExp(User u)
 		{
-			var t = Cat("vipRankExp").EnumerateArray().Select(x => x.GetInt32()).ToList();
+			var t = Ints(Cat("vipRankExp"));
 			return t.FirstOrDefault(x => x > u.VipExp, t.Last());
 		}
 		int StaminaMax(User u) { return 20 + 2 * (IdolRank(u) - 1); }
 		int FriendCapacity(User u) { return Cat("friendCapacity").GetInt32() + u.AddFriendCapacity; }
+		/// <summary>The costume shown for a player: the accessory, or the head when there is none.</summary>
+		static int Shown(User u) { return u.Equip[3] < 0 ? u.Equip[0] : u.Equip[3]; }
 
 		/// <summary>Stamina comes back one point every staminaMinutes, up to the maximum.</summary>
 		void Regen(User u)
@@ -154,16 +162,8 @@ namespace GameServer
 
 		// ---- costumes and items ----
 
-		JsonElement? Costume(int id)
-		{
-			foreach (var c in List("costumes")) if (I(c, "id") == id) return c;
-			return null;
-		}
-		JsonElement? Item(int id)
-		{
-			foreach (var c in List("items")) if (I(c, "id") == id) return c;
-			return null;
-		}
+		JsonElement? Costume(int id) { return Find(Cat("costumes"), "id", id); }
+		JsonElement? Item(int id) { return Find(Cat("items"), "id", id); }
 		static int Part(int id) { return id / 1000 - 1; }   // 0 head, 1 upper, 2 under, 3 accessory
 		int Level(User u, int id) { int[] c; return u.Costumes.TryGetValue(id, out c) ? c[0] : 0; }
 		/// <summary>A stat grows by a tenth for each level past the first.</summary>
@@ -177,14 +177,15 @@ namespace GameServer
 			return before;
 		}
 
-		CostumeData CostumeData(User u, int id)
+		/// <summary>A costume with its stats at the given level (default: the user's, at least 1).</summary>
+		CostumeData CostumeData(User u, int id, int level = 0)
 		{
 			var d = new CostumeData();
 			d.ResetParams();
 			d.m_CostumeID = id;
 			var c = Costume(id);
 			if (c == null) return d;
-			int level = Math.Max(1, Level(u, id));
+			if (level <= 0) level = Math.Max(1, Level(u, id));
 			d.m_FileName = S(c.Value, "file"); d.m_ItemName = S(c.Value, "name"); d.m_Rarity = I(c.Value, "rarity");
 			d.m_HP = Stat(c.Value, "hp", level); d.m_ATK = Stat(c.Value, "atk", level); d.m_DEF = Stat(c.Value, "def", level);
 			return d;
@@ -196,11 +197,7 @@ namespace GameServer
 			return new CostumeModelInfo { m_CostumeID = id, m_FileName = c == null ? "" : S(c.Value, "file") };
 		}
 
-		JsonElement? Skill(int id)
-		{
-			foreach (var s in List("skills")) if (I(s, "m_SkillID") == id) return s;
-			return null;
-		}
+		JsonElement? Skill(int id) { return Find(Cat("skills"), "m_SkillID", id); }
 		int SkillOf(int costumeId) { var c = Costume(costumeId); return c == null ? 0 : I(c.Value, "skill"); }
 		SkillInfo SkillInfo(int costumeId)
 		{
@@ -214,14 +211,9 @@ namespace GameServer
 		/// <summary>The costume detail (a MonoBehaviour in the game): sent as a map with its field names.</summary>
 		Dictionary<string, object> CostumeDetail(User u, int id, int level = 0)
 		{
-			var d = CostumeData(u, id);
+			var d = CostumeData(u, id, level);
 			int[] owned;
 			u.Costumes.TryGetValue(id, out owned);
-			if (level > 0 && Costume(id) != null)
-			{
-				var c = Costume(id).Value;
-				d.m_HP = Stat(c, "hp", level); d.m_ATK = Stat(c, "atk", level); d.m_DEF = Stat(c, "def", level);
-			}
 			return new Dictionary<string, object> {
 				["m_ItemID"] = id, ["m_PartType"] = Part(id), ["m_FileName"] = d.m_FileName, ["m_ItemName"] = d.m_ItemName,
 				["m_Level"] = level > 0 ? level : Math.Max(1, Level(u, id)), ["m_Rarity"] = d.m_Rarity, ["m_HP"] = d.m_HP, ["m_ATK"] = d.m_ATK,
@@ -243,11 +235,6 @@ namespace GameServer
 				default: u.Add("item." + id, num); break;
 			}
 			u.History.Insert(0, new ItemData { m_ItemID = id, m_ItemName = name, m_ItemType = type, m_FileName = file, m_ItemNum = num, m_GetDate = Now() });
-		}
-
-		void GiveItem(User u, JsonElement item, int num)
-		{
-			Give(u, I(item, "type"), I(item, "id"), num, S(item, "name"), S(item, "file"));
 		}
 
 		/// <summary>Puts an item in the present box (received later with present/getPresent.php).</summary>

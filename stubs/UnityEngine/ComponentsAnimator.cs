@@ -11,8 +11,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+	public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1 }
+	public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
 	public class AnimatorControllerParameter
@@ -44,7 +44,6 @@ namespace UnityEngine
 
 	public abstract class StateMachineBehaviour : Object
 	{
-		internal int m_LayerIndex;
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
@@ -67,16 +66,7 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
 		// The clip that plays in place of the base controller's clip of that name.
-		public AnimationClip this[string name]
-		{
-			get
-			{
-				if (m_Overrides.TryGetValue(name, out AnimationClip clip)) return clip;
-				foreach (AnimationClip c in BaseClips()) if (c != null && c.name == name) return c;
-				return null;
-			}
-			set { m_Overrides[name] = value; }
-		}
+		public AnimationClip this[string name] { set { m_Overrides[name] = value; } }
 
 		AnimationClip[] BaseClips() { return runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : new AnimationClip[0]; }
 		internal override AnimationClip[] GetClips()
@@ -171,7 +161,6 @@ namespace UnityEngine
 		}
 
 		// ---- playing states ----
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Start(layer, stateName, 0, normalizedTime, 0f); }
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Start(layer, null, stateNameHash, normalizedTime, 0f); }
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
@@ -241,11 +230,11 @@ namespace UnityEngine
 
 		void Notify(int kind, State s, int layerIndex)
 		{
-			if (m_Behaviours == null) return;
+			if (m_Behaviours == null || layerIndex != 0) return;   // behaviours are added on layer 0
 			AnimatorStateInfo info = Info(s);
 			foreach (StateMachineBehaviour b in m_Behaviours.ToArray())
 			{
-				if (b.m_LayerIndex != layerIndex || !b) continue;
+				if (!b) continue;
 				if (kind == 0) b.OnStateEnter(this, info, layerIndex);
 				else if (kind == 1) b.OnStateUpdate(this, info, layerIndex);
 				else b.OnStateExit(this, info, layerIndex);

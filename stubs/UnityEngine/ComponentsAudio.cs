@@ -30,7 +30,7 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool isPlaying { get { return m_Playing; } }
-		public float time { get { return m_Time; } set { m_Time = value < 0f ? 0f : value; } }
+		public float time { get { return m_Time; } }
 
 		public void Play()
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics types: Collider family, Rigidbody, Collision, SpringJoint,
 // PhysicMaterial, ForceMode, and the per-frame overlap step (PhysicsStandIn).
 // No force is simulated: a Rigidbody keeps the values the code gives it. Colliders report overlaps of their
-// world bounds (from the transform and their size fields) as trigger or collision messages, with the engine's
+// world bounds (from the transform and their shape) as trigger or collision messages, with the engine's
 // rules: a pair reports only if one side has a Rigidbody (a collision needs a non-kinematic one), a trigger
 // on either side makes it a trigger pair, and nothing is reported for a collider that is disabled or gone.
 using System;
@@ -10,20 +10,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Acceleration = 5 }
 
-	public class PhysicMaterial : Object
-	{
-		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { this.name = name; }
-	}
+	public class PhysicMaterial : Object { }
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
-		public Bounds bounds { get { WorldBox(out Vector3 min, out Vector3 max); return new Bounds((min + max) * 0.5f, max - min); } }
 
 		internal virtual void LocalBox(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.zero; }
 
@@ -42,25 +37,22 @@ namespace UnityEngine
 		internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
 	}
 
+	// the game sets neither box nor sphere: they keep the engine's default size, centred on the object
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-		internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; }
+		public Vector3 center { get; }
+		internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = Vector3.one; }
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
 		internal override void WorldBox(out Vector3 min, out Vector3 max)
 		{
 			Transform t = transform;
 			Vector3 s = Abs(t.lossyScale);
-			Vector3 wc = t.position + t.rotation * Vector3.Scale(t.lossyScale, center);
-			float r = radius * Math.Max(s.x, Math.Max(s.y, s.z));
-			min = wc - new Vector3(r, r, r);
-			max = wc + new Vector3(r, r, r);
+			float r = 0.5f * Math.Max(s.x, Math.Max(s.y, s.z));
+			min = t.position - new Vector3(r, r, r);
+			max = t.position + new Vector3(r, r, r);
 		}
 	}
 
@@ -110,11 +102,9 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public GameObject gameObject { get { return rigidbody ? rigidbody.gameObject : collider ? collider.gameObject : null; } }
-		public Transform transform { get { GameObject go = gameObject; return go ? go.transform : null; } }
+		internal Collider m_Collider;
+		internal Rigidbody m_Rigidbody;
+		public GameObject gameObject { get { return m_Rigidbody ? m_Rigidbody.gameObject : m_Collider ? m_Collider.gameObject : null; } }
 	}
 
 	internal static class PhysicsStandIn
@@ -181,13 +171,7 @@ namespace UnityEngine
 		static void Tell(Collider self, Collider other, bool trigger, string phase)
 		{
 			if (!self || !other) return;
-			object arg = other;
-			if (!trigger)
-			{
-				Rigidbody ob = other.GetComponentInParent<Rigidbody>(), sb = self.GetComponentInParent<Rigidbody>();
-				Vector3 v = (sb ? sb.velocity : Vector3.zero) - (ob ? ob.velocity : Vector3.zero);
-				arg = new Collision { collider = other, rigidbody = ob, relativeVelocity = v };
-			}
+			object arg = trigger ? (object)other : new Collision { m_Collider = other, m_Rigidbody = other.GetComponentInParent<Rigidbody>() };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			GameObject target = self.gameObject;
 			target.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);

@@ -1,21 +1,21 @@
 // Stand-in for the Unity engine's rendering types: Renderer family, Material, Shader, textures, Sprite, Mesh,
 // MeshFilter, Camera, Light, TextMesh, Font, ParticleSystem and the UnityEngine.Rendering enums.
-// Nothing is drawn: these keep the values the code gives them. Camera projects with a real perspective or
-// orthographic projection over the screen (or its target texture), and a ParticleSystem counts the particles
+// Nothing is drawn: these keep the values the code gives them. Camera projects with a real perspective
+// projection over the screen (or its target texture), and a ParticleSystem counts the particles
 // that a nominal emitter (10 a second, each living 5 seconds) would have alive.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-	public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
+	public enum ShadowCastingMode { Off = 0, On = 1 }
+	public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1 }
 }
 
 namespace UnityEngine
 {
-	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum LightType { Directional = 1, Point = 2 }
+	public enum TextAnchor { MiddleCenter = 4 }
 
 	public class Shader : Object
 	{
@@ -50,17 +50,15 @@ namespace UnityEngine
 
 		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { SetTexture("_MainTex", value); } }
 
 		T Get<T>(string key, T fallback) { return key != null && m_Values.TryGetValue(key, out object v) && v is T t ? t : fallback; }
 		void Set(string key, object value) { if (key != null) m_Values[key] = value; }
 
 		public void SetFloat(string name, float value) { Set(name, value); }
-		public float GetFloat(string name) { return Get(name, 0f); }
 		public void SetColor(string name, Color value) { Set(name, value); }
 		public Color GetColor(string name) { return Get(name, name == "_Color" ? Color.white : default(Color)); }
 		public void SetTexture(string name, Texture value) { Set(name, value); }
-		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { Set(name + "_ST.offset", value); }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
 	}
@@ -80,8 +78,7 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		internal RenderTexture() { }
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-		public int depth { get; set; }
+		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }   // no depth buffer to make
 	}
 
 	public class Sprite : Object
@@ -101,7 +98,7 @@ namespace UnityEngine
 	{
 		Mesh m_Mesh;
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-		public Mesh mesh { get { return m_Mesh ? m_Mesh : (m_Mesh = new Mesh { name = name }); } set { m_Mesh = value; } }
+		public Mesh mesh { get { return m_Mesh ? m_Mesh : (m_Mesh = new Mesh { name = name }); } }
 	}
 
 	public class Renderer : Component
@@ -149,11 +146,7 @@ namespace UnityEngine
 				m_Materials = mats;
 			}
 		}
-		public Material[] materials
-		{
-			get { m_Materials = Array.ConvertAll(Shared(), Own); return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
-		}
+		public Material[] materials { get { m_Materials = Array.ConvertAll(Shared(), Own); return (Material[])m_Materials.Clone(); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -174,25 +167,13 @@ namespace UnityEngine
 		public float time { get; set; } = 5f;
 	}
 
+	// the game sets neither field of view nor projection: the engine's default perspective camera
 	public class Camera : Behaviour
 	{
-		public float fieldOfView { get; set; } = 60f;
-		public bool orthographic { get; set; }
+		public float fieldOfView { get; } = 60f;
+		public bool orthographic { get; }
 		public float orthographicSize { get; set; } = 5f;
 		public RenderTexture targetTexture { get; set; }
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (GameObject go in Engine.AllGameObjects)
-				{
-					if (!go || !go.activeInHierarchy || !go.CompareTag("MainCamera")) continue;
-					foreach (Camera c in go.GetComponents<Camera>()) if (c && c.enabled) return c;
-				}
-				return null;
-			}
-		}
 
 		float PixelWidth { get { return targetTexture ? targetTexture.width : Screen.width; } }
 		float PixelHeight { get { return targetTexture ? targetTexture.height : Screen.height; } }
@@ -203,7 +184,7 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 v = Quaternion.Inverse(t.rotation) * (position - t.position);
 			float z = Math.Abs(v.z) < 1e-6f ? 1e-6f : v.z;
-			HalfView(orthographic ? 1f : z, out float hw, out float hh);
+			HalfView(z, out float hw, out float hh);
 			return new Vector3((v.x / hw + 1f) * 0.5f * PixelWidth, (v.y / hh + 1f) * 0.5f * PixelHeight, v.z);
 		}
 
@@ -211,16 +192,16 @@ namespace UnityEngine
 		{
 			Transform t = transform;
 			float w = PixelWidth, h = PixelHeight;
-			HalfView(orthographic ? 1f : position.z, out float hw, out float hh);
+			HalfView(position.z, out float hw, out float hh);
 			float nx = w > 0 ? position.x / w * 2f - 1f : 0f, ny = h > 0 ? position.y / h * 2f - 1f : 0f;
 			return t.position + t.rotation * new Vector3(nx * hw, ny * hh, position.z);
 		}
 
-		// Half the width and height of the view at the given distance (the same at any distance when orthographic).
+		// Half the width and height of the view at the given distance.
 		void HalfView(float distance, out float halfWidth, out float halfHeight)
 		{
 			float w = PixelWidth, h = PixelHeight;
-			halfHeight = orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+			halfHeight = distance * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
 			halfWidth = halfHeight * (h > 0 ? w / h : 1f);
 		}
 	}
@@ -236,9 +217,7 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		Material m_Material;
-		public Font() { }
-		public Font(string name) { this.name = name; }
-		public Material material { get { return m_Material ? m_Material : (m_Material = new Material { name = "Font Material" }); } set { m_Material = value; } }
+		public Material material { get { return m_Material ? m_Material : (m_Material = new Material { name = "Font Material" }); } }
 	}
 
 	[RequireComponent(typeof(MeshRenderer))]
@@ -258,7 +237,6 @@ namespace UnityEngine
 		float m_Now, m_From, m_To;
 		bool m_Playing, m_Awoken;
 
-		public bool isPlaying { get { return m_Playing; } }
 		public int particleCount
 		{
 			get
@@ -268,7 +246,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Play(bool withChildren = true) { Each(withChildren, p => { p.m_Awoken = true; if (!p.m_Playing) { p.m_Playing = true; p.m_From = p.m_Now; } }); }
 		public void Stop(bool withChildren = true) { Each(withChildren, p => { p.m_Awoken = true; if (p.m_Playing) { p.m_Playing = false; p.m_To = p.m_Now; } }); }
 		public void Clear(bool withChildren = true) { Each(withChildren, p => { p.m_From = p.m_Now; if (!p.m_Playing) p.m_To = p.m_Now; }); }
 

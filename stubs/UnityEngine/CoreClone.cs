@@ -23,7 +23,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, bool> s_Flat = new Dictionary<Type, bool>();
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Action<Transform> place)
+		internal static Object Instantiate(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(new RefEq());
@@ -42,8 +42,6 @@ namespace UnityEngine
 				GameObject root = CloneTree(src, map, pairs);
 				root.name = src.name + "(Clone)";
 				foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
-				if (parent != null) root.transform.SetParent(parent, worldStays);
-				place?.Invoke(root.transform);
 				foreach (var p in pairs) Engine.Attach(p.Value);
 				return (Object)map[original];
 			}

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Root;
-		internal string m_MethodName;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
 		internal int m_WaitFrame, m_WaitStamp;
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	// the engine runs these as nested enumerators: MoveNext answers keepWaiting
 	public abstract class CustomYieldInstruction : IEnumerator
@@ -37,12 +34,6 @@ namespace UnityEngine
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public void Reset() { }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_Until;
-		public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until - Engine.TimeEpsilon; } }
 	}
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
@@ -63,20 +54,17 @@ namespace UnityEngine
 		internal float m_Progress;
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_Progress; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	internal static class CoreCoroutines
 	{
-		internal enum Phase { Fixed, Update, EndOfFrame }
+		internal enum Phase { Update, EndOfFrame }
 		static readonly List<Coroutine> s_Running = new List<Coroutine>();
 		static int s_Stamp;
-		static readonly Dictionary<Type, PropertyInfo> s_IsDone = new Dictionary<Type, PropertyInfo>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			var c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+			var c = new Coroutine { m_Owner = owner, m_Root = routine };
 			c.m_Stack.Push(routine);
 			s_Running.Add(c);
 			Step(c);
@@ -131,27 +119,12 @@ namespace UnityEngine
 		static bool Ready(Coroutine c, Phase phase)
 		{
 			object w = c.m_Wait;
-			if (w is WaitForFixedUpdate) return phase == Phase.Fixed && c.m_WaitStamp < s_Stamp;
 			if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame && c.m_WaitStamp < s_Stamp;
 			if (phase != Phase.Update) return false;
 			if (w is Coroutine other) return other.m_Done;
 			if (w is AsyncOperation op) return op.isDone;
 			if (w is WaitForSeconds) return c.m_WaitFrame < Time.frameCount && Time.time >= c.m_WaitUntil - Engine.TimeEpsilon;
-			PropertyInfo isDone = w == null ? null : IsDoneOf(w.GetType());
-			if (isDone != null) return (bool)isDone.GetValue(w, null);
 			return c.m_WaitFrame < Time.frameCount;   // null and anything else: the next frame
-		}
-
-		// WWW and the like: any object with a public bool isDone waits until it is true
-		static PropertyInfo IsDoneOf(Type t)
-		{
-			if (!s_IsDone.TryGetValue(t, out PropertyInfo p))
-			{
-				p = t.GetProperty("isDone", BindingFlags.Public | BindingFlags.Instance);
-				if (p != null && p.PropertyType != typeof(bool)) p = null;
-				s_IsDone[t] = p;
-			}
-			return p;
 		}
 	}
 }

@@ -5,9 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
 	public class Object
@@ -16,8 +13,6 @@ namespace UnityEngine
 		readonly int m_InstanceId = ++s_NextId;
 		string m_Name = "";
 		internal bool m_Destroyed;
-
-		public HideFlags hideFlags { get; set; }
 
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return m_Name; }
@@ -38,34 +33,7 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return CoreClone.Instantiate(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return CoreClone.Instantiate(original, parent, instantiateInWorldSpace, null);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return CoreClone.Instantiate(original, null, true, t => { t.position = position; t.rotation = rotation; });
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return CoreClone.Instantiate(original, parent, true, t => { t.position = position; t.rotation = rotation; });
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)CoreClone.Instantiate(original); }
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj, float t = 0f)

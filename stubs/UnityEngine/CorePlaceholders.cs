@@ -28,8 +28,7 @@ namespace UnityEngine
 			if (concrete.IsDefined(typeof(DisallowMultipleComponent), true) && go.m_Components.Any(concrete.IsInstanceOfType))
 				return null;
 			foreach (RequireComponent rc in concrete.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && !go.m_Components.Any(req.IsInstanceOfType)) Add(go, req, fill);
+				if (rc.m_Type != null && !go.m_Components.Any(rc.m_Type.IsInstanceOfType)) Add(go, rc.m_Type, fill);
 
 			Component c;
 			try { c = (Component)Activator.CreateInstance(concrete, true); }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: object registry, callbacks in the engine's order, simulated time,
-// Destroy at the end of the frame, Invoke, and the scene table. Engine is the stand-in's own control (not a Unity API).
+// Destroy at the end of the frame, and the scene table. Engine is the stand-in's own control (not a Unity API).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,19 +14,15 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta, s_FixedTime, s_LevelLoadTime, s_TimeScale = 1f;
+		internal static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta, s_FixedTime, s_TimeScale = 1f;
 		internal static int s_FrameCount;
 		internal static bool s_InFixed;
 
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
 		public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-		public static float unscaledTime { get { return s_Unscaled; } }
 		public static float realtimeSinceStartup { get { return s_Unscaled; } }   // simulated, like the rest
-		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-		public static float fixedTime { get { return s_FixedTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float smoothDeltaTime { get { return s_Delta; } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale
 		{
@@ -37,7 +33,7 @@ namespace UnityEngine
 
 	public static class Engine
 	{
-		public const float FrameStep = 1f / 30f;
+		internal const float FrameStep = 1f / 30f;
 		internal const float TimeEpsilon = 1e-4f;   // float sums of the step must not cost a frame
 
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -61,11 +57,7 @@ namespace UnityEngine
 			get { if (s_Persistent == null) s_Persistent = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistent"); Directory.CreateDirectory(s_Persistent); return s_Persistent; }
 			set { s_Persistent = value; }
 		}
-		public static string ResourcesPath
-		{
-			get { return s_Resources ?? (s_Resources = FindUp(Path.Combine("002_Lib", "Resources"))); }
-			set { s_Resources = value; }
-		}
+		internal static string ResourcesPath { get { return s_Resources ?? (s_Resources = FindUp(Path.Combine("002_Lib", "Resources"))); } }
 		static string FindUp(string rel)
 		{
 			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
@@ -94,12 +86,10 @@ namespace UnityEngine
 		{
 			string name = s_PendingScene; AsyncOperation op = s_PendingOp;
 			if (name == null) return;
-			if (op != null && !op.allowSceneActivation) { op.m_Progress = 0.9f; return; }
 			s_PendingScene = null; s_PendingOp = null;
 			foreach (GameObject go in s_Objects.ToArray())
 				if (go.transform.m_Parent == null && !go.m_DontDestroyOnLoad && !go.m_Destroyed) DestroyNow(go);
 			s_ActiveScene = name;
-			Time.s_LevelLoadTime = Time.s_Time;
 			BeginDefer();
 			try { s_Scenes[name](); }
 			catch (Exception e) { LogException(e); }
@@ -108,7 +98,7 @@ namespace UnityEngine
 		}
 
 		// ---- frame loop ----
-		// one frame: Start, FixedUpdate (+physics), Update, Invoke, coroutines, IEngineTick, LateUpdate, end-of-frame
+		// one frame: Start, FixedUpdate (+physics), Update, coroutines, IEngineTick, LateUpdate, end-of-frame
 		// coroutines, then the Destroy calls that are due and a scene load that was asked for
 		public static void Frame()
 		{
@@ -130,14 +120,13 @@ namespace UnityEngine
 					s_FixedAccumulator -= Time.fixedDeltaTime;
 					Time.s_FixedTime += Time.fixedDeltaTime;
 					Time.s_InFixed = true;
-					try { CallAll("FixedUpdate"); CoreCoroutines.Resume(CoreCoroutines.Phase.Fixed); }
+					try { CallAll("FixedUpdate"); }
 					finally { Time.s_InFixed = false; }
 				}
 				if (s_FixedAccumulator > Time.fixedDeltaTime) s_FixedAccumulator = 0f;
 				try { PhysicsStandIn.Step(); } catch (Exception e) { LogException(e); }
 
 				CallAll("Update");
-				RunInvokes();
 				WWW.WaitPending();
 				CoreCoroutines.Resume(CoreCoroutines.Phase.Update);
 				foreach (Component c in s_Ticks.ToArray())
@@ -159,10 +148,10 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Ticks.Clear(); s_DestroyQueue.Clear(); s_Invokes.Clear();
+			s_Objects.Clear(); s_Behaviours.Clear(); s_Ticks.Clear(); s_DestroyQueue.Clear();
 			CoreCoroutines.Clear();
 			s_PendingScene = null; s_PendingOp = null; s_Deferred = null; s_ActiveScene = "";
-			Time.s_Time = Time.s_Unscaled = Time.s_Delta = Time.s_UnscaledDelta = Time.s_FixedTime = Time.s_LevelLoadTime = 0f;
+			Time.s_Time = Time.s_Unscaled = Time.s_Delta = Time.s_UnscaledDelta = Time.s_FixedTime = 0f;
 			Time.s_FrameCount = 0; Time.s_TimeScale = 1f; Time.fixedDeltaTime = 0.02f; s_FixedAccumulator = 0f;
 		}
 
@@ -171,7 +160,7 @@ namespace UnityEngine
 			mb.m_Started = true;
 			MethodInfo m = FindMethod(mb.GetType(), "Start", 0);
 			if (m != null && Call(mb, m, null) is IEnumerator routine && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
-				CoreCoroutines.Start(mb, routine, null);
+				CoreCoroutines.Start(mb, routine);
 		}
 
 		static void CallAll(string callback)
@@ -278,7 +267,6 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb)
 			{
 				CoreCoroutines.Stop(mb, r => true);
-				CancelInvoke(mb, null);
 				if (mb.m_Awoken) CallByName(mb, "OnDestroy");
 				s_Behaviours.Remove(mb);
 			}
@@ -286,37 +274,16 @@ namespace UnityEngine
 			c.m_Destroyed = true;
 		}
 
-		// ---- Invoke ----
-		sealed class Invocation { public MonoBehaviour Owner; public string Method; public float Due, Rate; }
-		static readonly List<Invocation> s_Invokes = new List<Invocation>();
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate)
-		{
-			s_Invokes.Add(new Invocation { Owner = mb, Method = method, Due = Time.s_Time + time, Rate = rate });
-		}
-		internal static void CancelInvoke(MonoBehaviour mb, string method) { s_Invokes.RemoveAll(i => i.Owner == (object)mb && (method == null || i.Method == method)); }
-		internal static bool IsInvoking(MonoBehaviour mb, string method) { return s_Invokes.Any(i => i.Owner == (object)mb && (method == null || i.Method == method)); }
-		static void RunInvokes()
-		{
-			foreach (Invocation i in s_Invokes.ToArray())
-			{
-				if (i.Due > Time.s_Time + TimeEpsilon || !s_Invokes.Contains(i)) continue;
-				if (i.Rate > 0f) i.Due += i.Rate; else s_Invokes.Remove(i);
-				if (i.Owner.m_Destroyed || !i.Owner.gameObject.activeInHierarchy) continue;
-				MethodInfo m = FindMethod(i.Owner.GetType(), i.Method, 0);
-				if (m != null) Call(i.Owner, m, null); else LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Method + " couldn't be called.");
-			}
-		}
-
 		// ---- reflection ----
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
-		// an instance method of the type or a base type (private ones included) with the given parameter count (-1: any)
+		// an instance method of the type or a base type (private ones included) with the given parameter count
 		internal static MethodInfo FindMethod(Type type, string name, int argc)
 		{
 			var key = (type, name, argc);
 			if (s_Methods.TryGetValue(key, out MethodInfo found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition && (argc < 0 || m.GetParameters().Length == argc));
+					.FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == argc);
 			return s_Methods[key] = found;
 		}
 		static void CallByName(MonoBehaviour mb, string name) { MethodInfo m = FindMethod(mb.GetType(), name, 0); if (m != null) Call(mb, m, null); }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's assets: Resources (files under Engine.ResourcesPath), TextAsset, AssetBundle (a
-// folder of files, or a zip archive of one), AssetBundleRequest and Caching (the download cache folder).
+// folder of files, or a zip archive of one) and Caching (the download cache folder).
 // Text assets are read for real; art (sprites, textures, prefabs, sounds, controllers ...) is a blank placeholder.
 using System;
 using System.Collections.Generic;
@@ -57,13 +57,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class AssetBundleRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset { get { return m_Asset; } }
-		public Object[] allAssets { get { return ReferenceEquals(m_Asset, null) ? new Object[0] : new[] { m_Asset }; } }
-	}
-
 	public sealed class AssetBundle : Object
 	{
 		static readonly Dictionary<string, AssetBundle> s_Open = new Dictionary<string, AssetBundle>(StringComparer.Ordinal);
@@ -73,8 +66,7 @@ namespace UnityEngine
 
 		internal AssetBundle() { }
 
-		public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0); }
-		public static AssetBundle LoadFromFile(string path, uint crc)
+		public static AssetBundle LoadFromFile(string path)
 		{
 			string full = Path.GetFullPath(path);
 			if (s_Open.ContainsKey(full))
@@ -92,8 +84,7 @@ namespace UnityEngine
 			return bundle;
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, 0); }
-		public static AssetBundle LoadFromMemory(byte[] binary, uint crc)
+		public static AssetBundle LoadFromMemory(byte[] binary)
 		{
 			AssetBundle bundle = binary == null ? null : FromArchive(binary);
 			if (bundle == null) Debug.LogError("Failed to decompress data for the AssetBundle 'Memory'.");
@@ -124,13 +115,6 @@ namespace UnityEngine
 			return s_Open.Keys.Any(k => k.StartsWith(prefix, StringComparison.Ordinal));
 		}
 
-		public Object mainAsset { get { return LoadAsset(name, typeof(Object)); } }
-
-		public bool Contains(string name) { return Entry(name) != null; }
-		public string[] GetAllAssetNames() { return m_Entries.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
-
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public Object LoadAsset(string name, Type type)
 		{
 			if (m_Entries == null) { Debug.LogError("AssetBundle has been unloaded"); return null; }
@@ -142,13 +126,6 @@ namespace UnityEngine
 			Object asset = IOAssets.Make(type, Path.GetFileNameWithoutExtension(name ?? ""), read);
 			if (!ReferenceEquals(asset, null)) m_Assets[key] = asset;
 			return asset;
-		}
-
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type)
-		{
-			return new AssetBundleRequest { m_Asset = LoadAsset(name, type), m_IsDone = true, m_Progress = 1f };
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's WWW and WWWForm: real HTTP through System.Net.Http (GET, form POST, raw POST with
-// headers), file:// reads, and LoadFromCacheOrDownload into Caching's folder.
+// Stand-in for the Unity engine's WWW and WWWForm: real HTTP through System.Net.Http (GET, form POST, raw POST),
+// file:// reads, and LoadFromCacheOrDownload into Caching's folder.
 // The request runs on its own and isDone flips when it ends. A coroutine that yields the WWW waits for the reply
 // inside that frame, so simulated time does not pass while the reply travels.
 // Only loopback hosts are contacted (this stand-in must not reach any other address): others fail as unreachable.
@@ -26,26 +26,21 @@ namespace UnityEngine
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		Task m_Task;
 		volatile bool m_Done;
-		float m_Progress;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		Encoding m_Charset = Encoding.UTF8;
-		readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		AssetBundle m_Bundle;
 
-		public WWW(string url) : this(url, null, null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null, null) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, null) { }
+		public WWW(string url) : this(url, null, null) { }
+		public WWW(string url, WWWForm form) : this(url, form.data, null) { }
+		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
+		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
-			string file = Path.Combine(Caching.Folder, Uri.EscapeDataString(url ?? "") + "." + version);
-			return new WWW(url, null, null, file);
+			return new WWW(url, null, Path.Combine(Caching.Folder, Uri.EscapeDataString(url ?? "") + "." + version));
 		}
 
-		WWW(string url, byte[] postData, Dictionary<string, string> headers, string cacheFile)
+		WWW(string url, byte[] postData, string cacheFile)
 		{
 			m_Url = url;
 			m_CacheFile = cacheFile;
@@ -61,13 +56,13 @@ namespace UnityEngine
 			else if (!uri.IsLoopback) End(null, "Cannot connect to destination host");
 			else
 			{
-				m_Task = Send(uri, postData, headers);
+				m_Task = Send(uri, postData);
 				lock (s_Pending) s_Pending.Add(m_Task);
 				m_Task.ContinueWith(t => { lock (s_Pending) s_Pending.Remove(t); });
 			}
 		}
 
-		async Task Send(Uri uri, byte[] postData, Dictionary<string, string> headers)
+		async Task Send(Uri uri, byte[] postData)
 		{
 			byte[] body = null; string error = null;
 			try
@@ -78,33 +73,15 @@ namespace UnityEngine
 					request.Content = new ByteArrayContent(postData);
 					request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
 				}
-				if (headers != null)
-					foreach (KeyValuePair<string, string> h in headers)
-					{
-						if (request.Content != null && h.Key.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
-						{
-							request.Content.Headers.Remove(h.Key);
-							request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-						}
-						else request.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					}
 				using (HttpResponseMessage response = await s_Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, m_Cancel.Token).ConfigureAwait(false))
 				{
 					int code = (int)response.StatusCode;
-					m_Headers["STATUS"] = "HTTP/" + response.Version + " " + code + " " + response.ReasonPhrase;
-					foreach (var h in response.Headers.Concat(response.Content.Headers)) m_Headers[h.Key] = string.Join(", ", h.Value);
 					string charset = response.Content.Headers.ContentType?.CharSet;
 					if (!string.IsNullOrEmpty(charset)) try { m_Charset = Encoding.GetEncoding(charset.Trim('"')); } catch (ArgumentException) { }
-					long? length = response.Content.Headers.ContentLength;
 					using (Stream stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false))
 					using (var buffer = new MemoryStream())
 					{
-						var chunk = new byte[16384];
-						for (int n; (n = await stream.ReadAsync(chunk, 0, chunk.Length, m_Cancel.Token).ConfigureAwait(false)) > 0;)
-						{
-							buffer.Write(chunk, 0, n);
-							if (length > 0) m_Progress = Math.Min(0.99f, (float)buffer.Length / length.Value);
-						}
+						await stream.CopyToAsync(buffer, 81920, m_Cancel.Token).ConfigureAwait(false);
 						body = buffer.ToArray();
 					}
 					if (code < 200 || code > 299) error = code + " " + response.ReasonPhrase;
@@ -125,7 +102,6 @@ namespace UnityEngine
 		{
 			m_Bytes = body ?? new byte[0];
 			m_Error = error;
-			m_Progress = 1f;
 			m_Done = true;
 		}
 
@@ -149,15 +125,9 @@ namespace UnityEngine
 
 		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Progress; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? IOAssets.Decode(m_Bytes, m_Charset) : ""; } }
 		public string error { get { return m_Done ? m_Error : null; } }
-		public int bytesDownloaded { get { return m_Done ? m_Bytes.Length : 0; } }
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return m_Done ? new Dictionary<string, string>(m_Headers, StringComparer.OrdinalIgnoreCase) : new Dictionary<string, string>(); }
-		}
 
 		// a bundle from a file:// folder or archive, from the cache file, or from the downloaded archive
 		public AssetBundle assetBundle
@@ -172,22 +142,7 @@ namespace UnityEngine
 
 		public void Dispose() { if (!m_Done) m_Cancel.Cancel(); }
 
-		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
 		public static string EscapeURL(string s, Encoding e) { return s == null ? null : Escape(e.GetBytes(s)); }
-		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
-		public static string UnEscapeURL(string s, Encoding e)
-		{
-			if (s == null) return null;
-			var bytes = new List<byte>();
-			for (int i = 0; i < s.Length; i++)
-			{
-				if (s[i] == '%' && i + 2 < s.Length && byte.TryParse(s.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out byte b))
-				{ bytes.Add(b); i += 2; }
-				else if (s[i] == '+') bytes.Add((byte)' ');
-				else bytes.AddRange(e.GetBytes(s[i].ToString()));
-			}
-			return e.GetString(bytes.ToArray());
-		}
 
 		// form encoding: letters, digits and -_.* stay, a space is '+', every other byte is %xx
 		internal static string Escape(byte[] bytes)
@@ -204,63 +159,17 @@ namespace UnityEngine
 		}
 	}
 
+	// fields sent form-urlencoded (UTF-8)
 	public sealed class WWWForm
 	{
-		sealed class Field { public string Name, FileName, MimeType; public byte[] Value; }
-		readonly List<Field> m_Fields = new List<Field>();
-		readonly string m_Boundary;
-		bool m_Multipart;
+		readonly List<string> m_Fields = new List<string>();
 
-		public WWWForm()
+		public void AddField(string fieldName, string value)
 		{
-			var random = new System.Random();
-			const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
-			m_Boundary = new string(Enumerable.Range(0, 40).Select(i => chars[random.Next(chars.Length)]).ToArray());
-		}
-
-		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-		public void AddField(string fieldName, string value, Encoding e)
-		{
-			m_Fields.Add(new Field { Name = fieldName, Value = e.GetBytes(value ?? ""), MimeType = "text/plain; charset=\"" + e.WebName + "\"" });
+			m_Fields.Add(WWW.Escape(Encoding.UTF8.GetBytes(fieldName)) + "=" + WWW.Escape(Encoding.UTF8.GetBytes(value ?? "")));
 		}
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			m_Multipart = true;
-			m_Fields.Add(new Field { Name = fieldName, Value = contents ?? new byte[0], FileName = fileName ?? fieldName + ".dat",
-				MimeType = mimeType ?? "application/octet-stream" });
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				return new Dictionary<string, string> { { "Content-Type", m_Multipart
-					? "multipart/form-data; boundary=" + m_Boundary : "application/x-www-form-urlencoded" } };
-			}
-		}
-
-		public byte[] data
-		{
-			get
-			{
-				if (!m_Multipart)
-					return Encoding.ASCII.GetBytes(string.Join("&", m_Fields.Select(f => WWW.Escape(Encoding.UTF8.GetBytes(f.Name)) + "=" + WWW.Escape(f.Value))));
-				var body = new MemoryStream();
-				Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
-				foreach (Field f in m_Fields)
-				{
-					write("--" + m_Boundary + "\r\nContent-Type: " + f.MimeType + "\r\nContent-Disposition: form-data; name=\"" + f.Name + "\""
-						+ (f.FileName != null ? "; filename=\"" + f.FileName + "\"" : "") + "\r\n\r\n");
-					body.Write(f.Value, 0, f.Value.Length);
-					write("\r\n");
-				}
-				write("--" + m_Boundary + "--\r\n");
-				return body.ToArray();
-			}
-		}
+		public byte[] data { get { return Encoding.ASCII.GetBytes(string.Join("&", m_Fields)); } }
 	}
 }

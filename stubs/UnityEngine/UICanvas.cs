@@ -4,7 +4,7 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		[SerializeField] Camera m_WorldCamera;
-		public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
+		public Camera worldCamera { get { return m_WorldCamera; } }
 		public int sortingOrder { get; set; }
 	}
 
@@ -29,18 +29,13 @@ namespace UnityEngine
 		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
 		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts { get; set; } = true;
-		public bool ignoreParentGroups { get; set; }
 
-		// false when this group or a parent group (up to one that ignores its parents) is not interactable
+		// false when this group or a parent group is not interactable
 		internal static bool AllowsInteraction(Transform from)
 		{
 			for (Transform t = from; t != null; t = t.parent)
 				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-				{
-					if (!g.enabled) continue;
-					if (!g.interactable) return false;
-					if (g.ignoreParentGroups) return true;
-				}
+					if (g.enabled && !g.interactable) return false;
 			return true;
 		}
 	}

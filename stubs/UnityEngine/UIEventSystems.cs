@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.EventSystems: UIBehaviour, the event data classes, EventSystem
-// (current, selection) and the handler interfaces that the game's components implement.
+// (current) and the handler interfaces that the game's components implement.
 namespace UnityEngine.EventSystems
 {
 	// base of the UI components: the engine's callbacks are virtual so that UI subclasses can override them
@@ -15,51 +15,35 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
-		GameObject m_Selected;
-
 		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get { return m_Selected; } }
 
 		protected override void OnEnable() { current = this; }
 		protected override void OnDisable() { if (current == this) current = null; }
-
-		// selects the object and tells its ISelectHandler components, as the engine does when a field gets focus
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			if (m_Selected == selected) return;
-			m_Selected = selected;
-			if (selected == null) return;
-			var data = new BaseEventData(this);
-			foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>())
-				if (!(h is Behaviour b) || b.isActiveAndEnabled) h.OnSelect(data);
-		}
 	}
 
 	public class BaseEventData
 	{
-		protected readonly EventSystem m_EventSystem;
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
+	// what the code reads of a tap: a left-button press at the origin, not dragging, over nothing
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0 }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-		public int pointerId { get; set; } = -1;
-		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public float clickTime { get; set; }
-		public Vector2 scrollDelta { get; set; }
-		public bool dragging { get; set; }
-		public InputButton button { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
+		public int pointerId { get; } = -1;
+		public Vector2 position { get; }
+		public float clickTime { get; }
+		public bool dragging { get; }
+		public InputButton button { get; }
+		public RaycastResult pointerCurrentRaycast { get; }
 	}
 
 	public struct RaycastResult
 	{
-		public GameObject gameObject { get; set; }
+		public GameObject gameObject { get; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -71,6 +55,5 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 }

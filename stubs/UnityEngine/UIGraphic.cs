@@ -35,12 +35,6 @@ namespace UnityEngine.UI
 			CrossFade(to, duration, ignoreTimeScale);
 		}
 
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-		{
-			if (!useAlpha) targetColor.a = canvasRenderer.GetColor().a;
-			CrossFade(targetColor, duration, ignoreTimeScale);
-		}
-
 		// a zero duration, or a graphic that is not active, takes the target at once
 		void CrossFade(Color to, float duration, bool unscaled)
 		{
@@ -68,11 +62,8 @@ namespace UnityEngine.UI
 		string m_Text = "";
 
 		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
 		public float lineSpacing { get; set; } = 1f;
-		public TextAnchor alignment { get; set; }
-		public bool supportRichText { get; set; } = true;
 
 		// laid out plainly: a full-width character is fontSize wide, a half-width one half of that; markup tags
 		// take no room; the widest line gives the width
@@ -90,21 +81,14 @@ namespace UnityEngine.UI
 				return widest;
 			}
 		}
-		public float preferredHeight
-		{
-			get { int lines = ShownText.Split('\n').Length; return m_Text.Length == 0 ? 0f : fontSize * (1f + (lines - 1) * lineSpacing); }
-		}
-		string ShownText { get { return supportRichText ? Regex.Replace(m_Text, @"</?(b|i|size|color|material|quad)(=[^>]*)?>", "") : m_Text; } }
+		string ShownText { get { return Regex.Replace(m_Text, @"</?(b|i|size|color|material|quad)(=[^>]*)?>", ""); } }
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-
 		float m_FillAmount = 1f;
 
 		public Sprite sprite { get; set; }
-		public Type type { get; set; }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 	}
 

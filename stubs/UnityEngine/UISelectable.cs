@@ -8,30 +8,13 @@ namespace UnityEngine.UI
 {
 	public struct ColorBlock
 	{
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
-		public float colorMultiplier, fadeDuration;
-
-		public static ColorBlock defaultColorBlock
-		{
-			get
-			{
-				return new ColorBlock
-				{
-					normalColor = Color.white,
-					highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-					pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-					disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
-					colorMultiplier = 1f,
-					fadeDuration = 0.1f,
-				};
-			}
-		}
+		public Color disabledColor;
 	}
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+		public ColorBlock colors { get; set; } = new ColorBlock { disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) };
 
 		// interactable itself and not blocked by a CanvasGroup above it
 		public virtual bool IsInteractable() { return interactable && CanvasGroup.AllowsInteraction(transform); }
@@ -41,7 +24,7 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
 		// a left click on an active, interactable button runs its listeners
 		public virtual void OnPointerClick(PointerEventData eventData)
@@ -69,15 +52,14 @@ namespace UnityEngine.UI
 		}
 	}
 
+	// the game only reads it: it keeps the values it starts with
 	public class Scrollbar : Selectable
 	{
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 
-		float m_Value, m_Size = 0.2f;
-
-		public Direction direction { get; set; }
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
-		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
+		public Direction direction { get; }
+		public float value { get; }
+		public float size { get; } = 0.2f;
 	}
 
 	public class InputField : Selectable
@@ -87,22 +69,18 @@ namespace UnityEngine.UI
 
 		[SerializeField] Text m_TextComponent;
 		string m_Text = "";
-		int m_CharacterLimit;
 
-		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-		public OnChangeEvent onValueChange { get { return onValueChanged; } set { onValueChanged = value; } }   // the old name
-		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Mathf.Max(0, value); text = m_Text; } }
+		public SubmitEvent onEndEdit { get; } = new SubmitEvent();
+		public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
+		public OnChangeEvent onValueChange { get { return onValueChanged; } }   // the old name
 
-		// cut to the character limit; the shown text follows; a change is reported to onValueChanged
+		// the shown text follows; a change is reported to onValueChanged
 		public string text
 		{
 			get { return m_Text; }
 			set
 			{
 				string v = value ?? "";
-				if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
 				if (v == m_Text) return;
 				m_Text = v;
 				if (m_TextComponent) m_TextComponent.text = v;
@@ -125,9 +103,9 @@ namespace UnityEngine.UI
 		List<OptionData> m_Options = new List<OptionData>();
 		int m_Value;
 
-		public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; } }
-		public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); } }
-		public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+		public Text captionText { get { return m_CaptionText; } }
+		public List<OptionData> options { get { return m_Options; } }
+		public DropdownEvent onValueChanged { get; } = new DropdownEvent();
 
 		// a new choice (kept within the options) is shown in the caption, then reported to onValueChanged
 		public int value

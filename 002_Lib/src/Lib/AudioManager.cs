@@ -11,7 +11,7 @@ namespace Lib
     /// IsBinding is false). Volumes are 0..1 levels kept in PlayerPrefs under the m_*VolumeKey
     /// keys; on the CRI path they are category volumes, on the Unity path they scale each player.
     /// </summary>
-    public class AudioManager : MonoBehaviour, ISetupSystemData
+    public class AudioManager : MonoBehaviour
     {
         /// <summary>
         /// One playing sound, the work index it was started with and its own volume. For SE and
@@ -42,7 +42,6 @@ namespace Lib
         [DisableAttribute] [SerializeField] float m_BGMVolume = 1.0f;
         [DisableAttribute] [SerializeField] float m_SEVolume = 1.0f;
         [DisableAttribute] [SerializeField] float m_VoiceVolume = 1.0f;
-        [DisableAttribute] [SerializeField] bool m_InitEnd = false;
 
         List<PlayerWork> m_BGMList = new List<PlayerWork>();
         List<PlayerWork> m_SEList = new List<PlayerWork>();
@@ -76,12 +75,8 @@ namespace Lib
         /// Reads the saved levels, writing the default for a missing key so the option screen
         /// finds all three.
         /// </summary>
-        public void Init()
+        void Init()
         {
-            if (m_InitEnd)
-            {
-                return;
-            }
             m_Binder = new CriFsBinder();
 
             string[] keys = { m_BGMVolumeKey, m_SEVolumeKey, m_VoiceVolumeKey };
@@ -104,12 +99,6 @@ namespace Lib
                 CriAtom.SetCategoryVolume(CriDefine.CategoryName_System, m_SEVolume);
                 CriAtom.SetCategoryVolume(CriDefine.CategoryName_Voice, m_VoiceVolume);
             }
-            m_InitEnd = true;
-        }
-
-        public bool IsInitEnd()
-        {
-            return m_InitEnd;
         }
 
         void Update()

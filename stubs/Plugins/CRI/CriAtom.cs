@@ -6,7 +6,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class CriWareInitializer : MonoBehaviour
+public static class CriWareInitializer
 {
 	// the stand-in library needs no setting up, so it is ready from the start
 	public static bool IsInitialized()
@@ -15,7 +15,7 @@ public class CriWareInitializer : MonoBehaviour
 	}
 }
 
-public class CriAtom : MonoBehaviour
+public static class CriAtom
 {
 	static readonly Dictionary<string, CriAtomExAcb> s_CueSheets = new Dictionary<string, CriAtomExAcb>();
 	static readonly Dictionary<string, float> s_CategoryVolumes = new Dictionary<string, float>();
@@ -27,7 +27,7 @@ public class CriAtom : MonoBehaviour
 			Debug.LogError("[CRIWARE] cue sheet file not found in the bound archives: " + acbFile);
 			return;
 		}
-		s_CueSheets[name] = new CriAtomExAcb(name);
+		s_CueSheets[name] = new CriAtomExAcb();
 	}
 
 	public static void RemoveCueSheet(string name)
@@ -45,19 +45,12 @@ public class CriAtom : MonoBehaviour
 	{
 		s_CategoryVolumes[name] = volume;
 	}
-
-	public static float GetCategoryVolume(string name)
-	{
-		float volume;
-		return s_CategoryVolumes.TryGetValue(name, out volume) ? volume : 1f;
-	}
 }
 
 public static class CriAtomEx
 {
 	public struct AisacControlInfo
 	{
-		public string name;
 		public uint id;
 	}
 }
@@ -65,14 +58,7 @@ public static class CriAtomEx
 public class CriAtomExAcb
 {
 	// how long a cue plays, as the stand-in has no sound data to measure
-	public const long CueLengthMs = 2000;
-
-	readonly string m_Name;
-
-	internal CriAtomExAcb(string name)
-	{
-		m_Name = name;
-	}
+	internal const long CueLengthMs = 2000;
 
 	// the stand-in's cues have no AISAC controls
 	public int GetNumUsableAisacControls(string cueName)
@@ -91,7 +77,6 @@ public class CriAtomSource : MonoBehaviour
 	public enum Status
 	{
 		Stop,
-		Prep,
 		Playing,
 		PlayEnd,
 		Error,
@@ -163,7 +148,6 @@ public static class CriAtomExLatencyEstimator
 		Stop,
 		Processing,
 		Done,
-		Error,
 	}
 
 	public struct EstimatorInfo

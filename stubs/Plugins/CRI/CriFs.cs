@@ -85,7 +85,7 @@ public class CriFsBindRequest : CriFsRequest
 				bindId = CriFsBinder.Bind(binder, zip.Entries.Where(e => e.Name.Length > 0).Select(e => e.FullName.Replace('\\', '/')).ToArray());
 			}
 		}
-		catch (Exception e) when (e is IOException || e is InvalidDataException || e is UnauthorizedAccessException || e is ArgumentException)
+		catch (Exception)
 		{
 			error = (File.Exists(path) ? "not a CPK archive: " : "file not found: ") + path;
 		}

@@ -10,10 +10,6 @@ public class CriManaPlayer : MonoBehaviour
 	public enum Status
 	{
 		Stop,
-		Dechead,
-		WaitPrep,
-		Prep,
-		Ready,
 		Playing,
 		PlayEnd,
 		Error,
@@ -22,12 +18,10 @@ public class CriManaPlayer : MonoBehaviour
 	public enum SetMode
 	{
 		New,
-		Append,
-		AppendRepeatedly,
 	}
 
 	// how long a movie plays, as the stand-in has no movie data to measure
-	public const float MovieLengthSeconds = 3f;
+	const float MovieLengthSeconds = 3f;
 
 	public Material movieMaterial { get; set; }
 
@@ -35,7 +29,7 @@ public class CriManaPlayer : MonoBehaviour
 	bool m_Found;
 	float m_Time;
 
-	public bool SetFile(CriFsBinder binder, string moviePath, SetMode setMode = SetMode.New)
+	public bool SetFile(CriFsBinder binder, string moviePath, SetMode setMode)
 	{
 		m_Found = binder != null ? binder.Contains(moviePath)
 			: !string.IsNullOrEmpty(moviePath) && (File.Exists(moviePath) || File.Exists(Path.Combine(CriWare.installTargetPath, moviePath)));

@@ -8,8 +8,6 @@ namespace MiniJSON
 {
 	public static class Json
 	{
-		static readonly JsonDocumentOptions s_Options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-
 		public static object Deserialize(string json)
 		{
 			if (json == null)
@@ -18,7 +16,7 @@ namespace MiniJSON
 			}
 			try
 			{
-				using (JsonDocument doc = JsonDocument.Parse(json, s_Options))
+				using (JsonDocument doc = JsonDocument.Parse(json))
 				{
 					return ToObject(doc.RootElement);
 				}

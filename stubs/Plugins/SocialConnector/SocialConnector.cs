@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class SocialConnector
 {
-	public static void Share(string text, string url = null, string textureUrl = null)
+	public static void Share(string text, string url, string textureUrl)
 	{
 		Debug.Log("SocialConnector.Share text=\"" + text + "\" url=\"" + url + "\" image=\"" + textureUrl + "\"");
 	}

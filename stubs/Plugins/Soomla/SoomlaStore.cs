@@ -1,6 +1,6 @@
 // Stands in for the Soomla Store plug-in (in-app billing through the platform's store): SoomlaStore, StoreInventory,
-// StoreEvents, the catalogue classes (IStoreAssets, VirtualItem, PurchasableVirtualItem, VirtualCurrency,
-// VirtualCurrencyPack, VirtualGood, VirtualCategory, PurchaseType, PurchaseWithMarket) and SoomlaUtils.
+// StoreEvents, the catalogue classes (IStoreAssets, PurchasableVirtualItem, VirtualCurrency, VirtualCurrencyPack,
+// VirtualGood, VirtualCategory, PurchaseWithMarket) and SoomlaUtils.
 // No billing service is here, so nothing is ever paid: BuyItem raises OnMarketPurchaseStarted, and half a second of
 // unscaled simulated time later (the store's sheet shown, then backed out of) OnMarketPurchaseCancelled.
 // Only a test's own call to StoreInventory.CompleteNextPurchaseForTest makes the next purchase end in OnMarketPurchase.
@@ -21,77 +21,41 @@ namespace Soomla
 
 namespace Soomla.Store
 {
+	// the catalogue the game hands over; the stand-in looks purchases up among its packs by item id
 	public interface IStoreAssets
 	{
-		int GetVersion();
-		VirtualCurrency[] GetCurrencies();
-		VirtualGood[] GetGoods();
 		VirtualCurrencyPack[] GetCurrencyPacks();
-		VirtualCategory[] GetCategories();
 	}
 
-	public abstract class VirtualItem
+	// The catalogue classes keep only the item id: nothing reads the rest of what the game gives them.
+	public abstract class PurchasableVirtualItem
 	{
-		public string Name;
-		public string Description;
-		public string ItemId;
+		internal readonly string m_ItemId;
 
-		protected VirtualItem(string name, string description, string itemId)
+		protected PurchasableVirtualItem(string itemId)
 		{
-			Name = name;
-			Description = description;
-			ItemId = itemId;
+			m_ItemId = itemId;
 		}
 	}
 
-	public abstract class PurchaseType
+	public class PurchaseWithMarket
 	{
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 
-	public class PurchaseWithMarket : PurchaseType
+	public class VirtualCurrency
 	{
-		public string ProductId;
-		public double Price;
-
-		public PurchaseWithMarket(string productId, double price)
-		{
-			ProductId = productId;
-			Price = price;
-		}
-	}
-
-	public abstract class PurchasableVirtualItem : VirtualItem
-	{
-		public PurchaseType PurchaseType;
-
-		protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId)
-		{
-			PurchaseType = purchaseType;
-		}
-	}
-
-	public class VirtualCurrency : VirtualItem
-	{
-		public VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId) { }
+		public VirtualCurrency(string name, string description, string itemId) { }
 	}
 
 	public class VirtualCurrencyPack : PurchasableVirtualItem
 	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
-
-		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType)
-		{
-			CurrencyAmount = currencyAmount;
-			CurrencyItemId = currencyItemId;
-		}
+		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseWithMarket purchaseType)
+			: base(itemId) { }
 	}
 
-	public abstract class VirtualGood : PurchasableVirtualItem
+	public abstract class VirtualGood
 	{
-		protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId, purchaseType) { }
 	}
 
 	public class VirtualCategory
@@ -166,13 +130,9 @@ namespace Soomla.Store
 			{
 				return null;
 			}
-			foreach (VirtualCurrencyPack pack in SoomlaStore.s_Assets.GetCurrencyPacks() ?? new VirtualCurrencyPack[0])
+			foreach (VirtualCurrencyPack pack in SoomlaStore.s_Assets.GetCurrencyPacks())
 			{
-				if (pack.ItemId == itemId) return pack;
-			}
-			foreach (VirtualGood good in SoomlaStore.s_Assets.GetGoods() ?? new VirtualGood[0])
-			{
-				if (good.ItemId == itemId) return good;
+				if (pack.m_ItemId == itemId) return pack;
 			}
 			return null;
 		}

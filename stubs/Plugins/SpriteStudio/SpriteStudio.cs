@@ -1,6 +1,6 @@
 // Stands in for the SpriteStudio 5 player plug-in (a sprite-animation renderer): Script_SpriteStudio_Root,
 // Script_SpriteStudio_ControlPrefab, Script_SpriteStudio_ManagerDraw and Library_SpriteStudio.FunctionCallBackPlayEnd.
-// Nothing is drawn. A root keeps its play, pause and hide state and advances its frame number with simulated time
+// Nothing is drawn. A root keeps its play and pause state and advances its frame number with simulated time
 // (scaled or not, by AffectedTimescale; not at all with ManualUpdateFlag); when the requested number of plays is
 // done it stops and calls FunctionPlayEnd, and destroys its control object if that returns false.
 // The links between them are properties, so the engine stand-in does not fill them with placeholders.
@@ -40,25 +40,21 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 	public enum PlayStyle
 	{
 		NO_CHANGE = -1,
-		NORMAL = 0,
-		PINGPONG = 1,
 	}
 
 	// the animation's length and speed, which the stand-in has no data for
-	public int FrameNoStart = 0;
+	const int FrameNoStart = 0, FramePerSecond = 30;
 	public int FrameNoEnd = 29;
-	public int FramePerSecond = 30;
 
 	public int FrameNo;
 	public int TimesPlay = 1;                  // 0 plays on without end
-	public float RateSpeed = 1f;
 	public float RateOpacity = 1f;
 	public bool AffectedTimescale = true;
 	public bool ManualUpdateFlag;
 	public GameObject InstanceGameObjectControl { get; set; }
 	public Library_SpriteStudio.FunctionCallBackPlayEnd FunctionPlayEnd;
 
-	bool m_Started, m_Playing, m_Paused, m_Hide;
+	bool m_Started, m_Playing, m_Paused;
 	int m_PlaysDone;
 	float m_FrameTime;
 
@@ -73,15 +69,11 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 		AnimationPlay(-1, -1, -1, 0f, PlayStyle.NO_CHANGE, string.Empty, int.MinValue, string.Empty, int.MaxValue);
 	}
 
-	// a negative or zero argument keeps the current setting; the labels and offsets are not used by the stand-in
-	public bool AnimationPlay(int NoAnimation = -1, int TimesPlay = -1, int FrameInitial = -1, float RateSpeed = 0f,
-		PlayStyle KindStylePlay = PlayStyle.NO_CHANGE, string LabelStart = "", int FrameOffsetStart = int.MinValue,
-		string LabelEnd = "", int FrameOffsetEnd = int.MaxValue)
+	// plays again with the current settings (the game passes "keep the current one" for each argument)
+	public bool AnimationPlay(int NoAnimation, int TimesPlay, int FrameInitial, float RateSpeed, PlayStyle KindStylePlay,
+		string LabelStart, int FrameOffsetStart, string LabelEnd, int FrameOffsetEnd)
 	{
 		m_Started = true;
-		if (TimesPlay >= 0) this.TimesPlay = TimesPlay;
-		if (FrameInitial >= 0) FrameNo = FrameInitial;
-		if (RateSpeed > 0f) this.RateSpeed = RateSpeed;
 		m_PlaysDone = 0;
 		m_FrameTime = 0f;
 		m_Playing = true;
@@ -103,17 +95,10 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 		return m_Playing;
 	}
 
-	public bool AnimationCheckPause()
+	// nothing is drawn, so there is nothing to hide
+	public void HideSetForce(int IDParts, bool FlagSwitch, bool FlagSetChild)
 	{
-		return m_Paused;
 	}
-
-	public void HideSetForce(int IDParts, bool FlagSwitch, bool FlagSetChild = false)
-	{
-		m_Hide = FlagSwitch;
-	}
-
-	public bool IsHidden { get { return m_Hide; } }
 
 	void Update()
 	{
@@ -121,7 +106,7 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 		{
 			return;
 		}
-		m_FrameTime += (AffectedTimescale ? Time.deltaTime : Time.unscaledDeltaTime) * RateSpeed * FramePerSecond;
+		m_FrameTime += (AffectedTimescale ? Time.deltaTime : Time.unscaledDeltaTime) * FramePerSecond;
 		int frames = (int)m_FrameTime;
 		m_FrameTime -= frames;
 		FrameNo += frames;

@@ -1,42 +1,34 @@
 // Stands in for the WebViewObject plug-in (a native browser view laid over the game screen). Nothing is shown and
-// no page is fetched: the view keeps its callback, address, margins and visibility, and logs the address it opens.
+// no page is fetched, so the page never calls back: the view keeps its address, margins and visibility, and logs
+// the address it opens and what it would show.
 using System;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	Action<string> m_Callback;
-	bool m_Transparent;
-	int m_Left, m_Top, m_Right, m_Bottom;     // pixels
-	bool m_MarginOption;
-
-	public string Url { get; private set; }
-	public bool Visibility { get; private set; }
+	string m_Url;
+	Vector4 m_Margins;  // left, top, right, bottom in pixels
+	bool m_Visible;
 
 	public void Init(Action<string> cb = null, bool transparent = false)
 	{
-		m_Callback = cb;
-		m_Transparent = transparent;
 	}
 
 	public void LoadURL(string url)
 	{
-		Url = url;
+		m_Url = url;
 		Debug.Log("WebViewObject: LoadURL " + url);
 	}
 
-	// margins given as shares of the width x height screen; the last flag is the caller's layout option, kept as given
+	// margins given as shares of the width x height screen
 	public void SetMarginsByRatio(float left, float top, float right, float bottom, int width, int height, bool option = false)
 	{
-		m_Left = (int)(left * width);
-		m_Top = (int)(top * height);
-		m_Right = (int)(right * width);
-		m_Bottom = (int)(bottom * height);
-		m_MarginOption = option;
+		m_Margins = new Vector4(left * width, top * height, right * width, bottom * height);
 	}
 
 	public void SetVisibility(bool v)
 	{
-		Visibility = v;
+		if (v && !m_Visible) Debug.Log("WebViewObject: shows " + m_Url + " inside margins " + m_Margins);
+		m_Visible = v;
 	}
 }

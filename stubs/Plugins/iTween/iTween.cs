@@ -1,9 +1,9 @@
 // Stands in for the iTween plug-in (tweening library). Each tween is an iTween component on the target that runs in
 // its Update over the engine's simulated time (Time.deltaTime, or unscaledDeltaTime with "ignoretimescale"), after
 // "delay", for "time" seconds (default 1) with the named "easetype" (default easeOutExpo). It moves, rotates, scales,
-// colours/fades (SpriteRenderer, Renderer material, Light, TextMesh on the target and its children) or runs a value,
-// and sends "onstart", "onupdate" and "oncomplete" by SendMessage to "on...target" (default the target) with
-// "on...params" (ValueTo's onupdate gets the value). Hash keys are read in any case.
+// colours/fades (SpriteRenderer, Renderer material, Light, TextMesh on the target and its children) or runs a number
+// (int or float), and sends "onupdate" (ValueTo's gets the value) and "oncomplete" by SendMessage to "on...target"
+// (default the target). Hash keys are read in any case.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,8 +27,7 @@ public class iTween : MonoBehaviour
 	EaseType m_Ease = EaseType.easeOutExpo;
 	float m_Time = 1f, m_Delay, m_Elapsed, m_Last;
 	bool m_Unscaled, m_Local, m_Running, m_Stopped;
-	Vector3 m_From, m_To;          // move/rotate/scale, or a Vector value
-	Color m_ColorFrom, m_ColorTo;  // value of Color type
+	Vector3 m_From, m_To;          // move/rotate/scale
 	object m_ValueFrom;
 	readonly List<KeyValuePair<Component, Color>> m_ColorTargets = new List<KeyValuePair<Component, Color>>();
 
@@ -54,15 +53,7 @@ public class iTween : MonoBehaviour
 	public static void ColorTo(GameObject target, Hashtable args) { Launch(target, args, "color", "to"); }
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, args, "value", "to"); }
 
-	public static void FadeTo(GameObject target, Hashtable args)
-	{
-		var copy = new Hashtable(args);
-		foreach (string key in new[] { "alpha", "amount" })
-		{
-			if (Has(copy, key)) copy["a"] = Get(copy, key);
-		}
-		ColorTo(target, copy);
-	}
+	public static void FadeTo(GameObject target, Hashtable args) { Launch(target, args, "color", "to"); }
 
 	public static void Stop(GameObject target)
 	{
@@ -81,16 +72,6 @@ public class iTween : MonoBehaviour
 	}
 
 	// ---- the tween ----
-
-	static bool Has(Hashtable args, string key) { return Get(args, key) != null; }
-	static object Get(Hashtable args, string key)
-	{
-		foreach (DictionaryEntry e in args)
-		{
-			if (string.Equals(e.Key as string, key, StringComparison.OrdinalIgnoreCase)) return e.Value;
-		}
-		return null;
-	}
 
 	static void Launch(GameObject target, Hashtable args, string type, string method)
 	{
@@ -136,12 +117,10 @@ public class iTween : MonoBehaviour
 		return v;
 	}
 
-	Vector3 VectorArg(string key, Vector3 current, Func<Transform, Vector3> ofTransform)
+	Vector3 VectorArg(string key, Vector3 current)
 	{
 		object value = Arg(key);
-		if (value is Vector3) return (Vector3)value;
-		if (value is Transform) return ofTransform((Transform)value);
-		return Axes(current);
+		return value is Vector3 ? (Vector3)value : Axes(current);
 	}
 
 	void Dispose()
@@ -168,10 +147,10 @@ public class iTween : MonoBehaviour
 		float t = m_Time <= 0f ? 1f : Mathf.Clamp01(m_Elapsed / m_Time);
 		float e = Ease(m_Ease, t);
 		object value = Apply(e);
-		Callback("onupdate", m_Type == "value" ? value : Arg("onupdateparams"));
+		Callback("onupdate", value);
 		if (t >= 1f && !m_Stopped)
 		{
-			Callback("oncomplete", Arg("oncompleteparams"));
+			Callback("oncomplete", null);
 			Dispose();
 		}
 	}
@@ -191,26 +170,25 @@ public class iTween : MonoBehaviour
 		case "move":
 			if (m_Method == "add")
 			{
-				m_To = VectorArg("amount", Vector3.zero, x => x.position);
+				m_To = VectorArg("amount", Vector3.zero);
 			}
 			else
 			{
 				m_From = m_Local ? t.localPosition : t.position;
-				m_To = VectorArg("position", m_From, x => m_Local ? x.localPosition : x.position);
+				m_To = VectorArg("position", m_From);
 			}
 			break;
 		case "rotate":
 			m_From = m_Local ? t.localEulerAngles : t.eulerAngles;
-			m_To = VectorArg("rotation", m_From, x => m_Local ? x.localEulerAngles : x.eulerAngles);
+			m_To = VectorArg("rotation", m_From);
 			break;
 		case "scale":
 			m_From = t.localScale;
-			m_To = VectorArg("scale", m_From, x => x.localScale);
+			m_To = VectorArg("scale", m_From);
 			break;
 		case "color":
 			m_ColorTargets.Clear();
-			bool children = !(Arg("includechildren") is bool) || (bool)Arg("includechildren");
-			foreach (Component c in children ? GetComponentsInChildren<Component>(true) : GetComponents<Component>())
+			foreach (Component c in GetComponentsInChildren<Component>(true))
 			{
 				Color? current = GetColor(c);
 				if (current.HasValue) m_ColorTargets.Add(new KeyValuePair<Component, Color>(c, current.Value));
@@ -218,14 +196,9 @@ public class iTween : MonoBehaviour
 			break;
 		case "value":
 			m_ValueFrom = Arg("from");
-			if (m_ValueFrom is Vector3 || m_ValueFrom is Vector2) { m_From = ToVector3(m_ValueFrom); m_To = ToVector3(Arg("to")); }
-			else if (m_ValueFrom is Color) { m_ColorFrom = (Color)m_ValueFrom; m_ColorTo = (Color)Arg("to"); }
 			break;
 		}
-		Callback("onstart", Arg("onstartparams"));
 	}
-
-	static Vector3 ToVector3(object v) { return v is Vector2 ? (Vector3)(Vector2)v : (Vector3)v; }
 
 	// sets the state at eased progress e; returns the value of a ValueTo
 	object Apply(float e)
@@ -236,9 +209,8 @@ public class iTween : MonoBehaviour
 		case "move":
 			if (m_Method == "add")
 			{
-				// added step by step, so other movement of the object in the meantime is kept
-				object space = Arg("space");
-				t.Translate(m_To * (e - m_Last), space is Space ? (Space)space : Space.Self);
+				// added step by step in the object's own space, so other movement of the object in the meantime is kept
+				t.Translate(m_To * (e - m_Last));
 				m_Last = e;
 			}
 			else if (m_Local) t.localPosition = Vector3.LerpUnclamped(m_From, m_To, e);
@@ -260,9 +232,6 @@ public class iTween : MonoBehaviour
 			}
 			return null;
 		default:
-			if (m_ValueFrom is Vector2) return (Vector2)Vector3.LerpUnclamped(m_From, m_To, e);
-			if (m_ValueFrom is Vector3) return Vector3.LerpUnclamped(m_From, m_To, e);
-			if (m_ValueFrom is Color) return Color.LerpUnclamped(m_ColorFrom, m_ColorTo, e);
 			float from = Convert.ToSingle(m_ValueFrom ?? 0f), to = Convert.ToSingle(Arg("to") ?? 0f);
 			float value = from + (to - from) * e;
 			if (m_ValueFrom is int) return (int)Math.Round(value);
@@ -273,10 +242,8 @@ public class iTween : MonoBehaviour
 	Color TargetColor(Color current)
 	{
 		Color c = Arg("color") is Color ? (Color)Arg("color") : current;
-		if (Arg("r") != null) c.r = Float("r", 0f);
-		if (Arg("g") != null) c.g = Float("g", 0f);
-		if (Arg("b") != null) c.b = Float("b", 0f);
-		if (Arg("a") != null) c.a = Float("a", 0f);
+		object a = Arg("a") ?? Arg("alpha");   // FadeTo's alpha
+		if (a != null) c.a = Convert.ToSingle(a);
 		return c;
 	}
 
