@@ -539,8 +539,8 @@ public class MonoAnimControl : MonoBehaviour
 		Lib.AudioManager.StopVoice ();
 
 		int voiceNum = UnityEngine.Random.Range (0, voiceDtataList.Count);
-		// Rerolls so the same voice index is not played twice in a row.
-		while (m_OldPlayVoiceNum == voiceNum) {
+		// Rerolls so the same voice index is not played twice in a row, when there is more than one.
+		while (m_OldPlayVoiceNum == voiceNum && 1 < voiceDtataList.Count) {
 			voiceNum = UnityEngine.Random.Range (0, voiceDtataList.Count);
 		}
 		m_OldPlayVoiceNum = voiceNum;
