@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -47,5 +49,21 @@ public class StartTests : IDisposable
             Run("press AdvUGUIManager.OnPointerDown", "frames 60");
         Assert.Equal(SceneName.Dungeon, Application.loadedLevelName);
         Assert.Equal("Alice", PlayerPrefs.GetString("nickname"));
+    }
+
+    [Fact]
+    public void ANicknameTakenByAnotherPlayer_ShowsTheCodesNotice_AndMakesNoAccount()
+    {
+        using (var http = new HttpClient())
+            http.PostAsync(m_Server.Prefix + "user/createUser.php", new FormUrlEncodedContent(new Dictionary<string, string> { ["nickname"] = "Alice" })).Wait();
+
+        Run("frames 30", "press TitleSceneManager.OnClick_Start", "frames 10", "press TermsOfUseUIControl.OnClick_Yes",
+            "type NickNameInputUIControl.m_InputField Alice", "frames 30");
+        var window = UnityEngine.Object.FindObjectOfType<NickNameInputUIControl>();
+        Assert.Equal(MessageData.m_MSG_NICKNAME_USED, ((UnityEngine.UI.Text)Host.Scenes.Get(window, "m_Notice")).text);
+
+        Run("press NickNameInputUIControl.OnClick_InputConfirm", "frames 30");
+        Assert.Equal(MessageData.m_MSG_NICKNAME_INPUT, ((UnityEngine.UI.Text)Host.Scenes.Get(window, "m_Notice")).text);
+        Assert.Single(m_Server.Users);
     }
 }
