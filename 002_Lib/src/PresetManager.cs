@@ -10,20 +10,12 @@ using UnityEngine;
 public class PresetManager
 {
 	/// <summary>
-	/// プリセット1件 (頭とアクセサリは別々に持つ。アクセサリ無しは -1)
+	/// プリセット1件: 衣装セットとスロット番号 (アクセサリ無しは -1)
 	/// </summary>
 	[System.Serializable]
-	public class PresetData
+	public class PresetData : AuditionCostumeData
 	{
 		public int		m_PresetId;			// スロット番号 (1～)
-		public int		m_HeadId;			// 頭
-		public string	m_HeadName;
-		public int		m_UpperbodyId;		// 上半身
-		public string	m_UpperbodyName;
-		public int		m_UnderbodyId;		// 下半身
-		public string	m_UnderbodyName;
-		public int		m_AccessoryId;		// アクセサリ
-		public string	m_AccessoryName;
 	}
 
 	/// <summary> プリセットのスロット数 </summary>
