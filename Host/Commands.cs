@@ -27,7 +27,7 @@ namespace Host
 {
 	public class Commands
 	{
-		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		readonly TextWriter m_Out;
 
 		public Commands(TextWriter output = null) { m_Out = output ?? Console.Out; }

@@ -10,10 +10,11 @@ namespace Host
 	public static class Program
 	{
 		const string Usage =
-@"usage: Host [--data DIR] [--offline] [--server URL] [COMMAND-FILE]
+@"usage: Host [--data DIR] [--offline] [--server URL] [--scene NAME] [COMMAND-FILE]
   --data DIR     folder for PlayerPrefs and downloads (Application.persistentDataPath); default: " + "{0}" + @"
   --offline      PlayerPrefs debug_network = offline (the code's offline branches); default online
   --server URL   use a game server stand-in already running at this loopback address
+  --scene NAME   start in that scene of the table instead of the title (Test: the developers' test scene)
   COMMAND-FILE   read the commands from this file instead of standard input
 commands: frames N | press Type.Method [args] | press Type.field (taps that Button) | type Type.field text | show | quit";
 
@@ -21,13 +22,14 @@ commands: frames N | press Type.Method [args] | press Type.field (taps that Butt
 
 		public static int Main(string[] args)
 		{
-			string data = DefaultDataPath, server = null, file = null;
+			string data = DefaultDataPath, server = null, file = null, scene = null;
 			bool offline = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				string a = args[i];
 				if (a == "--data" && i + 1 < args.Length) data = args[++i];
 				else if (a == "--server" && i + 1 < args.Length) server = args[++i];
+				else if (a == "--scene" && i + 1 < args.Length) scene = args[++i];
 				else if (a == "--offline") offline = true;
 				else if (!a.StartsWith("-") && file == null) file = a;
 				else { Console.WriteLine(string.Format(Usage, DefaultDataPath)); return a == "-h" || a == "--help" ? 0 : 2; }
@@ -39,6 +41,7 @@ commands: frames N | press Type.Method [args] | press Type.field (taps that Butt
 				Boot(data, offline);   // first: DataPath takes its install folder from the persistent-data folder once
 				if (server != null) UseServer(server);
 				else own = StartServer();
+				if (scene != null) Engine.LoadScene(scene);
 				Console.WriteLine("Host: data in " + Engine.PersistentDataPath + ", " + (offline ? "offline" : "online")
 					+ ", server " + DataPath.DevAPIServerAddress_Local + "; scene " + Application.loadedLevelName);
 				TextReader input = file != null ? File.OpenText(file) : Console.In;
