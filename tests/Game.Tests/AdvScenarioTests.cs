@@ -77,10 +77,11 @@ public class AdvScenarioTests : IDisposable
     [Fact]
     public void LiveScenarios_PlayedInARow_JumpFromTheEncoreLabelToOutro_AndTheTimedLastPageGoesOnByItself()
     {
-        new GameObject("AdvSystemManager").AddComponent<AdvSystemManager>();
-        var starter = new GameObject("AdvSceneStarter").AddComponent<AdvSceneStarter_HomeScene_Live>();
-        Engine.Frame();
-        starter.StartAdvSystem(new[] { "adv_live/scene_live_0001", "adv_live/scene_live_0005" });
+        // Home's live menu plays them the first time it opens (the live-before scenario of the tutorial), for idol rank 3
+        using var session = new HostSession();
+        ResumeAndLiveTests.Returning(session, "Fay", u => { u.Exp = 300; u.Tutorial.m_BeforeLiveAdv = false; });
+        session.Run("press HomeSceneManager.ChangeMenu " + (int)GameId.MenuID.Live);
+        var starter = UnityEngine.Object.FindObjectOfType<AdvSceneStarter_HomeScene_Live>();
 
         RunToPageEnd(starter);
         while (!starter.IsFinishedAdvSystem && m_Shown.Count < 4)

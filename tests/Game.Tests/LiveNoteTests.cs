@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,49 +10,11 @@ using Object = UnityEngine.Object;
 [Collection("Engine")]
 public class LiveNoteTests : IDisposable
 {
-    readonly string m_Folder = Path.Combine(Path.GetTempPath(), "live-" + Path.GetRandomFileName());
-    readonly GameServer.Server m_Server = new GameServer.Server();
-
-    public LiveNoteTests()
-    {
-        Engine.Reset();
-        Engine.PersistentDataPath = m_Folder;
-        m_Server.Start("http://127.0.0.1:0/monochrome/");
-        DataPath.DevAPIServerAddress_Local = m_Server.Prefix;
-        using (var http = new HttpClient())
-            http.PostAsync(m_Server.Prefix + "user/createUser.php", new FormUrlEncodedContent(new Dictionary<string, string> { ["nickname"] = "tester" })).Wait();
-        PlayerPrefs.SetString("token", m_Server.Users[0].Token);
-
-        // what the title leaves behind: the setup object, online at the Local server (as DebugManager.Init chooses),
-        // with the music game switched on (an inspector value)
-        var setup = new GameObject("SetupAssetData");
-        var debug = setup.AddComponent<DebugManager>();
-        Host.Scenes.Set(debug, "m_OfflineMode", false);
-        Host.Scenes.Set(debug, "m_LiveGameOn", true);
-        DataPath.APIServerAddress = DataPath.ResourceServerAddress = DataPath.DevAPIServerAddress_Local;
-        // downloads go where the sounds are bound from: on a device both paths are fixed in the one persistent folder,
-        // here each was fixed in the folder of whichever test touched it first
-        DataPath.FileInstallPath = SoundDataName.SoundInstallPath;
-        foreach (Type t in new[] { typeof(UserData), typeof(Lib.FileManager), typeof(Lib.FileInstall), typeof(EnemyDatabase) }) setup.AddComponent(t);
-        // the enemies' common prefab, one for each base type (the setup prefab's list)
-        var shelf = new GameObject("Prefabs");
-        shelf.SetActive(false);
-        Object.DontDestroyOnLoad(shelf);
-        var enemyBase = new GameObject("EnemyBase");
-        enemyBase.transform.SetParent(shelf.transform);
-        foreach (Type t in new[] { typeof(Rigidbody), typeof(CapsuleCollider), typeof(UnitStatus), typeof(BarGauge), typeof(Enemy) }) enemyBase.AddComponent(t);
-        enemyBase.GetComponent<UnitStatus>().m_Type = UnitStatus.UnitType.Enemy;
-        Host.Scenes.Set(setup.GetComponent<EnemyDatabase>(), "m_BasePrefabList", Enum.GetValues(typeof(EnemyDatabase.BaseType)).Cast<EnemyDatabase.BaseType>()
-            .Select(t => new EnemyDatabase.BasePrefabData { m_BaseType = t, m_Prefab = enemyBase }).ToList());
-        Object.DontDestroyOnLoad(setup);
-    }
+    readonly HostSession m_Session = new HostSession();
 
     public void Dispose()
     {
-        Engine.Reset();
-        m_Server.Stop();
-        PlayerPrefs.Save();   // nothing left to write into the folder later
-        if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
+        m_Session.Dispose();
         if (Directory.Exists(DataPath.FileInstallPath)) Directory.Delete(DataPath.FileInstallPath, true);   // the downloads
     }
 
@@ -67,16 +27,13 @@ public class LiveNoteTests : IDisposable
     [Fact]
     public void ALeftNoteTappedOnTime_IsPerfect_CountsACombo_AndRaisesTheTension_ButOneTappedTooLateBreaksTheCombo()
     {
-        Host.Scenes.Register();
-        Engine.LoadScene(SceneName.Live);
+        // a returning player turns the music game on in the debug menu's Home page, and goes live from Home
+        // the song is bound from SoundDataName.SoundInstallPath, fixed once a process in the folder of the first test that
+        // touched it (on a device, the one install folder): the downloads go there
+        DataPath.FileInstallPath = SoundDataName.SoundInstallPath;
+        m_Session.PlayerAtHome("tester");
+        m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.CoEndAction Live", "frames 60");
         var game = Object.FindObjectOfType<LiveGameManager>();
-        // in the scene: the enemy data (EnemyDatabase online) hands its skills and conditions to these managers,
-        // and the music game plays with the unit on the stage
-        new GameObject("DungeonSkillManager").AddComponent<DungeonSkillManager>();
-        new GameObject("DungeonConditionManager").AddComponent<DungeonConditionManager>();
-        var unit = (GameObject)Host.Scenes.Get(Object.FindObjectOfType<LiveSceneManger>(), "m_Unit");
-        Host.Scenes.Set(game, "m_Unit", unit);
-        Host.Scenes.Set(game, "m_PlayerModelManager", unit.GetComponent<PlayerModelManager>());
         Func<string, GameObject> part = name => game.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
         double bar = 4 * 60.0 / 130;                                  // "#BPM 130": a bar is 1.846 s
 
