@@ -6,7 +6,7 @@
 //   press Type.field          taps the Button held by that field (or property): every listener of its onClick runs,
 //                             as a tap would, only when the button is active and interactable
 //   type Type.field text      sets the text of that InputField and fires its end-edit event (for a Dropdown field:
-//                             chooses the option with that text)
+//                             chooses the option with that text; for a Slider: sets its value)
 //   show                      prints the active scene and the text of every active Text
 //   quit
 // Lines that are empty or start with # are skipped.
@@ -116,6 +116,7 @@ namespace Host
 				if (index < 0) throw new ArgumentException(target + " has no option " + text);
 				menu.value = index;
 			}
+			else if (field is Slider slider) slider.value = float.Parse(text, CultureInfo.InvariantCulture);
 			else throw new ArgumentException(target + " is not an InputField or a Dropdown" + (field == null ? " (none)" : ""));
 		}
 

@@ -97,6 +97,7 @@ namespace UnityEngine
 				if (!more) { c.m_Stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
+				if (y is Coroutine other && other.m_Done) continue;   // one that has already ended: go on at once
 				c.m_Wait = y;
 				c.m_WaitFrame = Time.frameCount;
 				c.m_WaitStamp = s_Stamp;

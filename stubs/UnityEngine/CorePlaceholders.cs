@@ -43,7 +43,7 @@ namespace UnityEngine
 		// GetComponent on a placeholder GameObject: the component it would have had in the prefab appears on request
 		internal static Component AddOnRequest(GameObject go, Type type)
 		{
-			if (!typeof(Component).IsAssignableFrom(type) || Concrete(type) == null) return null;
+			if (!typeof(Component).IsAssignableFrom(type) || Concrete(type) == null || Engine.IsSingleton(type)) return null;
 			return Add(go, type, true);
 		}
 
@@ -63,21 +63,23 @@ namespace UnityEngine
 		}
 
 		// as the engine's scene data would: each serialized field still null gets a blank object of its type (for
-		// UnityEngine.Object types), an empty array or list, "" for a string, or a new [Serializable] class, filled alike
+		// UnityEngine.Object types), an empty array or list, "" for a string, or a new [Serializable] class; such a
+		// class, new or made by the code's own initializer, is filled alike
 		static void Fill(Component c) { Fill(c, c.gameObject, 0); }
 		static void Fill(object target, GameObject owner, int nesting)
 		{
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
-				if (!ReferenceEquals(f.GetValue(target), null)) continue;
 				Type t = f.FieldType;
-				object blank;
+				bool nested = nesting < 4 && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+					&& !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+				object blank = f.GetValue(target);
+				if (!ReferenceEquals(blank, null)) { if (nested && !(blank is Object)) Fill(blank, owner, nesting + 1); continue; }
 				if (typeof(Object).IsAssignableFrom(t)) blank = Blank(t, f.Name, owner);
 				else if (t == typeof(string)) blank = "";
 				else if (t.IsArray) blank = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) blank = Activator.CreateInstance(t);
-				else if (nesting < 4 && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
-					&& !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null && !(t.Namespace ?? "").StartsWith("System"))
+				else if (nested && t.GetConstructor(Type.EmptyTypes) != null)
 				{
 					blank = Activator.CreateInstance(t);
 					Fill(blank, owner, nesting + 1);
@@ -92,7 +94,7 @@ namespace UnityEngine
 			bool deep = owner.m_PlaceholderDepth >= MaxDepth;   // blank children go down so far and no further
 			if (type == typeof(GameObject)) return deep ? null : NewChild(name, owner);
 			Type concrete = Concrete(type);
-			if (concrete == null) return null;
+			if (concrete == null || Engine.IsSingleton(type)) return null;   // a scene's or setup's singleton: set by the code
 			if (typeof(Component).IsAssignableFrom(concrete))
 			{
 				if (deep) return null;

@@ -42,6 +42,8 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		static readonly HashSet<Object> s_Dying = new HashSet<Object>();
+		static readonly List<string[]> s_Messages = new List<string[]>();   // from the device: object, method, text
+		static Type[] s_Singletons = new Type[0];
 		static List<MonoBehaviour> s_Deferred;     // while a scene or a clone is being built, Awake/OnEnable wait
 		static string s_PendingScene; static AsyncOperation s_PendingOp;
 		static bool s_InFrame;
@@ -68,6 +70,13 @@ namespace UnityEngine
 
 		// ---- scenes ----
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
+
+		// the game's scene and setup singletons: a prefab cannot point into a scene, so no blank is made of one
+		public static void RegisterSingletons(IEnumerable<Type> types) { s_Singletons = types.ToArray(); }
+		internal static bool IsSingleton(Type type)
+		{
+			return type.Assembly != typeof(Object).Assembly && s_Singletons.Any(type.IsAssignableFrom);
+		}
 		public static void LoadScene(string name) { RequestLoad(name, null); }
 
 		internal static bool RequestLoad(string name, AsyncOperation op)
@@ -127,7 +136,7 @@ namespace UnityEngine
 				try { PhysicsStandIn.Step(); } catch (Exception e) { LogException(e); }
 
 				CallAll("Update");
-				WWW.WaitPending();
+				DeliverMessages();
 				CoreCoroutines.Resume(CoreCoroutines.Phase.Update);
 				foreach (Component c in s_Ticks.ToArray())
 				{
@@ -149,7 +158,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Ticks.Clear(); s_DestroyQueue.Clear();
-			CoreCoroutines.Clear();
+			CoreCoroutines.Clear(); s_Messages.Clear();
 			s_PendingScene = null; s_PendingOp = null; s_Deferred = null; s_ActiveScene = "";
 			Time.s_Time = Time.s_Unscaled = Time.s_Delta = Time.s_UnscaledDelta = Time.s_FixedTime = 0f;
 			Time.s_FrameCount = 0; Time.s_TimeScale = 1f; Time.fixedDeltaTime = 0.02f; s_FixedAccumulator = 0f;
@@ -170,6 +179,20 @@ namespace UnityEngine
 				if (!mb.m_Started || mb.m_Destroyed || !mb.isActiveAndEnabled) continue;
 				MethodInfo m = FindMethod(mb.GetType(), callback, 0);
 				if (m != null) Call(mb, m, null);
+			}
+		}
+
+		// UnitySendMessage from the device's Java side: delivered in the player loop of the next frame
+		internal static void SendLater(string objectName, string method, string message) { s_Messages.Add(new[] { objectName, method, message }); }
+		static void DeliverMessages()
+		{
+			string[][] due = s_Messages.ToArray();
+			s_Messages.Clear();
+			foreach (string[] m in due)
+			{
+				GameObject go = GameObject.Find(m[0]);
+				if (go == null) Debug.Log("SendMessage: object " + m[0] + " not found!");
+				else go.SendMessage(m[1], m[2], SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

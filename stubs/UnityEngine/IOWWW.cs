@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: real HTTP through System.Net.Http (GET, form POST, raw POST),
 // file:// reads, and LoadFromCacheOrDownload into Caching's folder.
-// The request runs on its own and isDone flips when it ends. A coroutine that yields the WWW waits for the reply
-// inside that frame, so simulated time does not pass while the reply travels.
+// The request runs on its own; as in the engine it is done no sooner than the frame after the one that made it, and
+// then the frame waits for the reply, so simulated time does not pass while the reply travels.
 // Only loopback hosts are contacted (this stand-in must not reach any other address): others fail as unreachable.
 using System;
 using System.Collections.Generic;
@@ -19,11 +19,11 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = false })
 			{ Timeout = TimeSpan.FromSeconds(30) };
-		static readonly HashSet<Task> s_Pending = new HashSet<Task>();
 
 		readonly string m_Url;
 		readonly string m_CacheFile, m_LocalPath;
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
+		readonly int m_Frame = Time.frameCount;
 		Task m_Task;
 		volatile bool m_Done;
 		byte[] m_Bytes = new byte[0];
@@ -54,12 +54,7 @@ namespace UnityEngine
 			else if (cacheFile != null && File.Exists(cacheFile)) End(File.ReadAllBytes(cacheFile), null);
 			else if (uri.Scheme != "http" && uri.Scheme != "https") End(null, "Unsupported protocol");
 			else if (!uri.IsLoopback) End(null, "Cannot connect to destination host");
-			else
-			{
-				m_Task = Send(uri, postData);
-				lock (s_Pending) s_Pending.Add(m_Task);
-				m_Task.ContinueWith(t => { lock (s_Pending) s_Pending.Remove(t); });
-			}
+			else m_Task = Send(uri, postData);
 		}
 
 		async Task Send(Uri uri, byte[] postData)
@@ -105,42 +100,38 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		// waits (bounded) for this request to finish
-		void Wait()
+		// done from a later frame than the one that made it: then waits (bounded) for the request to finish
+		bool Ended
 		{
-			Task task = m_Task;
-			if (m_Done || task == null) return;
-			try { task.Wait(TimeSpan.FromSeconds(60)); } catch (AggregateException) { }
+			get
+			{
+				if (Time.frameCount <= m_Frame) return false;
+				Task task = m_Task;
+				if (!m_Done && task != null) try { task.Wait(TimeSpan.FromSeconds(60)); } catch (AggregateException) { }
+				return m_Done;
+			}
 		}
 
-		// for the frame loop: lets every request in flight finish before the frame goes on
-		internal static void WaitPending()
-		{
-			Task[] tasks;
-			lock (s_Pending) tasks = s_Pending.ToArray();
-			try { Task.WaitAll(tasks, TimeSpan.FromSeconds(60)); } catch (AggregateException) { }
-		}
-
-		public override bool keepWaiting { get { Wait(); return !m_Done; } }
+		public override bool keepWaiting { get { return !Ended; } }
 
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_Done; } }
-		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
-		public string text { get { return m_Done ? IOAssets.Decode(m_Bytes, m_Charset) : ""; } }
-		public string error { get { return m_Done ? m_Error : null; } }
+		public bool isDone { get { return Ended; } }
+		public byte[] bytes { get { return Ended ? m_Bytes : new byte[0]; } }
+		public string text { get { return Ended ? IOAssets.Decode(m_Bytes, m_Charset) : ""; } }
+		public string error { get { return Ended ? m_Error : null; } }
 
 		// a bundle from a file:// folder or archive, from the cache file, or from the downloaded archive
 		public AssetBundle assetBundle
 		{
 			get
 			{
-				if (m_Bundle || !m_Done || m_Error != null) return m_Bundle;
+				if (m_Bundle || !Ended || m_Error != null) return m_Bundle;
 				string file = m_LocalPath ?? (m_CacheFile != null && File.Exists(m_CacheFile) ? m_CacheFile : null);
 				return m_Bundle = file != null ? AssetBundle.LoadFromFile(file) : AssetBundle.LoadFromMemory(m_Bytes);
 			}
 		}
 
-		public void Dispose() { if (!m_Done) m_Cancel.Cancel(); }
+		public void Dispose() { if (!Ended) m_Cancel.Cancel(); }
 
 		public static string EscapeURL(string s, Encoding e) { return s == null ? null : Escape(e.GetBytes(s)); }
 

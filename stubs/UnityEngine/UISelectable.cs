@@ -36,6 +36,8 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
+		public class SliderEvent : UnityEvent<float> { }
+
 		float m_MinValue, m_MaxValue = 1f, m_Value;
 		bool m_WholeNumbers;
 
@@ -43,12 +45,17 @@ namespace UnityEngine.UI
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
 		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
 		public float value { get { return m_Value; } set { Set(value); } }
+		public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-		// kept inside [minValue, maxValue], and rounded when the slider takes whole numbers
+		// kept inside [minValue, maxValue], and rounded when the slider takes whole numbers; a change is reported to
+		// onValueChanged
 		void Set(float v)
 		{
 			v = Mathf.Clamp(v, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-			m_Value = m_WholeNumbers ? Mathf.Round(v) : v;
+			if (m_WholeNumbers) v = Mathf.Round(v);
+			if (v == m_Value) return;
+			m_Value = v;
+			onValueChanged.Invoke(v);
 		}
 	}
 
