@@ -9,9 +9,9 @@ public class GachaPreviewData
 	public CostumeData	m_UpperBody;			// 上半身
 	public CostumeData	m_UnderBody;			// 下半身
 	public CostumeData	m_Accessory;			// アクセサリ
-	public SkillInfo	m_ActiveSkillInfo;		// アクティブスキル情報
-	public SkillInfo	m_PassiveSkillInfo;		// パッシブスキル情報
-	public SkillInfo	m_AttackLineSkillInfo;	// 攻撃線スキル情報
+	public SkillInfo	m_ActiveSkillInfo = new SkillInfo();		// アクティブスキル情報
+	public SkillInfo	m_PassiveSkillInfo = new SkillInfo();		// パッシブスキル情報
+	public SkillInfo	m_AttackLineSkillInfo = new SkillInfo();	// 攻撃線スキル情報
 	public bool			m_LockAccessory;		// アクセサリ未開放
 	public bool			m_LockUpperBody;		// 上半身未開放
 	public bool			m_LockUnderBody;		// 下半身未開放

@@ -246,7 +246,7 @@ public class HomeScene_Live : MonoBehaviour {
 		// call whatever it returns, and the tutorial is only played when the server call yields
 		// true.
 		if( PlayerPrefs.GetInt( GameId.TutorialType.Live.ToString() ) == 0 ) {
-			var finishDBTutorial = Manager.CoEndTutorial(TutorialType.Contents);
+			var finishDBTutorial = Manager.CoEndTutorial(TutorialType.Live);
 			yield return StartCoroutine( finishDBTutorial );
 			PlayerPrefs.SetInt( GameId.TutorialType.Live.ToString(), 1 );
 			// The coroutine's last yielded value is read as the server result, so CoEndTutorial

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 /* ライブシーンマネージャー
  * Runs the Live scene: reads the live chosen in Home (Live* PlayerPrefs), dresses the unit, plays
  * the live script through EventManager (EventType.Live) with LiveEventManager's timed events, starts
- * the music game (LiveGameManager) when the script starts the song, and returns to the live menu
- * of Home when the script ends or the player gives up.
+ * the music game (LiveGameManager) when the script starts the song, and returns to Home when the
+ * script ends or the player gives up: to its live menu, or its top menu after the dungeon's story.
  */
 public class LiveSceneManger : MonoBehaviour
 {
@@ -416,7 +416,7 @@ public class LiveSceneManger : MonoBehaviour
     }
 
     /// <summary>
-    /// 終了処理: フェードアウトして、ホームのライブメニューに戻る
+    /// 終了処理: フェードアウトして、ホームに戻る
     /// </summary>
     private IEnumerator CoEndAction()
     {
@@ -453,8 +453,9 @@ public class LiveSceneManger : MonoBehaviour
         //ゲーム再開
         Time.timeScale = 1.0f;
 
-        // ホームはライブメニューから始める
-        PlayerPrefs.SetInt(GameId.Defines.m_LiveModeBack, 1);
+        // ライブメニューから始めたライブなら、ホームはライブメニューから始める (ダンジョンのストーリーからはトップメニュー)
+        PlayerPrefs.SetInt(GameId.Defines.m_LiveModeBack, UserData.GetInstance().GetLiveDreamEndingAdv() ? 0 : 1);
+        UserData.GetInstance().SetLiveDreamEndingAdv(false);
         LoadWait.AutoLoad(SceneName.Home);
     }
 

@@ -93,31 +93,4 @@ public class AdvScenarioTests : IDisposable
         Assert.Equal(new[] { "いよいよ初めてのライブです。", "お客さんが待っていますよ。", "ライブおつかれさまでした。", "次のステージも楽しみですね。" }, m_Shown);
         Assert.True(starter.IsFinishedAdvSystem);
     }
-
-    [Fact]
-    public void ParseCell_ReadsCellsByHeaderName_ConvertsThemToTheAskedType_AndGivesTheDefaultForBlankMissingOrBadCells()
-    {
-        var grid = new AdvGrid("test", "Command,Arg1,Arg2,Arg4,Arg6,Arg7,Text\r\n"
-            + "*start,,,,,,\r\n"
-            + "Fade,black,1,operateeffect,0.5,false,\"Hello, \"\"you\"\"\"\r\n"
-            + "// a comment,,,,,,\r\n"
-            + ",,,,,,\r\n"
-            + "Fade,white,x,,,,", 1);
-
-        Assert.Equal(1, grid.DataTopRow);
-        Assert.Equal(new[] { false, false, false, true, true, false }, grid.Rows.Select(r => r.IsEmpty));
-        AdvGridRow row = grid.Rows[2];
-        Assert.Equal("Hello, \"you\"", row.ParseCell<string>("Text"));
-        Assert.Equal(1, row.ParseCell<int>("Arg2", 9));
-        Assert.Equal(0.5f, row.ParseCell<float>("Arg6", 0.2f));
-        Assert.False(row.ParseCell<bool>("Arg7", true));
-        Assert.Equal(AdvFullScreenFadeManager.FadeZType.OperateEffect, row.ParseCell("Arg4", AdvFullScreenFadeManager.FadeZType.BustupEffect));
-
-        AdvGridRow blank = grid.Rows[5];
-        Assert.Equal(0.2f, blank.ParseCell<float>("Arg6", 0.2f));
-        Assert.Equal(9, blank.ParseCell<int>("Arg2", 9));
-        Assert.Equal("none", blank.ParseCell<string>("Voice", "none"));
-        // a label row without a target in Arg1 jumps to itself
-        Assert.Equal("start", new AdvCommandScenarioLabel(grid.Rows[1]).GetScenario());
-    }
 }

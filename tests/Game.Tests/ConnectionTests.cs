@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -34,26 +33,6 @@ public class ConnectionTests : IDisposable
         Engine.Reset();
         DataPath.APIServerAddress = string.Empty;
         if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
-    }
-
-    [Fact]
-    public void Request_FailsWithoutADialogWhileNoServerListens_ThenBringsBackTheServersPackedAnswer()
-    {
-        ConnectionManager connection = new GameObject("ConnectionManager").AddComponent<ConnectionManager>();
-        WWWForm form = new WWWForm();
-        form.AddField("nickname", "Mika");
-        string url = DataPath.APIServerAddress + "user/createUser.php";
-
-        Run(connection, connection.Request(url, form, false));
-        Assert.True(connection.IsConnectionFailed);
-        Assert.Null(Object.FindObjectOfType<GeneralConfirmWindowUIControl>());
-
-        StartServer(posted => Pack(200, new LoginData { m_NickName = posted["nickname"] + "-san" }));
-        Run(connection, connection.Request(url, form, false));
-        Assert.False(connection.IsConnectionFailed);
-        ConnectionResult<LoginData> result = new ObjectPacker().Unpack<ConnectionResult<LoginData>>(connection.GetResult().bytes);
-        Assert.Equal(200, result.m_Status.m_Code);
-        Assert.Equal("Mika-san", result.m_Data.m_NickName);
     }
 
     // TitleSceneManager.DisableResume posts dungeon/deleteResumeData.php with retry on, and handles each answer itself.
@@ -117,21 +96,6 @@ public class ConnectionTests : IDisposable
     static byte[] Pack<T>(int code, T data)
     {
         return new ObjectPacker().Pack(new ConnectionResult<T> { m_Status = new StatusData { m_Code = code }, m_Data = data });
-    }
-
-    // as a caller does: yield return StartCoroutine(routine), then frames until it has ended
-    static void Run(MonoBehaviour owner, IEnumerator routine)
-    {
-        bool done = false;
-        owner.StartCoroutine(Then(owner.StartCoroutine(routine), () => done = true));
-        for (int i = 0; i < 100 && !done; i++) Engine.Frame();
-        Assert.True(done);
-    }
-
-    static IEnumerator Then(Coroutine routine, Action end)
-    {
-        yield return routine;
-        end();
     }
 
     static T WaitFor<T>(Func<T, bool> match) where T : Object

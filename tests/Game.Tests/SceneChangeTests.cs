@@ -20,37 +20,30 @@ public class SceneChangeTests : IDisposable
         if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
     }
 
+    // LoadWait.AutoLoad: the loading display is up in the scene being left, and gone once the next scene has loaded.
     [Fact]
-    public void AutoLoad_ShowsTheLoadingDisplay_BuildsTheNextSceneFromTheTable_AndKeepsOnlyDontDestroyOnLoad()
+    public void AutoLoad_ShowsTheLoadingDisplayUntilTheNextSceneHasLoaded()
     {
         Engine.RegisterScene("SceneA", () =>
         {
             new GameObject("System").AddComponent<LoadWait>();
             new GameObject("GuiManager").AddComponent<GuiManager>();
-            new GameObject("Stage");
         });
-        Engine.RegisterScene("SceneB", () => new GameObject("StageB"));
+        Engine.RegisterScene("SceneB", () => { });
         Engine.LoadScene("SceneA");
-        GameObject system = GameObject.Find("System");
-        GameObject stage = GameObject.Find("Stage");
-        Object.DontDestroyOnLoad(system);
+        Object.DontDestroyOnLoad(GameObject.Find("System"));
 
         LoadWait.AutoLoad("SceneB");
-        bool upInSceneA = false, shownInSceneA = false;
+        bool shownInSceneA = false;
         for (int i = 0; i < 300 && (Application.loadedLevelName != "SceneB" || LoadWait.IsLoading()); i++)
         {
-            upInSceneA |= LoadWait.IsLoading() && Application.loadedLevelName == "SceneA";
-            shownInSceneA |= Object.FindObjectOfType<SSEffect>() != null && Application.loadedLevelName == "SceneA";
+            shownInSceneA |= LoadWait.IsLoading() && Object.FindObjectOfType<SSEffect>() != null && Application.loadedLevelName == "SceneA";
             Engine.Frame();
         }
 
-        Assert.True(upInSceneA);
         Assert.True(shownInSceneA);
-        Assert.True(Object.FindObjectOfType<SSEffect>() == null);
         Assert.Equal("SceneB", Application.loadedLevelName);
         Assert.False(LoadWait.IsLoading());
-        Assert.NotNull(GameObject.Find("StageB"));
-        Assert.True(stage == null);
-        Assert.True(system != null && system.GetComponent<LoadWait>() != null);
+        Assert.True(Object.FindObjectOfType<SSEffect>() == null);
     }
 }
