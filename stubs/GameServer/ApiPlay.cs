@@ -196,8 +196,10 @@ namespace GameServer
 				{
 					var m = d.EnumerateObject().Where(p => p.Name.StartsWith("m_")).ToDictionary(p => p.Name, p => Plain(p.Value));
 					int best = u.BestFloor.TryGetValue(I(d, "m_DungeonID"), out best) ? best : 0;
-					m["m_StageData"] = d.GetProperty("stages").EnumerateArray().Where(s => I(s, "m_Floor") <= best + 1)
-						.Select(s => new Dictionary<string, object> { ["m_SelectType"] = I(s, "m_SelectType"), ["m_Floor"] = I(s, "m_Floor"), ["m_Cost"] = I(s, "m_Cost") }).ToArray();
+					// the next floor (select type 0, free): the best floor plus one, what enterDungeon enters; then the catalogue's floors reached
+					m["m_StageData"] = new[] { new Dictionary<string, object> { ["m_SelectType"] = 0, ["m_Floor"] = best + 1, ["m_Cost"] = 0 } }
+						.Concat(d.GetProperty("stages").EnumerateArray().Where(s => I(s, "m_Floor") <= best + 1)
+						.Select(s => new Dictionary<string, object> { ["m_SelectType"] = I(s, "m_SelectType"), ["m_Floor"] = I(s, "m_Floor"), ["m_Cost"] = I(s, "m_Cost") })).ToArray();
 					return m;
 				}).ToArray();
 				var rentals = new List<Dictionary<string, object>> { Rental(u, -1, u.NickName, IdolRank(u), u.SocialId, Shown(u), u.Equip[1], u.Equip[2], 0) };
@@ -320,6 +322,7 @@ namespace GameServer
 				var ids = new[] { r.Int("LiveHeadId", -1), r.Int("LiveUpperBodyId", -1), r.Int("LiveUnderBodyId", -1), r.Int("LiveAccessoryId", -1) };
 				if (!Owns(u, ids)) return Fail(404, "costume not owned");
 				u.LiveCostume = ids;
+				u.LiveVR = r.Int("VRMode") != 0;
 				return Ok(LiveStages());
 			});
 			Auth("musicgame/getCostumeStatus.php", (r, u) =>

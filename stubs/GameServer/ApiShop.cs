@@ -109,6 +109,11 @@ namespace GameServer
 			var v = Find(Cat("voices"), "m_Id", id);
 			return v == null ? null : Make<VoiceData>(v.Value);
 		}
+		/// <summary>The voices the user has: the free ones and those got.</summary>
+		VoiceData[] Voices(User u)
+		{
+			return List("voices").Where(v => v.GetProperty("free").GetBoolean() || u.Done.Contains("voice." + I(v, "m_Id"))).Select(Make<VoiceData>).ToArray();
+		}
 
 		void RegisterShop()
 		{
@@ -142,7 +147,7 @@ namespace GameServer
 				if (type == GameId.Defines.m_GACHA_TYPE_STEPUP)
 				{
 					var s = StepRewards(u)[step];
-					Give(u, s.m_ItemType, s.m_ItemID, s.m_ItemNum, s.m_ItemName, s.m_FileName);
+					Present(u, s.m_ItemType, s.m_ItemID, s.m_ItemNum, s.m_ItemName, s.m_FileName, "ステップアップガチャ STEP" + (step + 1) + " 報酬");
 					u.Add("stepDraws");
 				}
 				else if (type != GameId.Defines.m_GACHA_TYPE_NORMAL && type != GameId.Defines.m_GACHA_TYPE_CONTINITY) u.Add("eventDraws");
@@ -234,18 +239,20 @@ namespace GameServer
 			});
 
 			// ---- VIP shop ----
+			// The list of the VIP rank asked (the shop's rank tab, from 1); an item open to every rank (0) is in the first.
 			Auth("shop/getVIPShopList.php", (r, u) =>
 			{
 				var v = Cat("vipshop");
+				Func<JsonElement, bool> asked = e => Math.Max(1, I(e, "m_VipRank")) == r.Int("vip_rank", 1);
 				return Ok(new VIPShopData {
 					m_RankResetDate = S(v, "m_RankResetDate"),
-					m_CostumeItemList = v.GetProperty("costumes").EnumerateArray().Select(e =>
+					m_CostumeItemList = v.GetProperty("costumes").EnumerateArray().Where(asked).Select(e =>
 					{
 						var d = ShopCostume<VIPShopCostumeData>(u, e);
 						d.m_BuyNum = u.Count("vip." + d.m_Id); d.m_SoldOut = d.m_BuyNum >= d.m_Stock;
 						return d;
 					}).ToArray(),
-					m_OtherItemList = v.GetProperty("other").EnumerateArray().Select(e =>
+					m_OtherItemList = v.GetProperty("other").EnumerateArray().Where(asked).Select(e =>
 					{
 						var d = Make<VIPShopConsumeItemData>(e);
 						var it = Item(d.m_ItemId).Value;
@@ -277,7 +284,7 @@ namespace GameServer
 				int type = r.Int("item_type");
 				if (type == (int)GameId.ItemType.Voice)
 					return Ok(new VoiceListInfo { m_CollectionMaxNum = Cat("collectionMax").GetInt32(), m_EquipVoiceId = u.EquipVoice,
-						m_VoiceList = List("voices").Where(v => v.GetProperty("free").GetBoolean() || u.Done.Contains("voice." + I(v, "m_Id"))).Select(Make<VoiceData>).ToArray() });
+						m_VoiceList = Voices(u) });
 				return Ok(List("contents").Where(c => I(c, "type") == type).Select(c =>
 				{
 					var d = Make<ContentsData>(c);

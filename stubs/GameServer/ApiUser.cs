@@ -14,6 +14,8 @@ namespace GameServer
 		{
 			return !string.IsNullOrWhiteSpace(name) && name.Length <= 8 && !name.Any(c => char.IsControl(c) || char.IsSurrogate(c));
 		}
+		/// <summary>The letters of an inheritance code: katakana, in the transfer window's range.</summary>
+		const string Kana = "アイウエオカキクケコサシスセソタチツテトナニヌネノハヒフヘホマミムメモヤユヨラリルレロワヲン";
 		bool NameTaken(string name, User self = null) { return Users.Any(u => u != self && u.NickName == name); }
 
 		LoginData LoginData(User u)
@@ -67,7 +69,7 @@ namespace GameServer
 				m_CheckAuditionResult = u.PendingResult != null,
 				m_UnixAuditionLeftTime = a == null ? 0 : Math.Max(0, I(a.Value, "runs") - u.AuditionRuns) * 3600,
 				m_RecoverStaminaTiketNum = u.StaminaTickets, m_ReviveTiketNum = u.ReviveTickets,
-				m_VoiceList = new VoiceData[0], m_Information = new UserInformation[0],
+				m_VoiceList = Voices(u), m_Information = new UserInformation[0],
 				m_LoginRewardFileName = days.Select(d => S(d, "file")).ToArray(), m_LoginRewardName = days.Select(d => S(d, "name")).ToArray(),
 				m_LoginRewardNum = days.Select(d => I(d, "num")).ToArray(), m_LoginRewardID = days.Select(d => I(d, "id")).ToArray(),
 				m_LoginRewardType = days.Select(d => I(d, "type")).ToArray(), m_LoginRewardEnable = full && u.LoginBonusPending,
@@ -91,10 +93,16 @@ namespace GameServer
 			Present(u, I(d, "type"), I(d, "id"), I(d, "num"), S(d, "name"), S(d, "file"), "ログインボーナス " + u.LoginDays + "日目");
 		}
 
+		/// <summary>
+		/// A request carries the day it was sent; a friend, the audition that friend has entered ("" for none).
+		/// The last play is counted in days since that user's last login.
+		/// </summary>
 		FriendData FriendData(Friendship f, User other)
 		{
+			var a = other.AuditionId < 0 ? null : Audition(other.AuditionId);
 			return new FriendData { m_FriendDataMasterID = f.Id, m_NickName = other.NickName, m_IdolRank = IdolRank(other), m_SocialID = other.SocialId,
-				m_Message = "", m_LastPlayDays = "0", m_Accessory = Model(Shown(other)), m_AccessoryLevel = Level(other, other.Equip[3]),
+				m_Message = !f.Accepted ? f.Sent : a == null ? "" : S(a.Value, "m_AuditionName"),
+				m_LastPlayDays = ((int)(Clock().Date - other.LastPlay.Date).TotalDays).ToString(), m_Accessory = Model(Shown(other)), m_AccessoryLevel = Level(other, other.Equip[3]),
 				m_Upperbody = Model(other.Equip[1]), m_UpperbodyLevel = Level(other, other.Equip[1]), m_Underbody = Model(other.Equip[2]),
 				m_UnderbodyLevel = Level(other, other.Equip[2]), m_VoiceData = Voice(other.EquipVoice) };
 		}
@@ -131,7 +139,9 @@ namespace GameServer
 
 			Auth("user/login.php", (r, u) =>
 			{
-				if (u.Banned) return Fail(-u.Id, "banned");
+				// A banned user (catalogue "banned": user ids) is refused with a negative code, the code of the ban.
+				if (List("banned").Any(b => b.GetString() == u.UserId)) return Fail(-u.Id, "banned");
+				u.LastPlay = Clock();
 				// The device's own tutorial progress is kept too.
 				u.Tutorial.m_Dungeon |= r.Int("tutorial_dungeon") != 0;
 				u.Tutorial.m_IdolRankUp |= r.Int("tutorial_idolrankup") != 0;
@@ -160,13 +170,16 @@ namespace GameServer
 
 			Auth("user/updateInheritCode.php", (r, u) =>
 			{
-				u.InheritCode = Hash("inherit/" + u.UserId + "/" + u.Add("inherit")).Substring(0, 10).ToUpperInvariant();
+				// fifteen katakana, as the transfer window asks
+				string h = Hash("inherit/" + u.UserId + "/" + u.Add("inherit"));
+				u.InheritCode = new string(Enumerable.Range(0, 15).Select(i => Kana[Convert.ToInt32(h.Substring(i * 4, 4), 16) % Kana.Length]).ToArray());
 				return Ok(u.InheritCode);
 			});
 
 			Auth("user/inputBirthday.php", (r, u) =>
 			{
 				DateTime d;
+				if (r.Str("birthday") == "0000-00-00") { u.Birthday = "0000-00-00"; return Ok((byte)0); }   // the window's "not set"
 				if (!DateTime.TryParseExact(r.Str("birthday") ?? "", "yyyy-M-d", CultureInfo.InvariantCulture, DateTimeStyles.None, out d)
 					|| d > Clock() || d.Year < 1900) return Fail(424, "invalid birthday");
 				u.Birthday = d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
@@ -202,6 +215,7 @@ namespace GameServer
 			Auth("user/recoverStamina.php", (r, u) =>
 			{
 				int use = r.Int("useType");
+				if (u.Stamina >= StaminaMax(u)) return Fail(409, "stamina is full");
 				if (use == 1 && u.PaidPoint >= 1) u.PaidPoint--;
 				else if (use == 2 && u.StaminaTickets >= 1) u.StaminaTickets--;
 				else return Fail(410, "not enough");
@@ -234,7 +248,7 @@ namespace GameServer
 			Auth("user/getIdolRanking.php", (r, u) =>
 			{
 				var all = Users.Select(x => new IdolRankData { m_UserName = x.NickName, m_SocialID = x.SocialId, m_ExpPoint = x.Exp, m_IdolRank = IdolRank(x), m_Player = x == u })
-					.Concat(List("rivals").Select(x => new IdolRankData { m_UserName = S(x, "name"), m_SocialID = "", m_ExpPoint = I(x, "exp"), m_IdolRank = RankOf(Cat("idolRankExp"), I(x, "exp")) }))
+					.Concat(List("rivals").Select(x => new IdolRankData { m_UserName = S(x, "name"), m_SocialID = S(x, "socialId"), m_ExpPoint = I(x, "exp"), m_IdolRank = RankOf(Cat("idolRankExp"), I(x, "exp")) }))
 					.OrderByDescending(x => x.m_ExpPoint).ThenBy(x => x.m_UserName, StringComparer.Ordinal).ToList();
 				for (int i = 0; i < all.Count; i++) all[i].m_Rank = i + 1;
 				int me = all.FindIndex(x => x.m_Player);
@@ -286,7 +300,7 @@ namespace GameServer
 				if (other == null) return Fail(457, "not found");
 				var f = Friends.FirstOrDefault(x => (x.From == u && x.To == other) || (x.From == other && x.To == u));
 				if (f != null) return f.Accepted ? Fail(453, "already friends") : Fail(454, "already requested");
-				Friends.Add(new Friendship { Id = m_NextFriendId++, From = u, To = other });
+				Friends.Add(new Friendship { Id = m_NextFriendId++, From = u, To = other, Sent = Clock().ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) });
 				return Ok((byte)0);
 			});
 			Open("friend/acceptFriendInvite.php", r =>

@@ -15,10 +15,9 @@ namespace GameServer
 	public sealed class User
 	{
 		public int Id;
-		public string UserId, Password, Token, NickName, SocialId, InheritCode, Birthday, NicknameNextUpdate;
-		public bool Banned;
+		public string UserId, Password, Token, NickName, SocialId, InheritCode, Birthday, NicknameNextUpdate;   // Birthday "0000-00-00": answered, not set
 		public int Stamina, FreePoint, PaidPoint, Money, Exp, VipExp, StaminaTickets, ReviveTickets, AddFriendCapacity;
-		public DateTime LastUseStamina;
+		public DateTime LastUseStamina, LastPlay;
 		public int[] Equip = { 1001, 2001, 3001, -1 };                          // head, upper, under, accessory
 		public Dictionary<int, int[]> Costumes = new Dictionary<int, int[]>();  // id -> { level, order got }
 		public List<ItemData> History = new List<ItemData>();
@@ -35,13 +34,14 @@ namespace GameServer
 		public HashSet<string> Done = new HashSet<string>();                    // one-time things: bought contents, rewards, serials, receipts
 		public Dictionary<string, int> Counts = new Dictionary<string, int>();  // draws, mission counters, daily buys
 		public int[] LiveCostume, Rental;                                        // Rental: { costume id, level } in the dungeon
+		public bool LiveVR;
 
 		public int Count(string key) { int n; return Counts.TryGetValue(key, out n) ? n : 0; }
 		public int Add(string key, int n = 1) { return Counts[key] = Count(key) + n; }
 	}
 
 	/// <summary>A friend request (Accepted false) or a friendship, from the user who sent it.</summary>
-	public sealed class Friendship { public int Id; public User From, To; public bool Accepted; }
+	public sealed class Friendship { public int Id; public User From, To; public bool Accepted; public string Sent; }
 
 	public partial class Server
 	{
@@ -118,14 +118,14 @@ namespace GameServer
 		{
 			var n = Cat("newUser");
 			var u = new User { Id = Users.Count + 1, NickName = nickname };
-			u.UserId = (100000 + u.Id).ToString();
+			u.UserId = (10000000 + u.Id).ToString();   // eight digits, as the transfer window asks
 			u.Password = Hash("password/" + u.UserId).Substring(0, 16);
 			u.Token = Hash("token/" + u.UserId + "/0").Substring(0, 32);
 			// Nine digits, distinct for each id.
 			u.SocialId = ((u.Id * 7919L + 104729L) % 900000000L + 100000000L).ToString();
 			u.Stamina = I(n, "stamina"); u.FreePoint = I(n, "freePoint"); u.PaidPoint = I(n, "paidPoint"); u.Money = I(n, "money");
 			u.StaminaTickets = I(n, "staminaTickets"); u.ReviveTickets = I(n, "reviveTickets");
-			u.LastUseStamina = Clock();
+			u.LastUseStamina = u.LastPlay = Clock();
 			foreach (int c in Ints(n.GetProperty("costumes"))) GiveCostume(u, c);
 			Users.Add(u);
 			return u;
