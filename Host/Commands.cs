@@ -1,15 +1,20 @@
 // The typed commands, standing for the player's taps and the passing of time:
 //   frames N                  runs N engine frames
 //   press Type.Method [args]  calls that method on the live component of that type, as a button wired to it would
-//                             (args converted to the parameter types; a coroutine is started on the component;
-//                             an event-data parameter left out gets a left-button tap, as an EventTrigger passes)
-//   press Type.field          taps the Button held by that field (or property): every listener of its onClick runs,
-//                             as a tap would, only when the button is active and interactable
+//                             (the overload that takes that many arguments of those types; a static method needs no
+//                             live component; args converted to the parameter types, a GameObject found by its name;
+//                             a coroutine is started on the component; an event-data parameter left out gets a
+//                             left-button tap on the component's GameObject, or on the GameObject named in its place)
+//   press Type.field          taps the Button held by that field (or property), or the Button on the GameObject it
+//                             holds: every listener of its onClick runs, as a tap would, only when the button is
+//                             active and interactable
 //   type Type.field text      sets the text of that InputField and fires its end-edit event (for a Dropdown field:
 //                             chooses the option with that text)
-//   show                      prints the active scene and the text of every active Text
+//   show                      prints the active scene and the text of every active Text, each with its path; a
+//                             GameObject among same-named siblings gets [N], its place among the live ones of that name
 //   quit
-// Lines that are empty or start with # are skipped.
+// Type is the newest live component of that type (the window on top); Type[N] is the Nth (from 1) in the order made;
+// a GameObject's Name[N] likewise. Application.Quit ends the run. Lines that are empty or start with # are skipped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +32,7 @@ namespace Host
 {
 	public class Commands
 	{
-		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		readonly TextWriter m_Out;
 
 		public Commands(TextWriter output = null) { m_Out = output ?? Console.Out; }
@@ -39,11 +44,11 @@ namespace Host
 			while ((line = input.ReadLine()) != null)
 			{
 				if (echo && line.Trim().Length > 0) m_Out.WriteLine("> " + line.Trim());
-				if (!Run(line)) break;
+				if (!Run(line) || Engine.QuitRequested) break;
 			}
 		}
 
-		/// <summary>Runs one command; false after quit. A command that cannot be done prints why.</summary>
+		/// <summary>Runs one command; false after quit (or Application.Quit). A command that cannot be done prints why.</summary>
 		public bool Run(string line)
 		{
 			line = line.Trim();
@@ -67,36 +72,67 @@ namespace Host
 			{
 				m_Out.WriteLine(verb + ": " + e.Message);
 			}
-			return true;
+			return !Engine.QuitRequested;
 		}
 
-		public void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+		public void Frames(int n) { for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame(); }
 
 		public void Press(string args)
 		{
 			List<string> words = Split(args);
 			if (words.Count == 0) throw new FormatException("press Type.Method [args]");
-			Component target = Live(words[0], out string name);
-			if (words.Count == 1 && Member(target, name) is Selectable button && button is IPointerClickHandler tap)
+			System.Type type = TypeOf(words[0], out string name, out int place);
+			Component target = Live(type, place, false);
+			if (words.Count == 1 && target != null && Held(target, name) is Selectable button)
 			{
 				if (!button.IsActive() || !button.IsInteractable()) { m_Out.WriteLine("press: " + words[0] + " is not active and interactable"); return; }
-				try { tap.OnPointerClick(new PointerEventData(EventSystem.current)); }
+				try { ((IPointerClickHandler)button).OnPointerClick(Tap(button.gameObject)); }
 				catch (Exception e) { Debug.LogException(e); }   // as the engine logs a listener's
 				return;
 			}
 			string[] given = words.Skip(1).ToArray();
 			MethodInfo m = null;
-			for (System.Type t = target.GetType(); t != null && m == null; t = t.BaseType)
-				m = t.GetMethods(Members).Where(x => x.Name == name && !x.IsGenericMethodDefinition && Fits(x, given.Length))
-					.OrderBy(x => x.GetParameters().Length != given.Length).FirstOrDefault();
-			if (m == null) throw new MissingMethodException(target.GetType().Name, name + " with " + given.Length + " argument(s)");
-			ParameterInfo[] ps = m.GetParameters();
-			object[] values = ps.Select((p, i) => i < given.Length ? Convert(given[i], p.ParameterType)
-				: p.HasDefaultValue ? p.DefaultValue : new PointerEventData(EventSystem.current)).ToArray();
+			object[] values = null;
+			Exception why = null;
+			for (System.Type t = type; t != null && m == null; t = t.BaseType)
+				foreach (MethodInfo x in t.GetMethods(Members).Where(x => x.Name == name && !x.IsGenericMethodDefinition && Fits(x, given.Length))
+					.OrderBy(x => x.GetParameters().Length != given.Length).ThenBy(x => x.GetParameters().Count(p => p.ParameterType == typeof(string))))
+				{
+					try { values = Values(x, given, target); m = x; break; }
+					catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException) { why = e; }
+				}
+			if ((m == null || !m.IsStatic) && target == null) Live(type, place, true);   // says which is missing
+			if (m == null && why != null) throw why;
+			if (m == null) throw new MissingMethodException(type.Name, name + " with " + given.Length + " argument(s)");
 			object result;
-			try { result = m.Invoke(target, values); }
+			try { result = m.Invoke(m.IsStatic ? null : target, values); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return; }   // as the engine logs a listener's
-			if (result is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
+			if (result is IEnumerator routine && target is MonoBehaviour owner) owner.StartCoroutine(routine);
+		}
+
+		// the arguments converted to the method's parameters; an event-data parameter gets a tap
+		static object[] Values(MethodInfo m, string[] given, Component target)
+		{
+			return m.GetParameters().Select((p, i) => i < given.Length ? (EventData(p.ParameterType) ? Tap(Named(given[i])) : Convert(given[i], p.ParameterType))
+				: p.HasDefaultValue ? p.DefaultValue : Tap(target != null ? target.gameObject : null)).ToArray();
+		}
+
+		// a left-button tap whose event data points at that object, as the raycast under the pointer would
+		static PointerEventData Tap(GameObject at)
+		{
+			var tap = new PointerEventData(EventSystem.current);
+			if (at == null) return tap;
+			tap.pointerCurrentRaycast = new RaycastResult { gameObject = at };
+			tap.position = at.transform.position;
+			return tap;
+		}
+
+		// the Button held by the component's field, or the one on the GameObject the field holds
+		static Selectable Held(Component owner, string name)
+		{
+			object held = Member(owner, name);
+			if (held is GameObject go && go) held = go.GetComponents<Selectable>().FirstOrDefault(b => b is IPointerClickHandler);
+			return held is Selectable button && button is IPointerClickHandler ? button : null;
 		}
 
 		public void Type(string args)
@@ -104,7 +140,8 @@ namespace Host
 			int sp = args.IndexOf(' ');
 			string target = sp < 0 ? args : args.Substring(0, sp), text = sp < 0 ? "" : args.Substring(sp + 1);
 			if (text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"') text = text.Substring(1, text.Length - 2);
-			object field = Member(Live(target, out string name), name);
+			System.Type type = TypeOf(target, out string name, out int place);
+			object field = Member(Live(type, place, true), name);
 			if (field is InputField input)
 			{
 				input.text = text;
@@ -135,23 +172,55 @@ namespace Host
 		public void Show()
 		{
 			m_Out.WriteLine("scene: " + Application.loadedLevelName);
+			Dictionary<string, List<GameObject>> byName = Object.FindObjectsOfType<GameObject>().GroupBy(g => g.name)
+				.ToDictionary(g => g.Key, g => g.OrderBy(o => o.GetInstanceID()).ToList());
 			foreach (Text t in Object.FindObjectsOfType<Text>())
-				if (t.enabled && t.text.Length > 0) m_Out.WriteLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
+				if (t.enabled && t.text.Length > 0) m_Out.WriteLine("  " + PathOf(t.transform, byName) + ": " + t.text.Replace("\n", "\\n"));
 		}
 
-		// the active component of the type named before the last dot of "Type.member" (a full name like Lib.DebugLog works)
-		static Component Live(string dotted, out string member)
+		// the type named before the last dot of "Type.member" or "Type[N].member" (a full name like Lib.DebugLog works);
+		// place is N, or 0 for the newest
+		static System.Type TypeOf(string dotted, out string member, out int place)
 		{
 			int dot = dotted.LastIndexOf('.');
 			if (dot <= 0 || dot == dotted.Length - 1) throw new FormatException("expected Type.member, got " + dotted);
 			member = dotted.Substring(dot + 1);
-			string typeName = dotted.Substring(0, dot);
+			string typeName = Place(dotted.Substring(0, dot), out place);
 			System.Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
 				.FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
 			if (type == null) throw new ArgumentException("no component type " + typeName);
-			var found = Object.FindObjectOfType(type) as Component;
-			if (found == null) throw new InvalidOperationException("no active " + typeName);
+			return type;
+		}
+
+		// the Nth (from 1) live component of that type in the order made, or the newest for 0; null or an error if none
+		static Component Live(System.Type type, int place, bool needed)
+		{
+			Component[] live = Object.FindObjectsOfType(type).Cast<Component>().OrderBy(c => c.GetInstanceID()).ToArray();
+			Component found = place == 0 ? live.LastOrDefault() : place <= live.Length ? live[place - 1] : null;
+			if (found == null && needed)
+				throw new InvalidOperationException(place == 0 ? "no active " + type.Name : "no " + type.Name + "[" + place + "]: " + live.Length + " active");
 			return found;
+		}
+
+		// the live GameObject of that name: Name[N] is the Nth (from 1) in the order made, Name the newest
+		static GameObject Named(string word)
+		{
+			string name = Place(word, out int place);
+			GameObject[] live = Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).OrderBy(g => g.GetInstanceID()).ToArray();
+			GameObject found = place == 0 ? live.LastOrDefault() : place <= live.Length ? live[place - 1] : null;
+			if (found == null) throw new ArgumentException("no active GameObject " + word + " (" + live.Length + " named " + name + ")");
+			return found;
+		}
+
+		// "Name[N]" gives Name and N; a word without [N] gives itself and 0
+		static string Place(string word, out int place)
+		{
+			place = 0;
+			int open = word.LastIndexOf('[');
+			if (open <= 0 || !word.EndsWith("]")) return word;
+			place = int.Parse(word.Substring(open + 1, word.Length - open - 2), NumberStyles.None, CultureInfo.InvariantCulture);
+			if (place < 1) throw new FormatException("[N] counts from 1: " + word);
+			return word.Substring(0, open);
 		}
 
 		static System.Type[] Types(Assembly a)
@@ -162,15 +231,16 @@ namespace Host
 		static bool Fits(MethodInfo m, int count)
 		{
 			ParameterInfo[] ps = m.GetParameters();
-			return count <= ps.Length && ps.Skip(count).All(p => p.HasDefaultValue || Tap(p.ParameterType));
+			return count <= ps.Length && ps.Skip(count).All(p => p.HasDefaultValue || EventData(p.ParameterType));
 		}
 
-		static bool Tap(System.Type t) { return typeof(BaseEventData).IsAssignableFrom(t) && t.IsAssignableFrom(typeof(PointerEventData)); }
+		static bool EventData(System.Type t) { return typeof(BaseEventData).IsAssignableFrom(t) && t.IsAssignableFrom(typeof(PointerEventData)); }
 
 		static object Convert(string s, System.Type t)
 		{
 			if (t == typeof(string)) return s;
 			if (t.IsEnum) return Enum.Parse(t, s, true);
+			if (t == typeof(GameObject)) return Named(s);
 			return System.Convert.ChangeType(s, Nullable.GetUnderlyingType(t) ?? t, CultureInfo.InvariantCulture);
 		}
 
@@ -190,10 +260,17 @@ namespace Host
 			return words;
 		}
 
-		static string PathOf(Transform t)
+		// the path of names from the root; a GameObject with a same-named live sibling gets [N], its place by name
+		static string PathOf(Transform t, Dictionary<string, List<GameObject>> byName)
 		{
-			string path = t.name;
-			for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+			string path = null;
+			for (; t != null; t = t.parent)
+			{
+				string name = t.name;
+				if (byName.TryGetValue(name, out List<GameObject> same) && same.Count(g => g.transform.parent == t.parent) > 1)
+					name += "[" + (same.IndexOf(t.gameObject) + 1) + "]";
+				path = path == null ? name : name + "/" + path;
+			}
 			return path;
 		}
 	}

@@ -10,25 +10,28 @@ namespace Host
 	public static class Program
 	{
 		const string Usage =
-@"usage: Host [--data DIR] [--offline] [--server URL] [COMMAND-FILE]
+@"usage: Host [--data DIR] [--offline | --online] [--server URL] [COMMAND-FILE]
   --data DIR     folder for PlayerPrefs and downloads (Application.persistentDataPath); default: " + "{0}" + @"
-  --offline      PlayerPrefs debug_network = offline (the code's offline branches); default online
+  --offline      PlayerPrefs debug_network = offline (the code's offline branches)
+  --online       PlayerPrefs debug_network = online; without either, the stored choice stays (online if none)
   --server URL   use a game server stand-in already running at this loopback address
   COMMAND-FILE   read the commands from this file instead of standard input
-commands: frames N | press Type.Method [args] | press Type.field (taps that Button) | type Type.field text | show | quit";
+commands: frames N | press Type.Method [args] | press Type.field (taps that Button) | type Type.field text | show | quit
+  Type[N] is the Nth live one in the order made (Type alone: the newest); Application.Quit ends the run";
 
 		public static string DefaultDataPath { get { return Path.Combine(Path.GetTempPath(), "GameHost", "persistent"); } }
 
 		public static int Main(string[] args)
 		{
 			string data = DefaultDataPath, server = null, file = null;
-			bool offline = false;
+			bool? offline = null;
 			for (int i = 0; i < args.Length; i++)
 			{
 				string a = args[i];
 				if (a == "--data" && i + 1 < args.Length) data = args[++i];
 				else if (a == "--server" && i + 1 < args.Length) server = args[++i];
 				else if (a == "--offline") offline = true;
+				else if (a == "--online") offline = false;
 				else if (!a.StartsWith("-") && file == null) file = a;
 				else { Console.WriteLine(string.Format(Usage, DefaultDataPath)); return a == "-h" || a == "--help" ? 0 : 2; }
 			}
@@ -39,7 +42,7 @@ commands: frames N | press Type.Method [args] | press Type.field (taps that Butt
 				Boot(data, offline);   // first: DataPath takes its install folder from the persistent-data folder once
 				if (server != null) UseServer(server);
 				else own = StartServer();
-				Console.WriteLine("Host: data in " + Engine.PersistentDataPath + ", " + (offline ? "offline" : "online")
+				Console.WriteLine("Host: data in " + Engine.PersistentDataPath + ", " + PlayerPrefs.GetString("debug_network")
 					+ ", server " + DataPath.DevAPIServerAddress_Local + "; scene " + Application.loadedLevelName);
 				TextReader input = file != null ? File.OpenText(file) : Console.In;
 				using (input) new Commands(Console.Out).Run(input, file != null || Console.IsInputRedirected);
@@ -78,15 +81,16 @@ commands: frames N | press Type.Method [args] | press Type.field (taps that Butt
 		}
 
 		/// <summary>
-		/// Chooses the persistent-data folder and the network mode, registers the scenes and loads the title. Call it
-		/// before anything reads DataPath, whose install folder is taken from the persistent-data folder once.
+		/// Chooses the persistent-data folder and the network mode (null keeps the stored one, online if none), registers
+		/// the scenes and loads the title. Call it before anything reads DataPath, whose install folder is taken from the
+		/// persistent-data folder once.
 		/// </summary>
-		public static void Boot(string dataPath, bool offline)
+		public static void Boot(string dataPath, bool? offline)
 		{
 			Directory.CreateDirectory(dataPath);
 			Engine.PersistentDataPath = Path.GetFullPath(dataPath);
 			DataPath.FileInstallPath = CriWare.installTargetPath + "/";   // as a fresh start of the app would take it
-			PlayerPrefs.SetString("debug_network", offline ? "offline" : "online");
+			if (offline != null || !PlayerPrefs.HasKey("debug_network")) PlayerPrefs.SetString("debug_network", offline == true ? "offline" : "online");
 			PlayerPrefs.Save();
 			Scenes.Register();
 			Engine.LoadScene(SceneName.Title);

@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
-		public static void Quit() { Console.WriteLine("Application.Quit"); }
+		public static void Quit() { Console.WriteLine("Application.Quit"); Engine.QuitRequested = true; }
 		public static void CaptureScreenshot(string filename) { Console.WriteLine("Application.CaptureScreenshot: " + filename + " (no screen here)"); }
 
 		public static string loadedLevelName { get { return Engine.s_ActiveScene; } }

@@ -49,6 +49,8 @@ namespace UnityEngine
 		internal static string s_ActiveScene = "";
 
 		internal static IEnumerable<GameObject> AllGameObjects { get { return s_Objects.ToArray(); } }
+		/// <summary>Application.Quit was called: the app ends, so the host stops running it.</summary>
+		public static bool QuitRequested { get; internal set; }
 
 		// ---- settings for the host and tests ----
 		static string s_Persistent, s_Resources;
@@ -150,7 +152,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Ticks.Clear(); s_DestroyQueue.Clear();
 			CoreCoroutines.Clear();
-			s_PendingScene = null; s_PendingOp = null; s_Deferred = null; s_ActiveScene = "";
+			s_PendingScene = null; s_PendingOp = null; s_Deferred = null; s_ActiveScene = ""; QuitRequested = false;
 			Time.s_Time = Time.s_Unscaled = Time.s_Delta = Time.s_UnscaledDelta = Time.s_FixedTime = 0f;
 			Time.s_FrameCount = 0; Time.s_TimeScale = 1f; Time.fixedDeltaTime = 0.02f; s_FixedAccumulator = 0f;
 		}

@@ -34,16 +34,16 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
 		public int pointerId { get; } = -1;
-		public Vector2 position { get; }
+		public Vector2 position { get; set; }
 		public float clickTime { get; }
 		public bool dragging { get; }
 		public InputButton button { get; }
-		public RaycastResult pointerCurrentRaycast { get; }
+		public RaycastResult pointerCurrentRaycast { get; set; }
 	}
 
 	public struct RaycastResult
 	{
-		public GameObject gameObject { get; }
+		public GameObject gameObject { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
