@@ -36,9 +36,10 @@ public sealed class HostSession : IDisposable
 
     /// <summary>
     /// A player who finished the tutorial (an account on the server with every tutorial flag set, and the device's
-    /// stored account), started from the title until Home's top menu is up.
+    /// stored account), started from the title until Home's top menu is up. <paramref name="before"/> may change the
+    /// account on the server before the player logs in.
     /// </summary>
-    public GameServer.User PlayerAtHome(string nickname)
+    public GameServer.User PlayerAtHome(string nickname, Action<GameServer.User> before = null)
     {
         using (var http = new System.Net.Http.HttpClient())
             http.PostAsync(Server.Prefix + "user/createUser.php", new System.Net.Http.FormUrlEncodedContent(
@@ -51,6 +52,7 @@ public sealed class HostSession : IDisposable
         PlayerPrefs.SetString("token", user.Token);
         PlayerPrefs.SetString("nickname", nickname);
         PlayerPrefs.SetInt(GameId.TutorialType.Home.ToString(), 1);
+        before?.Invoke(user);
         Run("frames 30", "press TitleSceneManager.OnClick_Start", "frames 300");
         return user;
     }

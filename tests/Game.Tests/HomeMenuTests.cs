@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Home's menus, reached from the title by a returning player: an audition entry, the dungeon select, the live menu,
+// the gacha and the costume menu.
+[Collection("Engine")]
+public class HomeMenuTests : IDisposable
+{
+    readonly HostSession m_Session = new HostSession();
+
+    public void Dispose() { m_Session.Dispose(); }
+
+    // the first audition's banner, its entry, the costume kept
+    void EnterAudition()
+    {
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 4", "frames 200");
+        UnityEngine.Object.FindObjectOfType<AuditionItem>().GetComponent<Button>().onClick.Invoke();   // a tap on the banner
+        m_Session.Run("frames 60", "press HomeScene_Audition.OnClick_AuditionDetail 0", "frames 10", "press GeneralConfirmWindowUIControl.m_YesButton",
+            "frames 200", "press HomeScene_Costume.OnClick_ConfirmAuditionCostume", "frames 10", "press GeneralConfirmWindowUIControl.m_YesButton", "frames 300");
+    }
+
+    [Fact]
+    public void AnAuditionEntry_PaysItsCost()
+    {
+        GameServer.User user = m_Session.PlayerAtHome("Cleo");
+        EnterAudition();
+        m_Session.Run("show");
+        Assert.Contains("オーディションに\\n参加しました", m_Session.Output);
+        Assert.Equal(1, user.AuditionId);
+        Assert.Equal(1, UserData.GetInstance().AuditionID);
+        Assert.Equal(2900, user.Money);
+    }
+
+    [Fact]
+    public void TheDungeonSelect_EntersTheDungeon_ForItsStamina()
+    {
+        GameServer.User user = m_Session.PlayerAtHome("Dora");
+        EnterAudition();   // the dungeon select opens to a player in an audition
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "press HomeScene_DungeonSelect.OnClick_TopButton 0", "frames 60",
+            "press DungeonEnterConfirmUIControl.m_EnterDungeonButton", "frames 300", "show");
+        Assert.Equal(SceneName.Dungeon, Application.loadedLevelName);
+        Assert.Contains("STAGE:1", m_Session.Output);
+        Assert.Equal(15, user.Stamina);
+    }
+
+    [Fact]
+    public void TheLiveMenu_GoesLive()
+    {
+        GameServer.User user = m_Session.PlayerAtHome("Emi", u => u.Exp = 300);   // idol rank 3 opens the live menu
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100", "show", "press HomeScene_Live.OnClick_GoLive", "frames 10",
+            "press GeneralConfirmWindowUIControl.m_YesButton", "frames 300", "show");
+        Assert.Contains("m_TopMusicName: ブラック・オア・ホワイト", m_Session.Output);
+        Assert.Equal(SceneName.Live, Application.loadedLevelName);
+    }
+}
