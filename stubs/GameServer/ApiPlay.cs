@@ -25,7 +25,7 @@ namespace GameServer
 		List<AuditionRankData> Ranking(JsonElement a, User me)
 		{
 			int id = I(a, "m_AuditionID"), accept = I(a, "acceptRank");
-			var rows = a.GetProperty("rivals").EnumerateArray().Select((s, i) => new AuditionRankData { m_Score = s.GetInt32(), m_NickName = "ライバル" + (char)('A' + i), m_SocialID = "", m_IdolRank = 1,
+			var rows = a.GetProperty("rivals").EnumerateArray().Select((s, i) => new AuditionRankData { m_Score = s.GetInt32(), m_NickName = "ライバル" + (char)('A' + i), m_SocialID = RivalSocialId("ライバル" + (char)('A' + i)), m_IdolRank = 1,
 					m_Accessory = Model(GameId.Defines.m_DEFAULT_COSTUME_ID), m_Upperbody = Model(2002), m_Underbody = Model(3002), m_VoiceData = Voice(1) })
 				.Concat(Users.Where(u => u.AuditionId == id || u == me).Select(u => new AuditionRankData { m_Score = Score(a, u.Params), m_NickName = u.NickName,
 					m_SocialID = u.SocialId, m_IdolRank = IdolRank(u), m_Player = u == me, m_Accessory = Model(Shown(u)),

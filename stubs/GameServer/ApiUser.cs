@@ -248,7 +248,7 @@ namespace GameServer
 			Auth("user/getIdolRanking.php", (r, u) =>
 			{
 				var all = Users.Select(x => new IdolRankData { m_UserName = x.NickName, m_SocialID = x.SocialId, m_ExpPoint = x.Exp, m_IdolRank = IdolRank(x), m_Player = x == u })
-					.Concat(List("rivals").Select(x => new IdolRankData { m_UserName = S(x, "name"), m_SocialID = S(x, "socialId"), m_ExpPoint = I(x, "exp"), m_IdolRank = RankOf(Cat("idolRankExp"), I(x, "exp")) }))
+					.Concat(List("rivals").Select(x => new IdolRankData { m_UserName = S(x, "name"), m_SocialID = RivalSocialId(S(x, "name")), m_ExpPoint = I(x, "exp"), m_IdolRank = RankOf(Cat("idolRankExp"), I(x, "exp")) }))
 					.OrderByDescending(x => x.m_ExpPoint).ThenBy(x => x.m_UserName, StringComparer.Ordinal).ToList();
 				for (int i = 0; i < all.Count; i++) all[i].m_Rank = i + 1;
 				int me = all.FindIndex(x => x.m_Player);

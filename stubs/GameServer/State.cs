@@ -112,6 +112,9 @@ namespace GameServer
 
 		// ---- users ----
 
+		/// <summary>A rival's social id: nine digits fixed by the rival's name, as a user has.</summary>
+		static string RivalSocialId(string name) { return (Convert.ToUInt32(Hash("rival/" + name).Substring(0, 8), 16) % 900000000u + 100000000u).ToString(); }
+
 		User ByToken(string token) { return string.IsNullOrEmpty(token) ? null : Users.FirstOrDefault(u => u.Token == token); }
 
 		User NewUser(string nickname)
