@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Where Home starts after a live: LiveSceneManger's end asks for the live menu only when the live was started there.
+[Collection("Engine")]
+public class LiveReturnTests : IDisposable
+{
+    readonly HostSession m_Session = new HostSession();
+
+    public void Dispose() { m_Session.Dispose(); }
+
+    [Fact]
+    public void ALiveFromTheDungeonsStory_EndsAtHomesTopMenu_AndALiveFromTheLiveMenu_AtTheLiveMenu()
+    {
+        m_Session.PlayerAtHome("Mika").Exp = 300;   // idol rank 3 from the next login: the live menu opens
+
+        // the dungeon's floor-3 story, the first time (DungeonSceneManger), goes on to the live
+        UserData.GetInstance().SetToLiveAdv(true);
+        UserData.GetInstance().SetLiveDreamEndingAdv(true);
+        LoadWait.AutoLoad(SceneName.Dungeon_Adv);
+        GiveUpTheLive();
+        Assert.Equal("TopMenu", HomeState());
+
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100");
+        Host.Scenes.Set(Object.FindObjectOfType<HomeScene_Live>(), "m_ActiveConfirmWindow", null);   // until the scene table holds it
+        m_Session.Run("press HomeScene_Live.OnClick_GoLive", "press GeneralConfirmWindowUIControl.m_YesButton");
+        GiveUpTheLive();
+        Assert.Equal("Live", HomeState());
+    }
+
+    void GiveUpTheLive()
+    {
+        for (int i = 0; i < 100 && Object.FindObjectOfType<LivePauseUIControl>() == null; i++)
+            m_Session.Run("frames 10", "press LiveSceneManger.OnClick_PauseButton");
+        m_Session.Run("press LiveSceneManger.PauseConfirm false", "frames 300");
+        Assert.True(SceneName.Home == Application.loadedLevelName, m_Session.Output);
+    }
+
+    string HomeState() { return Host.Scenes.Get(Object.FindObjectOfType<HomeSceneManager>(), "m_State").ToString(); }
+}
