@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -9,7 +10,15 @@ public class LiveReturnTests : IDisposable
 {
     readonly HostSession m_Session = new HostSession();
 
-    public void Dispose() { m_Session.Dispose(); }
+    // downloads go where the sounds are bound from (fixed once a run, in the folder of whichever test touched it first):
+    // a voice whose sheet was not bound never ends, and the live's end waits for the voices
+    public LiveReturnTests() { DataPath.FileInstallPath = SoundDataName.SoundInstallPath; }
+
+    public void Dispose()
+    {
+        m_Session.Dispose();
+        if (Directory.Exists(DataPath.FileInstallPath)) Directory.Delete(DataPath.FileInstallPath, true);
+    }
 
     [Fact]
     public void ALiveFromTheDungeonsStory_EndsAtHomesTopMenu_AndALiveFromTheLiveMenu_AtTheLiveMenu()
