@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Application and SceneManagement: scene loads go through Engine's scene table.
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -9,8 +10,16 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
-		public static void Quit() { Console.WriteLine("Application.Quit"); }
-		public static void CaptureScreenshot(string filename) { Console.WriteLine("Application.CaptureScreenshot: " + filename + " (no screen here)"); }
+		public static void Quit() { Console.WriteLine("Application.Quit"); Engine.QuitRequested = true; }
+		// nothing is drawn: the capture is a blank image (one black pixel); on the phone the name is taken after the
+		// persistent-data folder
+		public static void CaptureScreenshot(string filename)
+		{
+			string path = persistentDataPath + (filename.StartsWith("/") ? "" : "/") + filename;
+			try { File.WriteAllBytes(path, Convert.FromBase64String(BlankPng)); }
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { Debug.LogError("Failed to store screen shot (" + path + ")"); }
+		}
+		const string BlankPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC";
 
 		public static string loadedLevelName { get { return Engine.s_ActiveScene; } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, null); }
