@@ -79,8 +79,8 @@ public class AdvScenarioTests : IDisposable
     {
         // Home's live menu plays them the first time it opens (the live-before scenario of the tutorial), for idol rank 3
         using var session = new HostSession();
-        ResumeAndLiveTests.Returning(session, "Fay", u => { u.Exp = 300; u.Tutorial.m_BeforeLiveAdv = false; });
-        session.Run("press HomeSceneManager.ChangeMenu " + (int)GameId.MenuID.Live);
+        session.PlayerAtHome("Fay", u => { u.Exp = 300; u.Tutorial.m_BeforeLiveAdv = false; });
+        session.Run("press HomeSceneManager.OnClick_TopMenu 17");
         var starter = UnityEngine.Object.FindObjectOfType<AdvSceneStarter_HomeScene_Live>();
 
         RunToPageEnd(starter);

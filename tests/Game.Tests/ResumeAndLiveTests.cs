@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
@@ -13,32 +12,8 @@ public class ResumeAndLiveTests : IDisposable
 {
     readonly HostSession m_Session = new HostSession();
 
-    public void Dispose()
-    {
-        m_Session.Dispose();
-        if (Directory.Exists(DataPath.FileInstallPath)) Directory.Delete(DataPath.FileInstallPath, true);   // the downloads
-    }
-
-    /// <summary>
-    /// A returning player, as HostSession.PlayerAtHome makes one, with this state on the server before the start: started
-    /// from the title for 300 frames.
-    /// </summary>
-    internal static GameServer.User Returning(HostSession session, string nickname, Action<GameServer.User> state)
-    {
-        using (var http = new HttpClient())
-            http.PostAsync(session.Server.Prefix + "user/createUser.php", new FormUrlEncodedContent(new Dictionary<string, string> { ["nickname"] = nickname })).Wait();
-        GameServer.User user = session.Server.Users.Last();
-        user.Birthday = "1990-01-01";
-        foreach (FieldInfo f in typeof(TutorialTypeData).GetFields().Where(f => f.FieldType == typeof(bool))) f.SetValue(user.Tutorial, true);
-        state(user);
-        PlayerPrefs.SetString("user_id", user.UserId);
-        PlayerPrefs.SetString("password", user.Password);
-        PlayerPrefs.SetString("token", user.Token);
-        PlayerPrefs.SetString("nickname", nickname);
-        PlayerPrefs.SetInt(GameId.TutorialType.Home.ToString(), 1);
-        session.Run("frames 30", "press TitleSceneManager.OnClick_Start", "frames 300");
-        return user;
-    }
+    // the downloads stay in the sounds' folder: other sessions' voices are bound from there
+    public void Dispose() { m_Session.Dispose(); }
 
     [Theory]
     [InlineData(true)]
@@ -47,7 +22,7 @@ public class ResumeAndLiveTests : IDisposable
     {
         // a player who entered floor 5 and left the game there: the server keeps the run, the device its resume version
         PlayerPrefs.SetInt("ResumeVer", GameId.Defines.m_APIVersionCode);
-        GameServer.User user = Returning(m_Session, "Dan", u => { u.AuditionId = 1; u.DungeonId = 1; u.DungeonFloor = 5; u.Resume = true; });
+        GameServer.User user = m_Session.PlayerAtHome("Dan", u => { u.AuditionId = 1; u.DungeonId = 1; u.DungeonFloor = 5; u.Resume = true; });
         m_Session.Run("show");
         Assert.Contains("m_Message: " + MessageData.m_MSG_IS_AVAILABLE_RESUME.Replace("\n", "\\n"), m_Session.Output);
         Assert.Equal(SceneName.Title, Application.loadedLevelName);
@@ -65,8 +40,10 @@ public class ResumeAndLiveTests : IDisposable
         // the song is bound from SoundDataName.SoundInstallPath, fixed once a process in the folder of the first test that
         // touched it (on a device, the one install folder): the downloads go there
         DataPath.FileInstallPath = SoundDataName.SoundInstallPath;
-        Returning(m_Session, "Eve", u => u.Exp = 300);   // idol rank 3: the live menu is open
-        m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.CoEndAction Live", "frames 60");
+        m_Session.PlayerAtHome("Eve", u => u.Exp = 300);   // idol rank 3: the live menu is open
+        // the music game switched on in the debug menu's Home page; the live menu's song, gone live
+        m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
+            "press HomeScene_Live.OnClick_GoLive", "frames 10", "press GeneralConfirmWindowUIControl.m_YesButton", "frames 120");
         Assert.Equal(SceneName.Live, Application.loadedLevelName);
         var game = UnityEngine.Object.FindObjectOfType<LiveGameManager>();
 
