@@ -20,6 +20,7 @@ public sealed class HostSession : IDisposable
         Server.Start("http://127.0.0.1:0/monochrome/");
         Host.Program.Boot(m_Folder, offline);
         Host.Program.UseServer(Server.Prefix);
+        DataPath.FileInstallPath = SoundDataName.SoundInstallPath;   // where the sounds are bound from: fixed once a run
     }
 
     public void Dispose()
@@ -27,6 +28,7 @@ public sealed class HostSession : IDisposable
         Server.Stop();
         Engine.Reset();
         if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
+        if (Directory.Exists(DataPath.FileInstallPath)) Directory.Delete(DataPath.FileInstallPath, true);
     }
 
     /// <summary>What the commands printed so far (show, and the reasons a command could not be done).</summary>

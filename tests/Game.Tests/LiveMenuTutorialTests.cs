@@ -13,10 +13,8 @@ public class LiveMenuTutorialTests : IDisposable
     [Fact]
     public void TheLiveMenusFirstVisit_EndsTheLiveTutorial_NotTheContentsOne()
     {
-        GameServer.User user = m_Session.PlayerAtHome("Mika");
-        UserData.GetInstance().IdolRank = 3;   // the live menu opens from rank 3
-        user.Tutorial.m_Live = user.Tutorial.m_Contents = false;
-        PlayerPrefs.SetInt(GameId.TutorialType.Live.ToString(), 0);
+        // idol rank 3 opens the live menu; neither tutorial seen yet
+        GameServer.User user = m_Session.PlayerAtHome("Mika", u => { u.Exp = 300; u.Tutorial.m_Live = u.Tutorial.m_Contents = false; });
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100");
 
         Assert.True(user.Tutorial.m_Live);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -10,20 +9,12 @@ public class LiveReturnTests : IDisposable
 {
     readonly HostSession m_Session = new HostSession();
 
-    // downloads go where the sounds are bound from (fixed once a run, in the folder of whichever test touched it first):
-    // a voice whose sheet was not bound never ends, and the live's end waits for the voices
-    public LiveReturnTests() { DataPath.FileInstallPath = SoundDataName.SoundInstallPath; }
-
-    public void Dispose()
-    {
-        m_Session.Dispose();
-        if (Directory.Exists(DataPath.FileInstallPath)) Directory.Delete(DataPath.FileInstallPath, true);
-    }
+    public void Dispose() { m_Session.Dispose(); }
 
     [Fact]
     public void ALiveFromTheDungeonsStory_EndsAtHomesTopMenu_AndALiveFromTheLiveMenu_AtTheLiveMenu()
     {
-        m_Session.PlayerAtHome("Mika").Exp = 300;   // idol rank 3 from the next login: the live menu opens
+        m_Session.PlayerAtHome("Mika", u => u.Exp = 300);   // idol rank 3: the live menu opens
 
         // the dungeon's floor-3 story, the first time (DungeonSceneManger), goes on to the live
         UserData.GetInstance().SetToLiveAdv(true);
@@ -33,7 +24,6 @@ public class LiveReturnTests : IDisposable
         Assert.Equal("TopMenu", HomeState());
 
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100");
-        Host.Scenes.Set(Object.FindObjectOfType<HomeScene_Live>(), "m_ActiveConfirmWindow", null);   // until the scene table holds it
         m_Session.Run("press HomeScene_Live.OnClick_GoLive", "press GeneralConfirmWindowUIControl.m_YesButton");
         GiveUpTheLive();
         Assert.Equal("Live", HomeState());
