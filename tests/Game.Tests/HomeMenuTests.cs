@@ -40,7 +40,7 @@ public class HomeMenuTests : IDisposable
         EnterAudition();   // the dungeon select opens to a player in an audition
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "press HomeScene_DungeonSelect.OnClick_TopButton 0", "frames 60",
             "press DungeonEnterConfirmUIControl.m_EnterDungeonButton", "frames 300", "show");
-        Assert.Equal(SceneName.Dungeon, Application.loadedLevelName);
+        Assert.True(SceneName.Dungeon == Application.loadedLevelName, m_Session.Output);
         Assert.Contains("STAGE:1", m_Session.Output);
         Assert.Equal(15, user.Stamina);
     }
@@ -52,6 +52,6 @@ public class HomeMenuTests : IDisposable
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100", "show", "press HomeScene_Live.OnClick_GoLive", "frames 10",
             "press GeneralConfirmWindowUIControl.m_YesButton", "frames 300", "show");
         Assert.Contains("m_TopMusicName: ブラック・オア・ホワイト", m_Session.Output);
-        Assert.Equal(SceneName.Live, Application.loadedLevelName);
+        Assert.True(SceneName.Live == Application.loadedLevelName, m_Session.Output);
     }
 }
