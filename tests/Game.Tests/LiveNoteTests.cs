@@ -11,7 +11,6 @@ public class LiveNoteTests : IDisposable
 {
     readonly HostSession m_Session = new HostSession();
 
-    // the downloads stay in the sounds' folder: other sessions' voices are bound from there
     public void Dispose() { m_Session.Dispose(); }
 
     // runs frames until the song has played the given seconds (the chart's notes are timed on it)
@@ -24,9 +23,6 @@ public class LiveNoteTests : IDisposable
     public void ALeftNoteTappedOnTime_IsPerfect_CountsACombo_AndRaisesTheTension_ButOneTappedTooLateBreaksTheCombo()
     {
         // a returning player turns the music game on in the debug menu's Home page, and goes live from the live menu
-        // the song is bound from SoundDataName.SoundInstallPath, fixed once a process in the folder of the first test that
-        // touched it (on a device, the one install folder): the downloads go there
-        DataPath.FileInstallPath = SoundDataName.SoundInstallPath;
         m_Session.PlayerAtHome("tester", u => u.Exp = 300);   // idol rank 3: the live menu is open
         m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
             "press HomeScene_Live.OnClick_GoLive", "frames 10", "press GeneralConfirmWindowUIControl.m_YesButton", "frames 120");

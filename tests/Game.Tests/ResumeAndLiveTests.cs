@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Net.Http;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +8,6 @@ public class ResumeAndLiveTests : IDisposable
 {
     readonly HostSession m_Session = new HostSession();
 
-    // the downloads stay in the sounds' folder: other sessions' voices are bound from there
     public void Dispose() { m_Session.Dispose(); }
 
     [Theory]
@@ -37,9 +32,6 @@ public class ResumeAndLiveTests : IDisposable
     [Fact]
     public void ALiveWithItsMusicGame_PlaysFromHomeToTheEndOfTheSong_AndComesBackToHomesLiveMenu()
     {
-        // the song is bound from SoundDataName.SoundInstallPath, fixed once a process in the folder of the first test that
-        // touched it (on a device, the one install folder): the downloads go there
-        DataPath.FileInstallPath = SoundDataName.SoundInstallPath;
         m_Session.PlayerAtHome("Eve", u => u.Exp = 300);   // idol rank 3: the live menu is open
         // the music game switched on in the debug menu's Home page; the live menu's song, gone live
         m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
