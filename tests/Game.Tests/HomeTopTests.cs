@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Home's top menu: its banner and notice requests, made beside the user's status request, each read their own answer.
+[Collection("Engine")]
+public class HomeTopTests : IDisposable
+{
+    readonly HostSession m_Session = new HostSession();
+
+    public void Dispose() { m_Session.Dispose(); }
+
+    [Fact]
+    public void HomesTop_ShowsTheServersBannersAndNoticeTicker_WithNoErrorWindow()
+    {
+        m_Session.PlayerAtHome("Bob");
+        m_Session.Run("show");
+        var banners = (List<EventBannerData>)Host.Scenes.Get(Object.FindObjectOfType<HomeSceneManager>(), "m_BannerList");
+        Assert.Equal(new[] { "banner_gacha", "banner_tips" }, banners.Select(b => b.m_Filename));
+        Assert.Contains("m_InfomationText: ゲームサーバー(ローカル)に接続しています", m_Session.Output);
+        Assert.DoesNotContain("エラーコード", m_Session.Output);
+    }
+}
