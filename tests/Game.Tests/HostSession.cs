@@ -20,6 +20,7 @@ public sealed class HostSession : IDisposable
         Server.Start("http://127.0.0.1:0/monochrome/");
         Host.Program.Boot(m_Folder, offline);
         Host.Program.UseServer(Server.Prefix);
+        DataPath.FileInstallPath = SoundDataName.SoundInstallPath;   // where the sounds are bound from: fixed once a run
     }
 
     public void Dispose()
@@ -27,6 +28,7 @@ public sealed class HostSession : IDisposable
         Server.Stop();
         Engine.Reset();
         if (Directory.Exists(m_Folder)) Directory.Delete(m_Folder, true);
+        if (Directory.Exists(DataPath.FileInstallPath)) Directory.Delete(DataPath.FileInstallPath, true);
     }
 
     /// <summary>What the commands printed so far (show, and the reasons a command could not be done).</summary>
@@ -36,9 +38,10 @@ public sealed class HostSession : IDisposable
 
     /// <summary>
     /// A player who finished the tutorial (an account on the server with every tutorial flag set, and the device's
-    /// stored account), started from the title until Home's top menu is up.
+    /// stored account), started from the title until Home's top menu is up. <paramref name="before"/> may change the
+    /// account on the server before the player logs in.
     /// </summary>
-    public GameServer.User PlayerAtHome(string nickname)
+    public GameServer.User PlayerAtHome(string nickname, Action<GameServer.User> before = null)
     {
         using (var http = new System.Net.Http.HttpClient())
             http.PostAsync(Server.Prefix + "user/createUser.php", new System.Net.Http.FormUrlEncodedContent(
@@ -51,6 +54,7 @@ public sealed class HostSession : IDisposable
         PlayerPrefs.SetString("token", user.Token);
         PlayerPrefs.SetString("nickname", nickname);
         PlayerPrefs.SetInt(GameId.TutorialType.Home.ToString(), 1);
+        before?.Invoke(user);
         Run("frames 30", "press TitleSceneManager.OnClick_Start", "frames 300");
         return user;
     }

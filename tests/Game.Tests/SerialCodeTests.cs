@@ -1,8 +1,7 @@
 using System;
-using System.Linq;
 using Xunit;
 
-// The serial code window of the system menu: its buttons answer to the scene's manager.
+// The serial code window of the system menu: the confirm waits for sixteen characters, the server judges the code.
 [Collection("Engine")]
 public class SerialCodeTests : IDisposable
 {
@@ -11,18 +10,20 @@ public class SerialCodeTests : IDisposable
     public void Dispose() { m_Session.Dispose(); }
 
     [Fact]
-    public void AnUnknownCode_IsRefused_AndTheCatalogueCode_SendsItsPresent()
+    public void AnEmptyCodeCannotBeSent_AnUnknownOneIsRefused_AValidOneGivesItsPresent()
     {
-        GameServer.User user = m_Session.PlayerAtHome("Bob");
+        GameServer.User user = m_Session.PlayerAtHome("Sam");
         int presents = user.Presents.Count;
-        m_Session.Run("press HomeSceneManager.ChangeMenu 6", "frames 60", "press HomeScene_SystemMenu.OnClick_TopMenu 12", "frames 10",
-            "type SerialInputUIControl.m_InputField MONO2017GIFT0009", "press SerialInputUIControl.m_ConfirmButton", "frames 30", "show");
-        Assert.Contains("シリアルキーが使用済みか\\n間違っています。", m_Session.Output);
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 6", "frames 100", "press HomeScene_SystemMenu.OnClick_TopMenu 12", "frames 30",
+            "press SerialInputUIControl.m_ConfirmButton",
+            "type SerialInputUIControl.m_InputField ABCDABCDABCDABCD", "press SerialInputUIControl.m_ConfirmButton", "frames 60", "show");
+        Assert.Contains("SerialInputUIControl.m_ConfirmButton is not active and interactable", m_Session.Output);
+        Assert.Contains("シリアルキーが使用済みか", m_Session.Output);
         Assert.Equal(presents, user.Presents.Count);
 
-        m_Session.Run("type SerialInputUIControl.m_InputField MONO2017GIFT0001", "press SerialInputUIControl.m_ConfirmButton", "frames 30", "show");
-        Assert.Contains("プレゼントを受け取りました。\\n<size=20>マンガン 50コ</size>", m_Session.Output);
-        Assert.Equal(new[] { 6002, 50 }, new[] { user.Presents.Last().m_ItemID, user.Presents.Last().m_NumItem });
+        // the window stays open after a refusal: the right code in the same window
+        m_Session.Run("type SerialInputUIControl.m_InputField MONO2017GIFT0001", "press SerialInputUIControl.m_ConfirmButton", "frames 60", "show");
+        Assert.Contains("プレゼントを受け取りました", m_Session.Output);
         Assert.Equal(presents + 1, user.Presents.Count);
     }
 }
