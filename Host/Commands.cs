@@ -94,7 +94,7 @@ namespace Host
 			MethodInfo m = null;
 			object[] values = null;
 			Exception why = null;
-			for (System.Type t = type; t != null && m == null; t = t.BaseType)
+			for (System.Type t = target != null ? target.GetType() : type; t != null && m == null; t = t.BaseType)
 				foreach (MethodInfo x in t.GetMethods(Members).Where(x => x.Name == name && !x.IsGenericMethodDefinition && Fits(x, given.Length))
 					.OrderBy(x => x.GetParameters().Length != given.Length).ThenBy(x => x.GetParameters().Count(p => p.ParameterType == typeof(string))))
 				{
@@ -193,14 +193,23 @@ namespace Host
 			return type;
 		}
 
-		// the Nth (from 1) live component of that type in the order made, or the newest for 0; null or an error if none
+		// the Nth (from 1) live component of that type in the order made, or the newest for 0; null or an error if none.
+		// One inside another of its type (a blank that fills a field of a row in that window) is a part of it, not one more.
 		static Component Live(System.Type type, int place, bool needed)
 		{
-			Component[] live = Object.FindObjectsOfType(type).Cast<Component>().OrderBy(c => c.GetInstanceID()).ToArray();
+			Component[] all = Object.FindObjectsOfType(type).Cast<Component>().ToArray();
+			var owners = new HashSet<GameObject>(all.Select(c => c.gameObject));
+			Component[] live = all.Where(c => !Inside(c.transform.parent, owners)).OrderBy(c => c.GetInstanceID()).ToArray();
 			Component found = place == 0 ? live.LastOrDefault() : place <= live.Length ? live[place - 1] : null;
 			if (found == null && needed)
 				throw new InvalidOperationException(place == 0 ? "no active " + type.Name : "no " + type.Name + "[" + place + "]: " + live.Length + " active");
 			return found;
+		}
+
+		static bool Inside(Transform t, HashSet<GameObject> owners)
+		{
+			for (; t != null; t = t.parent) if (owners.Contains(t.gameObject)) return true;
+			return false;
 		}
 
 		// the live GameObject of that name: Name[N] is the Nth (from 1) in the order made, Name the newest
@@ -209,7 +218,7 @@ namespace Host
 			string name = Place(word, out int place);
 			GameObject[] live = Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).OrderBy(g => g.GetInstanceID()).ToArray();
 			GameObject found = place == 0 ? live.LastOrDefault() : place <= live.Length ? live[place - 1] : null;
-			if (found == null) throw new ArgumentException("no active GameObject " + word + " (" + live.Length + " named " + name + ")");
+			if (found == null) throw new ArgumentException(place == 0 ? "no active GameObject " + name : "no " + word + ": " + live.Length + " active");
 			return found;
 		}
 
