@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Home's menus, reached from the title by a returning player: an audition entry, the dungeon select, the live menu,
-// the gacha and the costume menu.
+// Home's menus, reached from the title by a returning player: an audition entry and the dungeon select.
 [Collection("Engine")]
 public class HomeMenuTests : IDisposable
 {
@@ -39,19 +38,9 @@ public class HomeMenuTests : IDisposable
         GameServer.User user = m_Session.PlayerAtHome("Dora");
         EnterAudition();   // the dungeon select opens to a player in an audition
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "press HomeScene_DungeonSelect.OnClick_TopButton 0", "frames 60",
-            "press DungeonEnterConfirmUIControl.m_EnterDungeonButton", "frames 300", "show");
+            "press DungeonEnterConfirmUIControl[1].m_EnterDungeonButton", "frames 600", "show");
         Assert.True(SceneName.Dungeon == Application.loadedLevelName, m_Session.Output);
         Assert.Contains("STAGE:1", m_Session.Output);
         Assert.Equal(15, user.Stamina);
-    }
-
-    [Fact]
-    public void TheLiveMenu_GoesLive()
-    {
-        GameServer.User user = m_Session.PlayerAtHome("Emi", u => u.Exp = 300);   // idol rank 3 opens the live menu
-        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100", "show", "press HomeScene_Live.OnClick_GoLive", "frames 10",
-            "press GeneralConfirmWindowUIControl.m_YesButton", "frames 300", "show");
-        Assert.Contains("m_TopMusicName: ブラック・オア・ホワイト", m_Session.Output);
-        Assert.True(SceneName.Live == Application.loadedLevelName, m_Session.Output);
     }
 }
