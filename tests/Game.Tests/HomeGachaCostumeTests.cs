@@ -11,16 +11,17 @@ public class HomeGachaCostumeTests : IDisposable
     public void Dispose() { m_Session.Dispose(); }
 
     [Fact]
-    public void ANormalDraw_PaysItsMangan_AndShowsTheCostumeItGave()
+    public void AContinuousDraw_PaysItsMangan_AndListsTheCostumesItGaveInItsSlots()
     {
-        GameServer.User user = m_Session.PlayerAtHome("Fumi");
+        GameServer.User user = m_Session.PlayerAtHome("Fumi", u => u.FreePoint = 60);
         int mangan = user.FreePoint;
-        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 3", "frames 200", "press HomeScene_Gacha.OnClick_GachaButton 1", "frames 10",
-            "press GachaUsePointConfirmUIControl.OnClick_Mangan", "press GachaUsePointConfirmUIControl.OnClick_Confirm", "frames 300", "show");
-        Assert.Equal(mangan - GameId.Defines.m_GACHA_REQUIRED_NORMAL_MANGAN, user.FreePoint);
-        ItemData drawn = user.History.First();   // newest first
-        Assert.True(user.Costumes.ContainsKey(drawn.m_ItemID));
-        Assert.Contains("m_GetInfoNormalGachaPrefab(Clone)/m_ItemName: " + drawn.m_ItemName, m_Session.Output);
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 3", "frames 200", "press HomeScene_Gacha.OnClick_GachaButton 2", "frames 10",
+            "press GachaUsePointConfirmUIControl.m_ManganButton", "press GachaUsePointConfirmUIControl.m_ConfirmButton", "frames 400",
+            "press GachaGetInfoContinityUIControl.OnClick_AllSkip", "frames 300", "show");
+        Assert.Equal(mangan - GameId.Defines.m_GACHA_REQUIRED_CONTINITY_MANGAN, user.FreePoint);
+        // the eleven things drawn (newest first in the history), each in its slot
+        foreach (var (item, slot) in user.History.Take(11).Reverse().Select((h, i) => (h, i + 1)))
+            Assert.Contains("m_ALLParent/Item" + slot + "/Name: " + item.m_ItemName, m_Session.Output);
     }
 
     [Fact]
