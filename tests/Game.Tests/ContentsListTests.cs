@@ -14,10 +14,10 @@ public class ContentsListTests : IDisposable
     {
         GameServer.User user = m_Session.PlayerAtHome("Bob");
         m_Session.Run("press HomeSceneManager.ChangeMenu 5", "frames 120", "show");
-        Assert.Contains("SceneManager/m_Evoluta: " + user.PaidPoint.ToString("N0"), m_Session.Output);
-        Assert.Contains("SceneManager/m_Mangan: " + user.FreePoint.ToString("N0"), m_Session.Output);
-        Assert.Contains("SceneManager/m_InGameMoney: " + user.Money.ToString("N0"), m_Session.Output);
-        Assert.Contains("m_ADVItemPrefab(Clone)/m_ContentsName: はじまりの物語", m_Session.Output);
-        Assert.Contains("m_ADVItemPrefab(Clone)/m_ContentsName: ひみつの物語", m_Session.Output);
+        Assert.Matches(@"SceneManager/m_Evoluta(\[\d+\])?: " + user.PaidPoint.ToString("N0") + "\n", m_Session.Output);
+        Assert.Matches(@"SceneManager/m_Mangan(\[\d+\])?: " + user.FreePoint.ToString("N0") + "\n", m_Session.Output);
+        Assert.Matches(@"SceneManager/m_InGameMoney(\[\d+\])?: " + user.Money.ToString("N0") + "\n", m_Session.Output);
+        Assert.Contains("/m_ContentsName: はじまりの物語", m_Session.Output);
+        Assert.Contains("/m_ContentsName: ひみつの物語", m_Session.Output);
     }
 }
