@@ -38,7 +38,7 @@ public class HomeMenuTests : IDisposable
         GameServer.User user = m_Session.PlayerAtHome("Dora");
         EnterAudition();   // the dungeon select opens to a player in an audition
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "press HomeScene_DungeonSelect.OnClick_TopButton 0", "frames 60",
-            "press DungeonEnterConfirmUIControl[1].m_EnterDungeonButton", "frames 600", "show");
+            "press DungeonEnterConfirmUIControl.m_EnterDungeonButton", "frames 600", "show");
         Assert.True(SceneName.Dungeon == Application.loadedLevelName, m_Session.Output);
         Assert.Contains("STAGE:1", m_Session.Output);
         Assert.Equal(15, user.Stamina);
