@@ -13,24 +13,7 @@ public class FirstHomeVisitTests : IDisposable
 {
     readonly HostSession m_Session = new HostSession();
 
-    string m_SoundFolder;
-
-    public void Dispose()
-    {
-        m_Session.Dispose();
-        if (m_SoundFolder != null) Directory.Delete(Path.GetDirectoryName(m_SoundFolder), true);
-    }
-
-    // The game takes its sound packs' folder once a process (SoundDataName), from the first session's data folder,
-    // which that session deleted: the packs this session installed are put there too, as one device would hold them.
-    void ShareSoundPacks()
-    {
-        string mine = Path.Combine(Application.persistentDataPath, "CriInstall"), theirs = SoundDataName.SoundInstallPath.TrimEnd('/');
-        if (Path.GetFullPath(mine) == Path.GetFullPath(theirs)) return;
-        m_SoundFolder = theirs;
-        Directory.CreateDirectory(theirs);
-        foreach (string f in Directory.GetFiles(mine)) File.Copy(f, Path.Combine(theirs, Path.GetFileName(f)), true);
-    }
+    public void Dispose() { m_Session.Dispose(); }
 
     // runs frames until the condition holds (or a limit passes)
     void FramesUntil(Func<bool> done)
@@ -76,7 +59,6 @@ public class FirstHomeVisitTests : IDisposable
         PlayerPrefs.SetString("nickname", "Alice");
         m_Session.Run("frames 30", "press TitleSceneManager.OnClick_Start");
         TapUntilSceneLeaves(SceneName.Title);
-        ShareSoundPacks();
         // the tutorial dungeon: its picture tutorial, then the player is beaten and gives up
         FramesUntil(Live<TutorialManager>);
         m_Session.Run("press TutorialManager.OnClick_Next", "press TutorialManager.OnClick_Close");
