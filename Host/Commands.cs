@@ -10,8 +10,8 @@
 //                             active and interactable
 //   type Type.field text      sets the text of that InputField and fires its end-edit event (for a Dropdown field:
 //                             chooses the option with that text; for a Slider: sets its value)
-//   show                      prints the active scene and the text of every active Text, each with its path; a
-//                             GameObject among same-named siblings gets [N], its place among the live ones of that name
+//   show                      prints the active scene and the text of every active Text with its path, in the order
+//                             their objects were made (a list's rows in the order of Type[N])
 //   quit
 // Type is the newest live component of that type (the window on top); Type[N] is the Nth (from 1) in the order made;
 // a GameObject's Name[N] likewise. Application.Quit ends the run. Lines that are empty or start with # are skipped.
@@ -173,10 +173,8 @@ namespace Host
 		public void Show()
 		{
 			m_Out.WriteLine("scene: " + Application.loadedLevelName);
-			Dictionary<string, List<GameObject>> byName = Object.FindObjectsOfType<GameObject>().GroupBy(g => g.name)
-				.ToDictionary(g => g.Key, g => g.OrderBy(o => o.GetInstanceID()).ToList());
-			foreach (Text t in Object.FindObjectsOfType<Text>())
-				if (t.enabled && t.text.Length > 0) m_Out.WriteLine("  " + PathOf(t.transform, byName) + ": " + t.text.Replace("\n", "\\n"));
+			foreach (Text t in Object.FindObjectsOfType<Text>())   // in the order their objects were made
+				if (t.enabled && t.text.Length > 0) m_Out.WriteLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
 		}
 
 		// the type named before the last dot of "Type.member" or "Type[N].member" (a full name like Lib.DebugLog works);
@@ -270,17 +268,10 @@ namespace Host
 			return words;
 		}
 
-		// the path of names from the root; a GameObject with a same-named live sibling gets [N], its place by name
-		static string PathOf(Transform t, Dictionary<string, List<GameObject>> byName)
+		static string PathOf(Transform t)
 		{
-			string path = null;
-			for (; t != null; t = t.parent)
-			{
-				string name = t.name;
-				if (byName.TryGetValue(name, out List<GameObject> same) && same.Count(g => g.transform.parent == t.parent) > 1)
-					name += "[" + (same.IndexOf(t.gameObject) + 1) + "]";
-				path = path == null ? name : name + "/" + path;
-			}
+			string path = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
 			return path;
 		}
 	}
