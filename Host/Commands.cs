@@ -8,10 +8,12 @@
 //   press Type.field          taps the Button held by that field (or property), or the Button on the GameObject it
 //                             holds: every listener of its onClick runs, as a tap would, only when the button is
 //                             active and interactable
+//   press Name                taps the Button on the live GameObject of that name (Name[N]: the Nth) likewise
 //   type Type.field text      sets the text of that InputField and fires its end-edit event (for a Dropdown field:
 //                             chooses the option with that text; for a Slider: sets its value)
-//   show                      prints the active scene and the text of every active Text with its path, in the order
-//                             their objects were made (a list's rows in the order of Type[N])
+//   show                      prints the active scene with the screen's width and height, and the text of every
+//                             active Text with its path, in the order their objects were made (a list's rows in the
+//                             order of Type[N])
 //   quit
 // Type is the newest live component of that type (the window on top); Type[N] is the Nth (from 1) in the order made;
 // a GameObject's Name[N] likewise. Application.Quit ends the run. Lines that are empty or start with # are skipped.
@@ -81,15 +83,14 @@ namespace Host
 		{
 			List<string> words = Split(args);
 			if (words.Count == 0) throw new FormatException("press Type.Method [args]");
-			System.Type type = TypeOf(words[0], out string name, out int place);
-			Component target = Live(type, place, false);
-			if (words.Count == 1 && target != null && Held(target, name) is Selectable button)
+			if (words.Count == 1 && words[0].IndexOf('.') < 0)
 			{
-				if (!button.IsActive() || !button.IsInteractable()) { m_Out.WriteLine("press: " + words[0] + " is not active and interactable"); return; }
-				try { ((IPointerClickHandler)button).OnPointerClick(Tap(button.gameObject)); }
-				catch (Exception e) { Debug.LogException(e); }   // as the engine logs a listener's
+				Click(ButtonOn(Named(words[0])) ?? throw new ArgumentException(words[0] + " has no Button"), words[0]);
 				return;
 			}
+			System.Type type = TypeOf(words[0], out string name, out int place);
+			Component target = Live(type, place, false);
+			if (words.Count == 1 && target != null && Held(target, name) is Selectable button) { Click(button, words[0]); return; }
 			string[] given = words.Skip(1).ToArray();
 			MethodInfo m = null;
 			object[] values = null;
@@ -127,13 +128,23 @@ namespace Host
 			return tap;
 		}
 
+		// a tap on the button: every listener of its onClick runs, only when it is active and interactable
+		void Click(Selectable button, string what)
+		{
+			if (!button.IsActive() || !button.IsInteractable()) { m_Out.WriteLine("press: " + what + " is not active and interactable"); return; }
+			try { ((IPointerClickHandler)button).OnPointerClick(Tap(button.gameObject)); }
+			catch (Exception e) { Debug.LogException(e); }   // as the engine logs a listener's
+		}
+
 		// the Button held by the component's field, or the one on the GameObject the field holds
 		static Selectable Held(Component owner, string name)
 		{
 			object held = Member(owner, name);
-			if (held is GameObject go && go) held = go.GetComponents<Selectable>().FirstOrDefault(b => b is IPointerClickHandler);
+			if (held is GameObject go && go) held = ButtonOn(go);
 			return held is Selectable button && button is IPointerClickHandler ? button : null;
 		}
+
+		static Selectable ButtonOn(GameObject go) { return go.GetComponents<Selectable>().FirstOrDefault(b => b is IPointerClickHandler); }
 
 		public void Type(string args)
 		{
@@ -172,7 +183,7 @@ namespace Host
 
 		public void Show()
 		{
-			m_Out.WriteLine("scene: " + Application.loadedLevelName);
+			m_Out.WriteLine("scene: " + Application.loadedLevelName + "  screen: " + Screen.width + "x" + Screen.height);
 			foreach (Text t in Object.FindObjectsOfType<Text>())   // in the order their objects were made
 				if (t.enabled && t.text.Length > 0) m_Out.WriteLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
 		}

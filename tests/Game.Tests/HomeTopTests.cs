@@ -22,4 +22,13 @@ public class HomeTopTests : IDisposable
         Assert.Contains("m_InfomationText: ゲームサーバー(ローカル)に接続しています", m_Session.Output);
         Assert.DoesNotContain("エラーコード", m_Session.Output);
     }
+
+    [Fact]
+    public void TappingTheSecondBanner_OpensItsPage_WithThePlayersRank()
+    {
+        m_Session.PlayerAtHome("Bob", u => u.Exp = 300);   // idol rank 3
+        m_Session.Run("press 1", "frames 30");
+        Assert.Contains(m_Session.Server.Prefix + "info/tips.php?flag=normal&rank=3&platform=android",
+            Object.FindObjectsOfType<WebViewObject>().Select(v => Host.Scenes.Get(v, "m_Url")));
+    }
 }

@@ -24,7 +24,8 @@ public class LiveNoteTests : IDisposable
     {
         // a returning player turns the music game on in the debug menu's Home page, and goes live from the live menu
         m_Session.PlayerAtHome("tester", u => u.Exp = 300);   // idol rank 3: the live menu is open
-        m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
+        m_Session.Run("press DebugManager.ChangeDebugView", "press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20",
+            "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
             "press HomeScene_Live.OnClick_GoLive", "frames 10", "press GeneralConfirmWindowUIControl.m_YesButton", "frames 120");
         var game = Object.FindObjectOfType<LiveGameManager>();
         Func<string, GameObject> part = name => game.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;

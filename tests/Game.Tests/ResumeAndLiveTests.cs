@@ -35,7 +35,8 @@ public class ResumeAndLiveTests : IDisposable
     {
         GameServer.User user = m_Session.PlayerAtHome("Eve", u => u.Exp = 300);   // idol rank 3: the live menu is open
         // the music game switched on in the debug menu's Home page; the live menu's song, gone live
-        m_Session.Run("press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
+        m_Session.Run("press DebugManager.ChangeDebugView", "press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20",
+            "press HomeSceneManager.OnClick_TopMenu 17", "frames 100",
             "press HomeScene_Live.OnClick_GoLive", "frames 10", "press GeneralConfirmWindowUIControl.m_YesButton", "frames 120");
         Assert.Equal(SceneName.Live, Application.loadedLevelName);
         Assert.Equal(user.Equip.Take(3), user.LiveCostume.Take(3));   // the live's costume, sent as it began: the one worn
