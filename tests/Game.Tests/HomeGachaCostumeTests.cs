@@ -25,12 +25,16 @@ public class HomeGachaCostumeTests : IDisposable
     }
 
     [Fact]
-    public void ATopChosenInTheList_ShowsItsStats_AndIsEquipped()
+    public void ANewTopChosenInTheList_IsMarked_ShowsItsStats_AndIsEquipped()
     {
         GameServer.User user = m_Session.PlayerAtHome("Gina", u => u.Costumes[2003] = new[] { 1, 1 });
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 2", "frames 200", "press HomeScene_Costume.OnClick_LoadCategory 2", "frames 100",
             "press HomeScene_Costume.OnClick_Sort 1", "frames 100", "press HomeScene_Costume.OnClick_SelectMenu 2003 m_ItemBasePrefab(Clone)[1]",
-            "frames 100", "show", "press HomeScene_Costume.OnClick_Equip true", "frames 100", "show");
+            "frames 100", "show");
+        // the new costume's row, tapped once: chosen, its new mark gone and its key stored
+        var row = UnityEngine.Object.FindObjectsOfType<CostumeDetailData>().Single(d => d.m_ItemID == 2003).GetComponent<CostumeIconUIControl>();
+        Assert.True(row.TargetIcon.activeSelf && !row.NewIcon.activeSelf && UnityEngine.PlayerPrefs.HasKey("2003"));
+        m_Session.Run("press HomeScene_Costume.OnClick_Equip true", "frames 100", "show");
         Assert.Contains("m_StatusUIControl/m_ChangeHP: 100", m_Session.Output);
         Assert.Equal(2003, user.Equip[1]);
     }
