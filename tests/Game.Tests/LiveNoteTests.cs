@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -44,5 +46,32 @@ public class LiveNoteTests : IDisposable
         Engine.Frame();
         Assert.False(part("m_ComboView").activeSelf);
         Assert.Equal((20f + 300f / 41 - 4f) / 100f, part("m_TensionGaurge").GetComponent<Image>().fillAmount, 4);
+
+        // the taps go on, each note on time, past two enemies' deaths: a killing tap makes the next enemy where the
+        // dead one stood, and no exception is thrown
+        var channels = (List<LiveGameManager.NoteData>[])Host.Scenes.Get(game, "m_ChannelList");
+        var enemies = new List<object> { Host.Scenes.Get(game, "m_EnemyStatus") };
+        var errors = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            for (int i = 0; i < 3000 && enemies.Count < 3; i++)
+            {
+                Engine.Frame();
+                double now = (double)Host.Scenes.Get(game, "m_NowCount");
+                Func<int, bool> due = ch => channels[ch].Any(n => n.end_type == 0 && n.note_object != null && Math.Abs(now - n.note_count) < 100);
+                if (due(11)) game.OnPointerDownLeft(new PointerEventData(EventSystem.current));
+                if (due(16)) game.OnPointerDownRight(new PointerEventData(EventSystem.current));
+                object enemy = Host.Scenes.Get(game, "m_EnemyStatus");
+                if (enemy != enemies.Last()) enemies.Add(enemy);
+            }
+            Engine.Frame();
+        }
+        finally { Console.SetError(stderr); }
+        Assert.Equal(3, enemies.Count);
+        Assert.DoesNotContain("Exception", errors.ToString());
+        Assert.True(part("m_ComboView").activeSelf);
+        Assert.True(((Component)enemies.Last()).gameObject.activeInHierarchy);
     }
 }

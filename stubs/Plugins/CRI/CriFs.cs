@@ -98,14 +98,17 @@ public class CriFsInstallRequest : CriFsRequest
 	static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 
 	readonly Task m_Task;
+	readonly int m_Frame = Time.frameCount;
 	volatile bool m_Done;
 	volatile float m_Progress;
 
-	// the copy runs on its own; the first look at isDone waits (bounded) for it, so a run does not depend on timing
+	// the copy runs on its own; not done in the frame that made the request, and the first look from a later frame
+	// waits (bounded) for it, so a run does not depend on timing
 	public override bool isDone
 	{
 		get
 		{
+			if (Time.frameCount <= m_Frame) return false;
 			if (!m_Done && m_Task != null) try { m_Task.Wait(TimeSpan.FromSeconds(60)); } catch (AggregateException) { }
 			return m_Done;
 		}
