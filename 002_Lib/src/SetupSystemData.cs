@@ -12,9 +12,23 @@ using System.Collections.Generic;
 public class SetupSystemData : MonoBehaviour, ISetupSystemData
 {
 	private bool m_InitEnd = false;
+	private bool m_InitStart = false;
+
+	/// <summary>
+	/// The title scene's own object starts itself; one that the title makes is started by its Init first.
+	/// </summary>
+	void Start()
+	{
+		Init();
+	}
 
 	public void Init()
 	{
+		if( m_InitStart )
+		{
+			return;
+		}
+		m_InitStart = true;
 		StartCoroutine( CoInit() );
 	}
 
@@ -25,6 +39,9 @@ public class SetupSystemData : MonoBehaviour, ISetupSystemData
 
 	private IEnumerator CoInit()
 	{
+		// A frame first: the object that this one replaces goes at the end of the frame, and the parts find these.
+		yield return null;
+
 		List<ISetupSystemData> list = new List<ISetupSystemData>();
 		foreach( MonoBehaviour component in GetComponentsInChildren<MonoBehaviour>( true ) )
 		{

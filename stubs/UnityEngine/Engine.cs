@@ -109,13 +109,15 @@ namespace UnityEngine
 		}
 
 		// ---- frame loop ----
-		// one frame: Start, FixedUpdate (+physics), Update, coroutines, IEngineTick, LateUpdate, end-of-frame
-		// coroutines, then the Destroy calls that are due and a scene load that was asked for
+		// one frame: the Destroy calls of a tap between frames (done as the tap's own frame ends), Start, FixedUpdate
+		// (+physics), Update, coroutines, IEngineTick, LateUpdate, end-of-frame coroutines, then the Destroy calls that are
+		// due and a scene load that was asked for
 		public static void Frame()
 		{
 			s_InFrame = true;
 			try
 			{
+				DestroyDue();
 				Time.s_FrameCount++;
 				Time.s_UnscaledDelta = FrameStep;
 				Time.s_Unscaled += FrameStep;
@@ -148,12 +150,17 @@ namespace UnityEngine
 				CallAll("LateUpdate");
 				CoreCoroutines.Resume(CoreCoroutines.Phase.EndOfFrame);
 
-				var due = s_DestroyQueue.Where(p => p.Value <= Time.s_Time + TimeEpsilon).ToList();
-				s_DestroyQueue.RemoveAll(p => p.Value <= Time.s_Time + TimeEpsilon);
-				foreach (var p in due) if (!p.Key.m_Destroyed) DestroyNow(p.Key);
+				DestroyDue();
 			}
 			finally { s_InFrame = false; }
 			DoPendingLoad();
+		}
+
+		static void DestroyDue()
+		{
+			var due = s_DestroyQueue.Where(p => p.Value <= Time.s_Time + TimeEpsilon).ToList();
+			s_DestroyQueue.RemoveAll(p => p.Value <= Time.s_Time + TimeEpsilon);
+			foreach (var p in due) if (!p.Key.m_Destroyed) DestroyNow(p.Key);
 		}
 
 		public static void Reset()

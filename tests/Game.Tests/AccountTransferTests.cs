@@ -32,9 +32,8 @@ public class AccountTransferTests : IDisposable
         Post("user/updateInheritCode.php", "token", user.Token);
         string code = user.InheritCode, wrong = code.Substring(1) + code[0];   // of the right form: the server refuses it
 
-        // a player who declines the terms of use and opens the transfer window from the title
-        m_Session.Run("frames 30", "press TitleSceneManager.OnClick_Start", "frames 10", "press TermsOfUseUIControl.OnClick_No",
-            "press TitleSceneManager.OpenInheritWindow", "frames 10", "press GeneralWindowUIControl.m_OKButton", "frames 30",
+        // a player on a new phone who opens the transfer window straight from the title
+        m_Session.Run("frames 30", "press TitleSceneManager.OpenInheritWindow", "frames 10", "press GeneralWindowUIControl.m_OKButton", "frames 30",
             "type InheritInputUIControl.m_UserIdInputField " + user.UserId,
             "type InheritInputUIControl.m_InheritCodeInputField " + wrong,
             "press InheritInputUIControl.OnClick_Confirm", "frames 60");
