@@ -58,11 +58,13 @@ namespace GameServer
 			int before = IdolRank(u), baseExp = u.Exp;
 			int after = RankOf(Cat("idolRankExp"), baseExp + gain);
 			var table = Ints(Cat("idolRankExp"));
-			var ranks = Enumerable.Range(before, Math.Max(2, after - before + 1)).ToArray();
+			// The gauge counts up from the rank and total before the gain. It drops the first rank sent and adds the one after
+			// the last, so the ranks start one below the rank before: each is sent with the experience that ends it.
+			var ranks = Enumerable.Range(before - 1, after - before + 2).ToArray();
 			u.PendingResult = new AuditionResult {
 				m_AuditionId = I(a, "m_AuditionID"), m_AuditionTitle = S(a, "m_AuditionName"), m_AuditionSubTitle = S(a, "m_SubTitle"), m_Accepted = accepted,
-				m_Rank = me.m_Rank, m_AcceptNum = I(a, "acceptRank"), m_RivalPassedNum = passed, m_IdolRank = after, m_BaseExp = baseExp, m_GetExp = gain,
-				m_TotalExp = baseExp + gain, m_RankData = ranks.Select(r => new IntValue { Value = r }).ToArray(),
+				m_Rank = me.m_Rank, m_AcceptNum = I(a, "acceptRank"), m_RivalPassedNum = passed, m_IdolRank = before, m_BaseExp = baseExp, m_GetExp = gain,
+				m_TotalExp = baseExp, m_RankData = ranks.Select(r => new IntValue { Value = r }).ToArray(),
 				m_ExpData = ranks.Select(r => new IntValue { Value = r < table.Length ? table[r] : table.Last() }).ToArray(),
 				m_Appeal = u.Params[0], m_Dance = u.Params[1], m_Acting = u.Params[2], m_Singer = u.Params[3], m_GetShareReward = !u.ShareRewardTaken,
 				m_FirstPlaceInfo = rows[0], m_PlayerInfo = me,
@@ -156,7 +158,7 @@ namespace GameServer
 				{
 					// Seen: the experience and the rank reward are given and the audition is over.
 					var a = Audition(res.m_AuditionId).Value;
-					u.Exp = Math.Min(GameId.Defines.m_EXP_MAX, res.m_TotalExp);
+					u.Exp = Math.Min(GameId.Defines.m_EXP_MAX, res.m_TotalExp + res.m_GetExp);
 					string[] place = { "First", "Second", "Third" };
 					if (res.m_Accepted && res.m_Rank <= 3)
 					{
@@ -179,7 +181,7 @@ namespace GameServer
 					m_RejectAppeal = reject[0], m_RejectDance = reject[1], m_RejectActing = reject[2], m_RejectSinger = reject[3], m_AcceptLimitRank = accept,
 					m_BeginDate = S(a.Value, "begin"), m_EndDate = S(a.Value, "m_EndTime"), m_LastCalculate = Now(),
 					m_TopData = rows.Take(10).ToArray(), m_NearData = rows.Skip(Math.Max(0, me - 2)).Take(5).ToArray(),
-					m_BorderData = rows.Skip(Math.Max(0, accept - 2)).Take(4).ToArray(), m_FriendData = rows.Where(x => friends.Contains(x.m_SocialID)).ToArray() });
+					m_BorderData = rows.Skip(Math.Max(0, accept - 2)).Take(4).ToArray(), m_FriendData = rows.Where(x => x.m_Player || friends.Contains(x.m_SocialID)).ToArray() });
 			});
 			Auth("audition/getShareReward.php", (r, u) =>
 			{

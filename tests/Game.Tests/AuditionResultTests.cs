@@ -30,4 +30,19 @@ public class AuditionResultTests : IDisposable
         Assert.Null(user.PendingResult);
         Assert.Equal(-1, user.AuditionId);
     }
+
+    [Fact]
+    public void ARejectedResult_MovesTheGaugeFromTheStoredTotal()
+    {
+        // one run left, below every rival and the reject values, with 5 experience stored: a gain of 20
+        GameServer.User user = m_Session.PlayerAtHome("Iris", u => { u.AuditionId = 1; u.AuditionRuns = 2; u.Exp = 5; u.AuditionCostume = u.Equip; });
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "press HomeScene_DungeonSelect.OnClick_TopButton 0", "frames 60",
+            "press DungeonEnterConfirmUIControl.m_EnterDungeonButton", "frames 400", "press TutorialManager.OnClick_Close", "frames 10",
+            "press DungeonSceneManger.OnClick_PauseButton m_PauseButton", "frames 10", "press DungeonPauseUIControl.OnClick_GiveUp", "frames 10",
+            "press DungeonReconUIControl.OnClick_Yes", "frames 300", "press GeneralWindowUIControl.OnClick_OK", "frames 600", "show");
+        Assert.False(user.PendingResult.m_Accepted);
+        Assert.Contains("m_ResultUIControl/m_Exp: 025/100", m_Session.Output);
+        Assert.Contains("m_ResultUIControl/m_TotalExp: 累計経験値:00025", m_Session.Output);
+        Assert.Contains("m_ResultUIControl/m_IdolRank: 001", m_Session.Output);
+    }
 }
