@@ -59,7 +59,7 @@ public class FirstHomeVisitTests : IDisposable
         PlayerPrefs.SetString("nickname", "Alice");
         m_Session.Run("frames 30", "press TitleSceneManager.OnClick_Start");
         TapUntilSceneLeaves(SceneName.Title);
-        // the tutorial dungeon: its picture tutorial, then the player is beaten and gives up
+        // the tutorial dungeon: its picture tutorial, then the player is beaten and gives up (or reaches the goal)
         FramesUntil(Live<TutorialManager>);
         m_Session.Run("press TutorialManager.OnClick_Next", "press TutorialManager.OnClick_Close");
         FramesUntil(() => Window<DungeonRestartUIControl>() != null || Application.loadedLevelName != SceneName.Dungeon);
@@ -69,7 +69,8 @@ public class FirstHomeVisitTests : IDisposable
             m_Session.Run("frames 30");
             Window<DungeonReconUIControl>().OnClick_Yes();
         }
-        FramesUntil(() => Application.loadedLevelName == SceneName.Tutorial_Adv);
+        // a unit that reached the goal gets the result instead: a tap on it goes on
+        FramesUntil(() => { m_Session.Run("press DungeonSceneManger.OnClick_ResultButton 0"); return Application.loadedLevelName == SceneName.Tutorial_Adv; });
         TapUntilSceneLeaves(SceneName.Tutorial_Adv);
         FramesUntil(Live<TutorialManager>);
         Assert.Equal(SceneName.Home, Application.loadedLevelName);
