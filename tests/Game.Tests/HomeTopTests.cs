@@ -18,16 +18,16 @@ public class HomeTopTests : IDisposable
         m_Session.PlayerAtHome("Bob");
         m_Session.Run("show");
         var banners = (List<EventBannerData>)Host.Scenes.Get(Object.FindObjectOfType<HomeSceneManager>(), "m_BannerList");
-        Assert.Equal(new[] { "banner_gacha", "banner_tips" }, banners.Select(b => b.m_Filename));
+        Assert.Equal(new[] { "banner_tips", "banner_gacha" }, banners.Select(b => b.m_Filename));
         Assert.Contains("m_InfomationText: ゲームサーバー(ローカル)に接続しています", m_Session.Output);
         Assert.DoesNotContain("エラーコード", m_Session.Output);
     }
 
     [Fact]
-    public void TappingTheSecondBanner_OpensItsPage_WithThePlayersRank()
+    public void TappingTheFirstBanner_OpensItsPage_WithThePlayersRank()
     {
         m_Session.PlayerAtHome("Bob", u => u.Exp = 300);   // idol rank 3
-        m_Session.Run("press 1", "frames 30");
+        m_Session.Run("press 0", "frames 30");
         Assert.Contains(m_Session.Server.Prefix + "info/tips.php?flag=normal&rank=3&platform=android",
             Object.FindObjectsOfType<WebViewObject>().Select(v => Host.Scenes.Get(v, "m_Url")));
     }
