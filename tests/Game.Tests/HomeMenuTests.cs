@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Home's menus, reached from the title by a returning player: an audition entry and the dungeon select.
+// Home's menus, reached from the title by a returning player: an audition entry, the dungeon select, and the system menu
+// left for Home's top.
 [Collection("Engine")]
 public class HomeMenuTests : IDisposable
 {
@@ -42,5 +43,15 @@ public class HomeMenuTests : IDisposable
         Assert.True(SceneName.Dungeon == Application.loadedLevelName, m_Session.Output);
         Assert.Contains("STAGE:1", m_Session.Output);
         Assert.Equal(15, user.Stamina);
+    }
+
+    [Fact]
+    public void BackAtHome_TheSystemMenuLeavesNoTextOfIt()
+    {
+        GameServer.User user = m_Session.PlayerAtHome("Finn");
+        m_Session.Run("press SystemMenu", "frames 200", "show");
+        Assert.Contains("/m_PresentNum: " + user.Presents.Count + "\n", m_Session.Output);   // the badge of the presents waiting
+        m_Session.Run("press Home", "frames 120", "show");
+        Assert.DoesNotContain("/m_PresentNum:", m_Session.Output.Substring(m_Session.Output.LastIndexOf("scene:")));
     }
 }
