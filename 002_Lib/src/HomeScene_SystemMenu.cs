@@ -395,12 +395,13 @@ public class HomeScene_SystemMenu : MonoBehaviour
 
     /// <summary>
     /// Input is blocked for the whole start sequence: tutorial check, then server sync, then the
-    /// top menu. A tap cannot reach a half-built menu.
+    /// top menu, unless a page was asked for meanwhile. A tap cannot reach a half-built menu.
     /// </summary>
     IEnumerator CoStart()
     {
         Manager.OperateCanvasGroup.interactable = false;
         Manager.OperateCanvasGroup.blocksRaycasts = false;
+        m_State = State.None;
 
         {
             bool tutorialFlag = false;
@@ -428,7 +429,10 @@ public class HomeScene_SystemMenu : MonoBehaviour
             obj.SetActive(true);
         }
         yield return StartCoroutine(SystemMenuSync());
-        ChangeState(State.TopMenu);
+        if (m_State == State.None)
+        {
+            ChangeState(State.TopMenu);
+        }
 
         Manager.OperateCanvasGroup.interactable = true;
         Manager.OperateCanvasGroup.blocksRaycasts = true;
@@ -3100,8 +3104,8 @@ public class HomeScene_SystemMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Deletes an accepted friend or declines an invite; the same endpoint handles both. The count
-    /// drops by one, then the list is reloaded and redrawn.
+    /// Deletes an accepted friend or declines an invite; the same endpoint handles both. A deleted
+    /// friend drops the count by one, then the list is reloaded and redrawn.
     /// </summary>
     IEnumerator CoDeleteFriend(int friend_data_id)
     {
@@ -3180,7 +3184,10 @@ public class HomeScene_SystemMenu : MonoBehaviour
         yield return StartCoroutine(CoGetFriendList());
 
         // フレンド人数表示を更新
-        m_FriendNum--;
+        if (m_NowFriendListType == FriendListType.Accepted)
+        {
+            m_FriendNum--;
+        }
         m_FriendNumText.text = "フレンド：" + m_FriendNum.ToString("D2")
             + "/" + UserData.GetInstance().TotalFriendCapacity.ToString("D2");
 

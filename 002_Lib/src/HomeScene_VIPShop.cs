@@ -439,7 +439,7 @@ public class HomeScene_VIPShop : MonoBehaviour
 				item.ItemName.text = result.m_Data.m_OtherItemList[i].m_ItemName;
 				if( result.m_Data.m_OtherItemList[i].m_Stock > 0 )
 				{
-					item.Cost.text = result.m_Data.m_OtherItemList[i].m_Price.ToString( "N0" ) + "　　" + "残り" + result.m_Data.m_OtherItemList[i].m_Stock.ToString( "N0" ) + "個";
+					item.Cost.text = result.m_Data.m_OtherItemList[i].m_Price.ToString( "N0" ) + "　　" + "残り" + ( result.m_Data.m_OtherItemList[i].m_Stock - result.m_Data.m_OtherItemList[i].m_BuyNum ).ToString( "N0" ) + "個";
 				}
 				else
 				{

@@ -223,12 +223,14 @@ public class LiveSceneManger : MonoBehaviour
         //音データ準備
         Lib.AudioManager.BindFile(SoundDataName.SoundInstallPath + m_BGMData.m_CpkName + ".cpk");
         Lib.AudioManager.BindFile(SoundDataName.SystemSEPck.m_InstallPath);
+        Lib.AudioManager.BindFile(SoundDataName.LiveGameSEPck.m_InstallPath);
         while (Lib.AudioManager.IsBinding())
         {
             yield return null;
         }
         Lib.AudioManager.AddCueSheet(m_BGMData.m_SheetName);
         Lib.AudioManager.AddCueSheet(SoundDataName.System_SE_CueSheetName);
+        Lib.AudioManager.AddCueSheet(SoundDataName.LiveGame_SE_CueSheetName);
         LoadWait.UpdateBar(0.80f);
 
         // ライブイベント(パーティクル・ステージ移動・歌声)

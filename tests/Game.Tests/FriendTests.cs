@@ -4,8 +4,8 @@ using System.Linq;
 using System.Net.Http;
 using Xunit;
 
-// Friends in the system menu: the invite window checks the code's form, another player's request is accepted, and
-// the friend is deleted.
+// Friends in the system menu: the invite window checks the code's form, one player's request is declined (the friend
+// count stays), another's is accepted, and the friend is deleted.
 [Collection("Engine")]
 public class FriendTests : IDisposable
 {
@@ -19,12 +19,15 @@ public class FriendTests : IDisposable
     }
 
     [Fact]
-    public void AWrongCodeTakesTheNotice_ARequestIsAccepted_ThenTheFriendDeleted()
+    public void AWrongCodeTakesTheNotice_ARequestIsDeclined_AnotherAccepted_ThenTheFriendDeleted()
     {
         GameServer.User user = m_Session.PlayerAtHome("Fay");
-        // another player asks from their own device
-        Post("user/createUser.php", new Dictionary<string, string> { ["nickname"] = "Rex" });
-        Post("friend/inputFriendCode.php", new Dictionary<string, string> { ["token"] = m_Session.Server.Users.Last().Token, ["friend_invite_code"] = user.SocialId });
+        // two other players ask from their own devices
+        foreach (string nickname in new[] { "Rex", "Sue" })
+        {
+            Post("user/createUser.php", new Dictionary<string, string> { ["nickname"] = nickname });
+            Post("friend/inputFriendCode.php", new Dictionary<string, string> { ["token"] = m_Session.Server.Users.Last().Token, ["friend_invite_code"] = user.SocialId });
+        }
 
         m_Session.Run("press HomeSceneManager.OnClick_TopMenu 6", "frames 100", "press HomeScene_SystemMenu.OnClick_TopMenu 23", "frames 200",
             "press HomeScene_SystemMenu.OnClick_OpenFriendInviteWindow", "frames 30",
@@ -32,7 +35,11 @@ public class FriendTests : IDisposable
             "press FriendInviteCodeInputUIControl.m_CancelButton", "frames 30");
         Assert.Contains("正しいフレンドID", m_Session.Output);
 
-        m_Session.Run("press HomeScene_SystemMenu.ChangeFriendListType 1", "frames 200", "press FriendListUserUIControl.m_Accept", "frames 30",
+        m_Session.Run("press HomeScene_SystemMenu.ChangeFriendListType 1", "frames 200", "press FriendListUserUIControl[2].m_Delete", "frames 30",
+            "press GeneralConfirmWindowUIControl.m_YesButton", "frames 200", "press GeneralWindowUIControl.m_OKButton", "frames 200", "show");
+        Assert.DoesNotContain("フレンド：-01", m_Session.Output);
+
+        m_Session.Run("press FriendListUserUIControl.m_Accept", "frames 30",
             "press GeneralConfirmWindowUIControl.m_YesButton", "frames 200");
         Assert.True(m_Session.Server.Friends.Single().Accepted, m_Session.Output);
 
