@@ -242,12 +242,15 @@ namespace GameServer
 				var d = u.Resume ? Dungeon(u.DungeonId) : u.Tutorial.m_Home ? null : Cat("tutorialDungeon");
 				if (d == null) return Fail(404, "not in a dungeon");
 				var parts = Enumerable.Range(0, 4).Select(i => DungeonPart(u, i)).ToArray();
+				// the stats count the accessory, or the head when none is worn, as the entry window shows them (a rented one of the two in its place)
+				int rented = u.Rental == null ? -1 : Part(u.Rental[0]), shown = rented == 0 || rented == 3 ? rented : u.Equip[3] < 0 ? 0 : 3;
+				var counted = parts.Where((p, i) => i != 3 - shown).ToArray();
 				int[] skills = { SkillOf(parts[1].m_CostumeID), SkillOf(parts[3].m_CostumeID), SkillOf(parts[2].m_CostumeID) };
 				var reward = d.Value.GetProperty("reward");
 				var bgm = Bgms(u).FirstOrDefault(b => b.m_Id == r.Int("bgm_id")) ?? Bgms(u)[0];
 				var a = Audition(u.AuditionId);
 				return Ok(new DungeonData { m_Head = parts[0], m_Upperbody = parts[1], m_Underbody = parts[2], m_Accessory = parts[3],
-					m_ATK = parts.Sum(p => p.m_ATK), m_DEF = parts.Sum(p => p.m_DEF), m_HP = parts.Sum(p => p.m_HP),
+					m_ATK = counted.Sum(p => p.m_ATK), m_DEF = counted.Sum(p => p.m_DEF), m_HP = counted.Sum(p => p.m_HP),
 					m_ActiveSkillID = skills[0], m_PassiveSkillID = skills[1], m_AttackLineID = skills[2], m_CostumeSetSkillID = 0,
 					m_SkillBaseList = skills.Where(s => s > 0).Distinct().Select(s => Make<SkillBaseData>(Skill(s).Value)).ToArray(),
 					m_SkillCoditionList = List("conditions").Select(Make<SkillCoditionData>).ToArray(),

@@ -227,7 +227,15 @@ namespace GameServer
 			// EventBannerData as a map: its m_Banner (a Sprite) is the client's own.
 			Open("user/getEventBannerData.php", r => Ok(List("banners").Select(Plain).ToArray()));
 			Open("user/getInfomationData.php", r => Ok(List("infomation").Select(Make<InfomationData>).ToArray()));
-			Auth("user/userInfo.php", (r, u) => Ok(UserInfo(u, r.Int("get_info") == 1)));
+			Auth("user/userInfo.php", (r, u) =>
+			{
+				var info = UserInfo(u, r.Int("get_info") == 1);
+				if (r.Int("get_info") != 1) return Ok(info);
+				// The full one brings the catalogue's notices, each once to a player: as a map, as the notice (UserInformation) is a MonoBehaviour in the game.
+				var map = typeof(UserInfo).GetFields().ToDictionary(f => f.Name, f => f.GetValue(info));
+				map["m_Information"] = List("notices").Where(n => u.Done.Add("notice." + S(n, "m_Title"))).Select(Plain).ToArray();
+				return Ok(map);
+			});
 			Auth("user/systemMenuSync.php", (r, u) => Ok(UserInfo(u, false)));
 			Auth("user/getMissionData.php", (r, u) => Ok(Missions(u)));
 

@@ -197,8 +197,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// assetBundles/&lt;platform&gt;/&lt;bundle&gt;: the folder 002_Lib/Resources/&lt;bundle&gt; (what the
-		/// client reads when it loads locally) as a zip archive, the engine stand-in's AssetBundle.
+		/// assetBundles/&lt;platform&gt;/&lt;bundle&gt;: the folder 002_Lib/Resources/&lt;bundle&gt;, or its file of that
+		/// name (what the client reads when it loads locally), as a zip archive, the engine stand-in's AssetBundle. Art that
+		/// does not ship has neither: its bundle is an empty archive, whose LoadAsset gives the blank art that Resources.Load gives.
 		/// </summary>
 		byte[] Bundle(string path)
 		{
@@ -206,12 +207,15 @@ namespace GameServer
 			string dir = null;
 			for (var d = new DirectoryInfo(Root); d != null && dir == null && rest != null; d = d.Parent)
 				if (Directory.Exists(System.IO.Path.Combine(d.FullName, "002_Lib", "Resources"))) dir = System.IO.Path.Combine(d.FullName, "002_Lib", "Resources", rest);
-			if (dir == null || !Directory.Exists(dir)) return null;
+			if (dir == null) return null;
+			string parent = System.IO.Path.GetDirectoryName(dir);
+			var files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories)
+				: Directory.Exists(parent) ? Directory.GetFiles(parent, System.IO.Path.GetFileName(dir) + ".*") : new string[0];
 			var mem = new MemoryStream();
 			using (var zip = new ZipArchive(mem, ZipArchiveMode.Create, true))
-				foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+				foreach (var f in files.OrderBy(f => f, StringComparer.Ordinal))
 				{
-					var e = zip.CreateEntry(System.IO.Path.GetRelativePath(dir, f).Replace('\\', '/'));
+					var e = zip.CreateEntry(System.IO.Path.GetRelativePath(Directory.Exists(dir) ? dir : parent, f).Replace('\\', '/'));
 					e.LastWriteTime = new DateTimeOffset(2017, 4, 1, 0, 0, 0, TimeSpan.Zero);
 					using (var o = e.Open()) o.Write(File.ReadAllBytes(f));
 				}

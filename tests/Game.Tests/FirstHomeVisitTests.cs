@@ -78,7 +78,8 @@ public class FirstHomeVisitTests : IDisposable
         m_Session.Run("press TutorialManager.OnClick_Next", "frames 10");
         Assert.Equal("tutorial_home_01_02", Page());
 
-        m_Session.Run("press TutorialManager.OnClick_Close");
+        // the server's two notices, one after the other: each closed with its OK
+        m_Session.Run("press TutorialManager.OnClick_Close", "frames 100", "press GeneralWindowUIControl.m_OKButton", "frames 30", "press GeneralWindowUIControl.m_OKButton");
         FramesUntil(() => !Live<TutorialManager>() && Live<HomeSceneOperateTutorialWindow>());
         m_Session.Run("frames 100", "show");
         Assert.Equal(1, PlayerPrefs.GetInt(GameId.TutorialType.Home.ToString()));

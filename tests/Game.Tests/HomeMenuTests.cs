@@ -43,4 +43,17 @@ public class HomeMenuTests : IDisposable
         Assert.Contains("STAGE:1", m_Session.Output);
         Assert.Equal(15, user.Stamina);
     }
+
+    [Fact]
+    public void WithTheDataOnTheServer_TheDungeonSelect_ListsItsFloors()
+    {
+        m_Session.PlayerAtHome("Emi", u => { u.AuditionId = 1; u.AuditionCostume = u.Equip; u.BestFloor[1] = 5; });
+        // the debug menu's Title page: the data source on the server, so art comes in bundles from it
+        m_Session.Run("press DebugManager.ChangeDebugView", "press DebugMenu.OnClick_TopMenu 4", "press DebugMenu.OnUseDataType UseDataType",
+            "press DebugManager.ChangeDebugView", "press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "show");
+        Assert.False(DebugManager.UseLocalData());
+        Assert.Contains("m_StageSelect/StageIcon(Clone)/Value: 5", m_Session.Output);
+        Assert.Contains("m_NextStageIcon/Value: 6", m_Session.Output);
+        Assert.DoesNotContain("エラーコード", m_Session.Output);
+    }
 }

@@ -24,6 +24,21 @@ public class HomeTopTests : IDisposable
     }
 
     [Fact]
+    public void HomesNotices_ComeOneAfterTheOther_EachClosedWithItsOK_AndOnlyOnce()
+    {
+        m_Session.PlayerAtHome("Bob", closeNotices: false);
+        foreach (string notice in new[] { "ログインボーナス: 毎日ログインして、プレゼントボックスでボーナスを受け取ろう。", "ガチャイベント: ティアラピックアップガチャを開催中です。" })
+        {
+            var window = Object.FindObjectOfType<GeneralWindowUIControl>();
+            Assert.Equal(notice, window.Title.text + ": " + window.Message.text);
+            m_Session.Run("press GeneralWindowUIControl.m_OKButton", "frames 30");
+        }
+        // the next visit of Home's top brings none
+        m_Session.Run("press HomeSceneManager.ChangeMenu 0", "frames 200");
+        Assert.Null(Object.FindObjectOfType<GeneralWindowUIControl>());
+    }
+
+    [Fact]
     public void TappingTheFirstBanner_OpensItsPage_WithThePlayersRank()
     {
         m_Session.PlayerAtHome("Bob", u => u.Exp = 300);   // idol rank 3

@@ -38,10 +38,10 @@ public sealed class HostSession : IDisposable
 
     /// <summary>
     /// A player who finished the tutorial (an account on the server with every tutorial flag set, and the device's
-    /// stored account), started from the title until Home's top menu is up. <paramref name="before"/> may change the
-    /// account on the server before the player logs in.
+    /// stored account), started from the title until Home's top menu is up, its notices closed (with closeNotices).
+    /// <paramref name="before"/> may change the account on the server before the player logs in.
     /// </summary>
-    public GameServer.User PlayerAtHome(string nickname, Action<GameServer.User> before = null)
+    public GameServer.User PlayerAtHome(string nickname, Action<GameServer.User> before = null, bool closeNotices = true)
     {
         using (var http = new System.Net.Http.HttpClient())
             http.PostAsync(Server.Prefix + "user/createUser.php", new System.Net.Http.FormUrlEncodedContent(
@@ -56,6 +56,8 @@ public sealed class HostSession : IDisposable
         PlayerPrefs.SetInt(GameId.TutorialType.Home.ToString(), 1);
         before?.Invoke(user);
         Run("frames 30", "press TitleSceneManager.OnClick_Start", "frames 300");
+        // the server's two notices, one after the other: each closed with its OK
+        if (closeNotices) Run("press GeneralWindowUIControl.m_OKButton", "frames 30", "press GeneralWindowUIControl.m_OKButton", "frames 30");
         return user;
     }
 }
