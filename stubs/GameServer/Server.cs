@@ -208,14 +208,14 @@ namespace GameServer
 			for (var d = new DirectoryInfo(Root); d != null && dir == null && rest != null; d = d.Parent)
 				if (Directory.Exists(System.IO.Path.Combine(d.FullName, "002_Lib", "Resources"))) dir = System.IO.Path.Combine(d.FullName, "002_Lib", "Resources", rest);
 			if (dir == null) return null;
-			string parent = System.IO.Path.GetDirectoryName(dir);
-			var files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories)
-				: Directory.Exists(parent) ? Directory.GetFiles(parent, System.IO.Path.GetFileName(dir) + ".*") : new string[0];
+			string from = Directory.Exists(dir) ? dir : System.IO.Path.GetDirectoryName(dir);
+			var files = from == dir ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories)
+				: Directory.Exists(from) ? Directory.GetFiles(from, System.IO.Path.GetFileName(dir) + ".*") : new string[0];
 			var mem = new MemoryStream();
 			using (var zip = new ZipArchive(mem, ZipArchiveMode.Create, true))
 				foreach (var f in files.OrderBy(f => f, StringComparer.Ordinal))
 				{
-					var e = zip.CreateEntry(System.IO.Path.GetRelativePath(Directory.Exists(dir) ? dir : parent, f).Replace('\\', '/'));
+					var e = zip.CreateEntry(System.IO.Path.GetRelativePath(from, f).Replace('\\', '/'));
 					e.LastWriteTime = new DateTimeOffset(2017, 4, 1, 0, 0, 0, TimeSpan.Zero);
 					using (var o = e.Open()) o.Write(File.ReadAllBytes(f));
 				}
