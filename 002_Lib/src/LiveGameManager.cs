@@ -777,6 +777,10 @@ public class LiveGameManager : MonoBehaviour
 
 		// Enemies are spawned in list order, wrapping to the first after the last. Only one is
 		// alive at a time.
+		while (m_EnemyList[m_EnemyOrderNum].m_ViewPrefabWork.IsLoadEnd() == false)
+		{
+			yield return null;
+		}
 		CreateEnemy(m_EnemyList[m_EnemyOrderNum]);
 		m_EnemyOrderNum++;
 

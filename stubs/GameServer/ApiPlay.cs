@@ -72,11 +72,13 @@ namespace GameServer
 				m_RankupADVData = Enumerable.Range(before + 1, Math.Max(0, after - before)).Select(r => new ADVData { m_Filename = string.Format(Cat("rankupAdv").GetString(), r), m_Itemname = "", m_Itemnum = 0 }).ToArray() };
 		}
 
+		/// <summary>A rental row; level 0: each part at its owner's level.</summary>
 		Dictionary<string, object> Rental(User u, int friendDataId, string nickName, int idolRank, string socialId, int acc, int upper, int under, int level)
 		{
+			Func<int, int> own = id => level > 0 ? level : Math.Max(1, Level(u, id));
 			return new Dictionary<string, object> { ["m_FriendDataMasterID"] = friendDataId, ["m_NickName"] = nickName, ["m_IdolRank"] = idolRank, ["m_SocialID"] = socialId,
-				["m_LastPlayDays"] = "0", ["m_Accessory"] = CostumeDetail(u, acc, level), ["m_AccessoryLevel"] = level, ["m_Upperbody"] = CostumeDetail(u, upper, level),
-				["m_UpperbodyLevel"] = level, ["m_Underbody"] = CostumeDetail(u, under, level), ["m_UnderbodyLevel"] = level };
+				["m_LastPlayDays"] = "0", ["m_Accessory"] = CostumeDetail(u, acc, level), ["m_AccessoryLevel"] = own(acc), ["m_Upperbody"] = CostumeDetail(u, upper, level),
+				["m_UpperbodyLevel"] = own(upper), ["m_Underbody"] = CostumeDetail(u, under, level), ["m_UnderbodyLevel"] = own(under) };
 		}
 
 		/// <summary>The costume worn for one part in the dungeon: a rented one replaces the user's own.</summary>

@@ -49,10 +49,14 @@ public class HomeMenuTests : IDisposable
     public void BackAtHome_TheSystemMenuLeavesNoTextOfIt()
     {
         GameServer.User user = m_Session.PlayerAtHome("Finn");
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 4", "frames 200", "press AuditionItem[1].gameObject", "frames 200", "show");
+        Assert.Contains("m_AuditionDetailUIControl/m_Title: ", m_Session.Output);   // an audition's detail
         m_Session.Run("press SystemMenu", "frames 200", "show");
         Assert.Contains("/m_PresentNum: " + user.Presents.Count + "\n", m_Session.Output);   // the badge of the presents waiting
         m_Session.Run("press Home", "frames 120", "show");
-        Assert.DoesNotContain("/m_PresentNum:", m_Session.Output.Substring(m_Session.Output.LastIndexOf("scene:")));
+        string home = m_Session.Output.Substring(m_Session.Output.LastIndexOf("scene:"));
+        Assert.DoesNotContain("/m_PresentNum:", home);
+        Assert.DoesNotContain("m_AuditionDetailUIControl/", home);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -15,6 +16,8 @@ public class LiveReturnTests : IDisposable
     public void ALiveFromTheDungeonsStory_EndsAtHomesTopMenu_AndALiveFromTheLiveMenu_AtTheLiveMenu()
     {
         m_Session.PlayerAtHome("Mika", u => u.Exp = 300);   // idol rank 3: the live menu opens
+        // the music game on (the debug menu's Home page): each live makes its enemies
+        m_Session.Run("press DebugManager.ChangeDebugView", "press DebugMenu.OnClick_TopMenu 2", "press DebugMenu.OnClick_HomeMenu 20", "press DebugManager.ChangeDebugView");
 
         // the dungeon's floor-3 story, the first time (DungeonSceneManger), goes on to the live
         UserData.GetInstance().SetToLiveAdv(true);
@@ -23,9 +26,18 @@ public class LiveReturnTests : IDisposable
         GiveUpTheLive();
         Assert.Equal("TopMenu", HomeState());
 
-        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100");
-        m_Session.Run("press HomeScene_Live.OnClick_GoLive", "press GeneralConfirmWindowUIControl.m_YesButton");
-        GiveUpTheLive();
+        // the second live makes its enemies as the first did (the engine logs to the error output)
+        var errors = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100");
+            m_Session.Run("press HomeScene_Live.OnClick_GoLive", "press GeneralConfirmWindowUIControl.m_YesButton");
+            GiveUpTheLive();
+        }
+        finally { Console.SetError(stderr); }
+        Assert.DoesNotContain("Exception", errors.ToString());
         Assert.Equal("Live", HomeState());
     }
 
