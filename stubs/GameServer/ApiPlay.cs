@@ -75,10 +75,10 @@ namespace GameServer
 		/// <summary>A rental row; level 0: each part at its owner's level.</summary>
 		Dictionary<string, object> Rental(User u, int friendDataId, string nickName, int idolRank, string socialId, int acc, int upper, int under, int level)
 		{
-			Func<int, int> own = id => level > 0 ? level : Math.Max(1, Level(u, id));
+			var parts = new[] { acc, upper, under }.Select(id => CostumeDetail(u, id, level)).ToArray();
 			return new Dictionary<string, object> { ["m_FriendDataMasterID"] = friendDataId, ["m_NickName"] = nickName, ["m_IdolRank"] = idolRank, ["m_SocialID"] = socialId,
-				["m_LastPlayDays"] = "0", ["m_Accessory"] = CostumeDetail(u, acc, level), ["m_AccessoryLevel"] = own(acc), ["m_Upperbody"] = CostumeDetail(u, upper, level),
-				["m_UpperbodyLevel"] = own(upper), ["m_Underbody"] = CostumeDetail(u, under, level), ["m_UnderbodyLevel"] = own(under) };
+				["m_LastPlayDays"] = "0", ["m_Accessory"] = parts[0], ["m_AccessoryLevel"] = parts[0]["m_Level"], ["m_Upperbody"] = parts[1],
+				["m_UpperbodyLevel"] = parts[1]["m_Level"], ["m_Underbody"] = parts[2], ["m_UnderbodyLevel"] = parts[2]["m_Level"] };
 		}
 
 		/// <summary>The costume worn for one part in the dungeon: a rented one replaces the user's own.</summary>

@@ -36,6 +36,17 @@ public sealed class HostSession : IDisposable
 
     public void Run(params string[] lines) { foreach (string line in lines) m_Commands.Run(line); }
 
+    /// <summary>What the engine logged (to the error output) while the action ran.</summary>
+    public static string Errors(Action run)
+    {
+        var errors = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(errors);
+        try { run(); }
+        finally { Console.SetError(stderr); }
+        return errors.ToString();
+    }
+
     /// <summary>
     /// A player who finished the tutorial (an account on the server with every tutorial flag set, and the device's
     /// stored account), started from the title until Home's top menu is up, its notices closed (with closeNotices).

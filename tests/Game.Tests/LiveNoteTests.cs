@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -52,10 +51,7 @@ public class LiveNoteTests : IDisposable
         // dead one stood, and no exception is thrown
         var channels = (List<LiveGameManager.NoteData>[])Host.Scenes.Get(game, "m_ChannelList");
         var enemies = new List<object> { Host.Scenes.Get(game, "m_EnemyStatus") };
-        var errors = new StringWriter();
-        TextWriter stderr = Console.Error;
-        Console.SetError(errors);
-        try
+        string errors = HostSession.Errors(() =>
         {
             for (int i = 0; i < 3000 && enemies.Count < 3; i++)
             {
@@ -68,10 +64,9 @@ public class LiveNoteTests : IDisposable
                 if (enemy != enemies.Last()) enemies.Add(enemy);
             }
             Engine.Frame();
-        }
-        finally { Console.SetError(stderr); }
+        });
         Assert.Equal(3, enemies.Count);
-        Assert.DoesNotContain("Exception", errors.ToString());
+        Assert.DoesNotContain("Exception", errors);
         Assert.True(part("m_ComboView").activeSelf);
         Assert.True(((Component)enemies.Last()).gameObject.activeInHierarchy);
     }

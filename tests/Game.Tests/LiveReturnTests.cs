@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -27,17 +26,13 @@ public class LiveReturnTests : IDisposable
         Assert.Equal("TopMenu", HomeState());
 
         // the second live makes its enemies as the first did (the engine logs to the error output)
-        var errors = new StringWriter();
-        TextWriter stderr = Console.Error;
-        Console.SetError(errors);
-        try
+        string errors = HostSession.Errors(() =>
         {
             m_Session.Run("press HomeSceneManager.OnClick_TopMenu 17", "frames 100");
             m_Session.Run("press HomeScene_Live.OnClick_GoLive", "press GeneralConfirmWindowUIControl.m_YesButton");
             GiveUpTheLive();
-        }
-        finally { Console.SetError(stderr); }
-        Assert.DoesNotContain("Exception", errors.ToString());
+        });
+        Assert.DoesNotContain("Exception", errors);
         Assert.Equal("Live", HomeState());
     }
 
