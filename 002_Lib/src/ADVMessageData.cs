@@ -15,6 +15,7 @@ public class ADVMessageData
 		Jump,			// ジャンプコマンド
 	}
 
+	[Serializable]
 	public class LineData
 	{
 		public Command m_Command;
