@@ -138,8 +138,12 @@ public class AdvAnimationController : MonoBehaviour
 	{
 		if(m_AnimationDataTable.ContainsKey(data.m_Key))
 		{
-			// On replacement the list keeps the old entry, and the old coroutine is not stopped
-			// here.
+			// On replacement the list keeps the old entry; the old coroutine is stopped here.
+			AdvAnimationData oldData = m_AnimationDataTable[data.m_Key];
+			if(oldData.m_State != AdvAnimationData.State.End)
+			{
+				oldData.m_Parent.StopCoroutine(oldData.m_CoroutineStop);
+			}
 			m_AnimationDataTable[data.m_Key] = data;
 		}
 		else
