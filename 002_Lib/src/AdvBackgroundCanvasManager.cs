@@ -306,6 +306,7 @@ public class AdvBackgroundCanvasManager : MonoBehaviour
             // The current background is also in m_BackgroundList, so the loop below calls Destroy
             // on it a second time.
             Destroy( m_CurrentBackground.m_Background );
+            m_CurrentBackground.m_Background = null;
             m_CurrentBackground.m_isUvScroll = false;
         }
         
