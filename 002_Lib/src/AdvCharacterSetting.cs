@@ -113,8 +113,8 @@ public class AdvCharacterSettingData
 		// AdvCharacterSetting uses this as its key.
 		m_CharacterPatternLabel = name + "," + pattern;
 		
-		// A graphic is loaded only when the FileType cell is set, and IsInited becomes true only
-		// in this branch.
+		// A graphic is loaded only when the FileType cell is set. Otherwise IsInited becomes true
+		// at once.
 		if(row.ParseCell<string>("FileType", string.Empty).Length > 0)
 		{
 			string filePath = row.ParseCell<string>("FileName", string.Empty);
@@ -155,6 +155,8 @@ public class AdvCharacterSettingData
 			m_IsInited = true;
 
 			yield return null;
+		}else{
+			m_IsInited = true;
 		}
 	}
 }
