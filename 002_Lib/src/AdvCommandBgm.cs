@@ -9,7 +9,7 @@ public class AdvCommandBgm : AdvCommandAudioBase
 
 	/// <summary>
 	/// IsInited stays false until CoInit has bound the package and added the cue sheet. An unknown
-	/// scene name sets it to true at once, so nothing waits on it.
+	/// or non-BGM scene name sets it to true at once, so nothing waits on it.
 	/// </summary>
 	public AdvCommandBgm(AdvGridRow row, AdvSettingDataManager settingDataManager) : base (row)
 	{
@@ -24,6 +24,7 @@ public class AdvCommandBgm : AdvCommandAudioBase
 		AdvAudioSettingData audioData = settingDataManager.AudioSetting.FindData(scenename);
 		if( audioData.AType != AdvAudioSettingData.AudioType.BGM ) {
 			Debug.LogError(scenename + "はBGMではない");
+			m_IsInited = true;
 			return;
 		}
 
