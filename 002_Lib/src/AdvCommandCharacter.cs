@@ -37,6 +37,7 @@ public class AdvCommandCharacter : AdvCommandBase
 		m_GraphicDrawArgument = new AdvGraphicDrawArgument (row, m_CharacterData.GraphicObjectInfo, (float)row.ParseCell<float>(AdvColumnName.Arg6, 0.2f), m_CharacterData.IsNonePattern);
 
 		string voice = row.ParseCell<string>(AdvColumnName.Voice, string.Empty);
+		bool isVoiceLoading = false;
 		if( string.IsNullOrEmpty(voice) == false ) {
 			if( settingDataManager.AudioSetting.Contains(voice) == false ) {
 				if( string.IsNullOrEmpty(voice) == false ) {
@@ -52,6 +53,7 @@ public class AdvCommandCharacter : AdvCommandBase
 					m_ChuSheetName = audioData.CueSheetName;
 					// Passing the voice's cpk file name lets GetPckData pick a per-voice package
 					// under the Adv scene type.
+					isVoiceLoading = true;
 					AdvSingleton<AdvSystemManager>.GetInstance().StartCoroutine(CoInit(audioData.SType, audioData.AType, audioData.CpkFileName));
 					m_FileName = audioData.FileName;
 					m_VoiceVolume = audioData.Volume;
@@ -63,7 +65,9 @@ public class AdvCommandCharacter : AdvCommandBase
 		// A row with text ends the page. The page loop stops the previous voice before this row
 		// runs, and this row's own voice then plays.
 		m_IsTextEnd = m_Text.Length > 0;
-	    m_IsInited = true;
+		if( isVoiceLoading == false ) {
+	    	m_IsInited = true;
+		}
   }
 
 	IEnumerator CoInit(AdvAudioSettingData.SceneType sceneType, AdvAudioSettingData.AudioType audioType, string cpkFileName)
