@@ -83,6 +83,7 @@ public class AdvCommandMonochrome : AdvCommandBase
         //ボイス再生処理
         //Voiceに何も指定されていない場合は何も処理しない
         string sVoice = row.ParseCell<string>("Voice", string.Empty);
+        bool isVoiceBinding = false;
         // No voice cell means no cue sheet or file name is set, so RunCommand plays no voice.
         if (!string.IsNullOrEmpty(sVoice))
         {
@@ -113,6 +114,7 @@ public class AdvCommandMonochrome : AdvCommandBase
                     m_ChuSheetName = data.CueSheetName;
                     // The coroutine reads m_ChuSheetName, so it is assigned before the coroutine
                     // starts; m_FileName is only needed at run time.
+                    isVoiceBinding = true;
                     AdvSingleton<AdvSystemManager>.GetInstance().StartCoroutine(CoInit(data.SType, data.AType, data.CpkFileName));
                     m_FileName = data.FileName;
                 }
@@ -123,8 +125,11 @@ public class AdvCommandMonochrome : AdvCommandBase
         // Only a line with text ends a page; an empty Text cell lets the script continue without a
         // page break.
         m_IsTextEnd = m_Text.Length > 0;
-        // Set here even while the voice coroutine may still be binding audio.
-        m_IsInited = true;
+        // Set here only when no voice coroutine was started; otherwise the coroutine sets it.
+        if (!isVoiceBinding)
+        {
+            m_IsInited = true;
+        }
     }
 
     //呼び出し先引数にAudioの種類、CPKファイル名を追加→ボイスを再生するコマンドのみだから無問題
