@@ -28,8 +28,8 @@ public class AdvCommandSe : AdvCommandAudioBase
     // 初期化
     //--------------------------------------------------
     public AdvCommandSe(AdvGridRow row, AdvSettingDataManager settingDataManager) : base(row) {
-        // Cleared until initialization finishes; set again on an unknown name or when the
-        // coroutine completes.
+        // Cleared until initialization finishes; set again on an unknown or non-SE name or when
+        // the coroutine completes.
         m_IsInited = false;
         // Audio名称を取得
         string seName = row.ParseCell("Arg1", string.Empty);
@@ -49,9 +49,10 @@ public class AdvCommandSe : AdvCommandAudioBase
 
             //指定された名前のオーディオデータが別のタイプになっていたら
             if (data.AType != AdvAudioSettingData.AudioType.SE) {
-                // For a non-SE entry m_IsInited stays false here, because neither this branch nor
-                // the coroutine sets it.
+                // For a non-SE entry initialization is marked complete so the script does not wait
+                // for audio that will never load.
                 Debug.LogError(string.Empty + seName + "はSEではない");
+                m_IsInited = true;
             }
             //あっていたら
             else {
