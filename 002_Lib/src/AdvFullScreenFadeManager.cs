@@ -51,6 +51,7 @@ public class AdvFullScreenFadeManager : MonoBehaviour
 
         public float m_StartAlpha = 0f;     // 開始アルファ値
         public float m_EndAlpha = 0f;       // 終了アルファ値
+        public bool m_IsDefaultAlpha = false;   // 再生時の現在アルファ値から開始するか
 
         public float m_FadeTime = 0f;       // フェード時間
         public float m_DelayTime = 0f;      // 停止時間
@@ -125,9 +126,10 @@ public class AdvFullScreenFadeManager : MonoBehaviour
         // フェードが開始していて、前回のフェードの終了を待つ
         if( GetFadeObject( type ).IsFading == true && isWaitPrevOrderEnd == true )
         {
-            // The start alpha is resolved now, at queue time, so a default-alpha fade starts from
-            // the alpha seen when it was ordered, not when it finally plays.
+            // A default-alpha fade resolves its start alpha when it finally plays, so it continues
+            // from where the previous fade ended.
             FadeInfo fadeinfo = new FadeInfo( type, FadeType.Fade, color, alpha, endAlpha, fadeTime, delayTime );
+            fadeinfo.m_IsDefaultAlpha = isDefaultAlpha;
 
             m_QueFadeInfoList.Add( fadeinfo );
         }
@@ -210,7 +212,7 @@ public class AdvFullScreenFadeManager : MonoBehaviour
             switch( info.m_FType )
             {
             case FadeType.Fade:
-                SetAlpha( zType, info.m_StartAlpha );
+                SetAlpha( zType, info.m_IsDefaultAlpha ? GetAlpha( zType ) : info.m_StartAlpha );
                 GetFadeObject( zType ).Fade( info.m_Color, info.m_EndAlpha, info.m_FadeTime, info.m_DelayTime );
                 break;
 
