@@ -369,12 +369,12 @@ public class AdvGraphicDrawArgument
         // GraphicObjectInfo stays null in this case; callers should check IsMissMonochrome before
         // reading GraphicObjectInfo.
         m_IsMissMonochrome = true;
-        if (!string.IsNullOrEmpty(m_Arg6)) GetAnimationInfo(m_Arg6, out m_NormalAnimStateName, out m_NormalAnimBaseStateName, out m_IsLoopNormalAnim, out m_NormalAnimPlayTime, out m_NormalAnimPlayDelayTime, out m_NormalAnimFadeTime, out m_NormalAnimFadeTimeForBaseState);
-        if (!string.IsNullOrEmpty(m_Arg7)) GetAnimationInfo(m_Arg7, out m_MouthStateName, out m_MouthBaseStateName, out m_IsLoopMouthAnim, out m_MouthPlayTime, out m_MouthPlayDelayTime, out m_MouthFadeTime, out m_MouthFadeTimeForBaseState);
-        if (!string.IsNullOrEmpty(m_Arg8)) GetAnimationInfo(m_Arg8, out m_FacialStateName, out m_FacialBaseStateName, out m_IsLoopFacialAnim, out m_FacialPlayTime, out m_FacialPlayDelayTime, out m_FacialFadeTime, out m_FacialFadeTimeForBaseState);
+        if (!string.IsNullOrEmpty(m_Arg6)) GetAnimationInfo(m_Arg6, out m_NormalAnimStateName, out m_NormalAnimBaseStateName, out m_IsLoopNormalAnim, out m_NormalAnimPlayTime, out m_NormalAnimPlayDelayTime, out m_NormalAnimLayerIndex, out m_NormalAnimFadeTime, out m_NormalAnimFadeTimeForBaseState);
+        if (!string.IsNullOrEmpty(m_Arg7)) GetAnimationInfo(m_Arg7, out m_MouthStateName, out m_MouthBaseStateName, out m_IsLoopMouthAnim, out m_MouthPlayTime, out m_MouthPlayDelayTime, out m_MouthLayerIndex, out m_MouthFadeTime, out m_MouthFadeTimeForBaseState);
+        if (!string.IsNullOrEmpty(m_Arg8)) GetAnimationInfo(m_Arg8, out m_FacialStateName, out m_FacialBaseStateName, out m_IsLoopFacialAnim, out m_FacialPlayTime, out m_FacialPlayDelayTime, out m_FacialLayerIndex, out m_FacialFadeTime, out m_FacialFadeTimeForBaseState);
         // The play-time slot of the blink settings is stored as the blink stop time. For example,
         // PlayTime 2.0 gives BlinkStopTime 2.0.
-        if (!string.IsNullOrEmpty(m_Arg9)) GetAnimationInfo(m_Arg9, out m_BlinkStateName, out m_BlinkBaseStateName, out m_IsLoopBlinkAnim, out m_BlinkStopTime, out m_BlinkDelayTime, out m_BlinkFadeTime, out m_BlinkFadeTimeForBaseState);
+        if (!string.IsNullOrEmpty(m_Arg9)) GetAnimationInfo(m_Arg9, out m_BlinkStateName, out m_BlinkBaseStateName, out m_IsLoopBlinkAnim, out m_BlinkStopTime, out m_BlinkDelayTime, out m_BlinkLayerIndex, out m_BlinkFadeTime, out m_BlinkFadeTimeForBaseState);
     }
 
     /// <summary>
