@@ -132,7 +132,7 @@ public class AdvLayerSetting
 			{
 				string assetBundleName = Path.GetDirectoryName(filePath);
 				string fileName = Path.GetFileNameWithoutExtension(filePath);
-				if(assetBundleName[0] == '/')
+				if(!string.IsNullOrEmpty(assetBundleName) && assetBundleName[0] == '/')
 				{
 					assetBundleName = assetBundleName.Substring(1);
 				}
