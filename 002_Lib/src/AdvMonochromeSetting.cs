@@ -71,7 +71,7 @@ public class AdvMonochromeSettingData
 		m_NameText = nameText;
 		
 		// Maps each part id to its file name for head, upper body, under body and accessory.
-		// Dictionary.Add throws on a repeated key, so the four ids must differ.
+		// Dictionary.Add throws on a repeated key, so ids added with Add must differ.
 		Dictionary<int, string> dic = new Dictionary<int, string>();
 
 		// In the Live scene the parts come from PlayerPrefs. Elsewhere they come from the user's
@@ -99,10 +99,10 @@ public class AdvMonochromeSettingData
 			else
 			{
 				// Missing id cells default to -1 and missing name cells to empty.
-				dic.Add(row.ParseCell<int>("HeadId", -1), row.ParseCell<string>("HeadName", string.Empty));
-				dic.Add(row.ParseCell<int>("UpperBodyId", -1), row.ParseCell<string>("UpperBodyName", string.Empty));
-				dic.Add(row.ParseCell<int>("UnderBodyId", -1), row.ParseCell<string>("UnderBodyName", string.Empty));
-				dic.Add(row.ParseCell<int>("AccessoryId", -1), row.ParseCell<string>("AccessoryName", string.Empty));
+				dic[row.ParseCell<int>("HeadId", -1)] = row.ParseCell<string>("HeadName", string.Empty);
+				dic[row.ParseCell<int>("UpperBodyId", -1)] = row.ParseCell<string>("UpperBodyName", string.Empty);
+				dic[row.ParseCell<int>("UnderBodyId", -1)] = row.ParseCell<string>("UnderBodyName", string.Empty);
+				dic[row.ParseCell<int>("AccessoryId", -1)] = row.ParseCell<string>("AccessoryName", string.Empty);
 			}
 		}
 
