@@ -138,19 +138,19 @@ public class AdvRotateModelConntroller : MonoBehaviour
         if (m_Data.RotatingDataList.ContainsKey("x") )
         {
             float value = (float)m_Data.RotatingDataList["x"];
-            // The target is value times time, not added to the start angle: with y 45 and w 2, the
-            // angle moves from the current y to 90.
-            m_RotatingLoop.InitX(time, transform.localEulerAngles.x, value * time);
+            // The target is value times time, added to the start angle: with y 45 and w 2, the
+            // angle moves from the current y to the current y plus 90.
+            m_RotatingLoop.InitX(time, transform.localEulerAngles.x, transform.localEulerAngles.x + value * time);
         }
         if (m_Data.RotatingDataList.ContainsKey("y") )
         {
             float value = (float)m_Data.RotatingDataList["y"];
-            m_RotatingLoop.InitY(time, transform.localEulerAngles.y, value * time);
+            m_RotatingLoop.InitY(time, transform.localEulerAngles.y, transform.localEulerAngles.y + value * time);
         }
         if (m_Data.RotatingDataList.ContainsKey("z") )
         {
             float value = (float)m_Data.RotatingDataList["z"];
-            m_RotatingLoop.InitZ(time, transform.localEulerAngles.z, value * time);
+            m_RotatingLoop.InitZ(time, transform.localEulerAngles.z, transform.localEulerAngles.z + value * time);
         }
     }
 
