@@ -140,7 +140,8 @@ public class AdvSSEffectManager : MonoBehaviour {
 			}
 
 			m_EffectDataDictionary[key].m_SSEffect.Stop();
-			// The stopped object is not destroyed here; only Clear destroys objects.
+			// The stopped object is destroyed here, since it is no longer tracked for Clear.
+			GameObject.Destroy( m_EffectDataDictionary[key].m_Object );
 			m_EffectDataList.Remove( m_EffectDataDictionary[key] );
 			m_EffectDataDictionary.Remove( key );
 		}
