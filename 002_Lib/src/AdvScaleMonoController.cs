@@ -132,9 +132,9 @@ public class AdvScaleMonoController : MonoBehaviour {
 		switch( m_Data.Order )
 		{
 			case AdvScaleMonoData.OrderType.ScaleMul:
-				float mulScaleX = m_OriginalScale.x * m_ScalingMul.GetCurrentValueX(transform.localScale.x);
-				float mulScaleY = m_OriginalScale.y * m_ScalingMul.GetCurrentValueY(transform.localScale.y);
-				float mulScaleZ = m_OriginalScale.z * m_ScalingMul.GetCurrentValueZ(transform.localScale.z);
+				float mulScaleX = m_OriginalScale.x * m_ScalingMul.GetCurrentValueX(1.0f);
+				float mulScaleY = m_OriginalScale.y * m_ScalingMul.GetCurrentValueY(1.0f);
+				float mulScaleZ = m_OriginalScale.z * m_ScalingMul.GetCurrentValueZ(1.0f);
 				gameObject.transform.localScale = new Vector3( mulScaleX , mulScaleY , mulScaleZ );
 				// Chain springs are refreshed each frame so their rest lengths follow the new
 				// scale.
