@@ -113,7 +113,9 @@ public class AdvShakeController : MonoBehaviour {
 	private void OnShakeEnd() {
 		gameObject.transform.position = m_OriginalPos;
 		if( m_OnShakeEndDelegate != null ) {
-			m_OnShakeEndDelegate();
+			Action onEnd = m_OnShakeEndDelegate;
+			m_OnShakeEndDelegate = null;
+			onEnd();
 		}
 		if (m_OnSyncEndCameraDelegateList.Count > 0) {
 			foreach (var endCamera in m_OnSyncEndCameraDelegateList) {
@@ -121,8 +123,7 @@ public class AdvShakeController : MonoBehaviour {
 			}
 		}
 		m_OnSyncEndCameraDelegateList.Clear();
-		// OnDestroy will invoke both callbacks again; the list is cleared first, but the end
-		// delegate runs twice.
+		// OnDestroy finds both callbacks already cleared, so neither runs a second time.
 		Destroy(this);
 	}
 
