@@ -63,8 +63,10 @@ public class AdvShakeData {
 		string shakeAxis = row.ParseCell<string>(AdvColumnName.Arg2, string.Empty);
 		string dataList = row.ParseCell<string>(AdvColumnName.Arg3, string.Empty);
 		m_WaitType = row.ParseCell<WaitType>(AdvColumnName.Arg6, WaitType.Wait);
-		// Enum.Parse throws on an empty or unknown axis name.
-		m_ShakeAxisType = (ShakeAxisType)System.Enum.Parse(typeof(ShakeAxisType), shakeAxis);
+		// An empty or unknown axis name keeps X.
+		if (System.Enum.IsDefined(typeof(ShakeAxisType), shakeAxis)) {
+			m_ShakeAxisType = (ShakeAxisType)System.Enum.Parse(typeof(ShakeAxisType), shakeAxis);
+		}
 		// Only "x" (amplitude) and "y" (duration) are read from this table.
 		AdvUtility.TryParseVector2(dataList, out m_ShakingDataList);
 	}
