@@ -483,6 +483,10 @@ public class AuditionResultUIControl : MonoBehaviour
 						}
 
 						int expDiff = gaugeExp - nowExp;
+						if( expDiff > leftExp )
+						{
+							expDiff = leftExp;
+						}
 
 						totalExp += expDiff;
 						nowExp += expDiff;
@@ -620,6 +624,10 @@ public class AuditionResultUIControl : MonoBehaviour
 				if (gaugeExp != nowExp)
 				{
 					int expDiff = nowExp - gaugeExp;
+					if( expDiff > -leftExp )
+					{
+						expDiff = -leftExp;
+					}
 
 					totalExp -= expDiff;
 					nowExp -= expDiff;
@@ -1136,7 +1144,7 @@ public class AuditionResultUIControl : MonoBehaviour
 				else
 				{
 					//一定ランク以上ならー20ランクくらいで100に制限する。
-					float t = localNowExp + (float)remainingAcquisitionExp / (float)localNextRankExp  * m_TimeSpentInGaugeMoving ;
+					float t = (localNowExp + (float)remainingAcquisitionExp) / (float)localNextRankExp  * m_TimeSpentInGaugeMoving ;
 					if(t <= 0.1f)
 					{
 						t = 0.1f;
@@ -1154,14 +1162,14 @@ public class AuditionResultUIControl : MonoBehaviour
 				else
 				{
 					//一定ランク以上ならー20ランクくらいで100に制限する。
-					float t = localNowExp + (float)remainingAcquisitionExp / (float)localNextRankExp  * m_TimeSpentInGaugeMoving;
+					float t = (localNowExp + (float)remainingAcquisitionExp) / (float)localNextRankExp  * m_TimeSpentInGaugeMoving;
 					if(t <= 0.1f)
 					{
 						t = 0.1f;
 					}
-					// When decreasing, the lerp starts from the full width rather than localNowExp
-					// and moves toward the lowered value.
-					lerp.Init( t , localNextRankExp, localNowExp + remainingAcquisitionExp );
+					// When decreasing, the lerp starts from localNowExp and moves toward the
+					// lowered value.
+					lerp.Init( t , localNowExp, localNowExp + remainingAcquisitionExp );
 				}
 			}
 
