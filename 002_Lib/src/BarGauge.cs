@@ -136,10 +136,12 @@ public class BarGauge : MonoBehaviour
         switch (m_Type)
         {
             case Type.Horizontal:
+                m_NowScale = m_BarRectTransform.localScale;
                 m_NowScale.x = rate;
                 m_BarRectTransform.localScale = m_NowScale;
                 break;
             case Type.Vertical:
+                m_NowScale = m_BarRectTransform.localScale;
                 m_NowScale.y = rate;
                 m_BarRectTransform.localScale = m_NowScale;
                 break;
