@@ -115,8 +115,8 @@ public class DamageCalc{
                     //即死
                     if (option.m_Destruct)
                     {
-                        // Instant kill uses the attacker's Hp, not the defender's.
-                        single.m_Damage = atkStatus.Hp;
+                        // Instant kill uses the defender's Hp, not the attacker's.
+                        single.m_Damage = defStatus.Hp;
                     }
                     else
                     {
