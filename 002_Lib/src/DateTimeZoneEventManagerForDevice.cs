@@ -136,10 +136,15 @@ public class DateTimeZoneEventManagerForDevice : MonoBehaviour
                     m_InvokedStartEvent = false;
                     m_InvokedEndEvent = false;
 
-                    // The next window always starts tomorrow at the same hour and minute, based on
-                    // the current date rather than the old start date.
-                    UpdateStartTimeYearAndMonthAndDay( 1 );
+                    // The next window starts today at the same hour and minute if it has not
+                    // ended yet, otherwise tomorrow, based on the current date.
+                    UpdateStartTimeYearAndMonthAndDay( 0 );
                     UpdateFindEndTimeFromElapsedTime();
+                    if( DateTime.Compare( DateTime.Now , new DateTime( m_EndTime.m_Year , m_EndTime.m_Month , m_EndTime.m_Day , m_EndTime.m_Hour , m_EndTime.m_Minute ,0 ) ) >= 0 )
+                    {
+                        UpdateStartTimeYearAndMonthAndDay( 1 );
+                        UpdateFindEndTimeFromElapsedTime();
+                    }
                 }
                 else
                 {
