@@ -168,39 +168,39 @@ public class Define
         //８方向
         Dir8 dir = Dir8.N;
 
-        // Bands are 45 degrees wide but offset by 12.5, not 22.5, so N covers 327.5 to 12.5; exact
-        // boundary angles such as 57.5 match no band and fall back to N.
-        if (12.5f < rotY && rotY < 57.5f)
+        // Bands are 45 degrees wide and centred on each direction, so N covers 337.5 to 22.5;
+        // each band includes its lower boundary.
+        if (22.5f <= rotY && rotY < 67.5f)
         {
             dir = Dir8.NE;
         }
 
-        if (57.5f < rotY && rotY < 102.5f)
+        if (67.5f <= rotY && rotY < 112.5f)
         {
             dir = Dir8.E;
         }
         
-        if (102.5f < rotY && rotY < 147.5f)
+        if (112.5f <= rotY && rotY < 157.5f)
         {
             dir = Dir8.SE;
         }
 
-        if (147.5f < rotY && rotY < 192.5f)
+        if (157.5f <= rotY && rotY < 202.5f)
         {
             dir = Dir8.S;
         }
 
-        if (192.5f < rotY && rotY < 237.5f)
+        if (202.5f <= rotY && rotY < 247.5f)
         {
             dir = Dir8.SW;
         }
 
-        if (237.5f < rotY && rotY < 282.5f)
+        if (247.5f <= rotY && rotY < 292.5f)
         {
             dir = Dir8.W;
         }
 
-        if (282.5f < rotY && rotY < 327.5f)
+        if (292.5f <= rotY && rotY < 337.5f)
         {
             dir = Dir8.NW;
         }
