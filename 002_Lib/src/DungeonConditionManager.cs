@@ -187,35 +187,35 @@ public class DungeonConditionManager : MonoBehaviour
                     yield return StartCoroutine(CoLoadIcon(type, (string)conditionJson["#IconName1"], iconRangeMin, iconRangeMax));
                 }
 
-                // Slots 2 and 3 are read from keys without the "#" prefix that slot 1 uses.
-                if (conditionJson["IconName2"] != null)
+                // Slots 2 and 3 are read from keys with the same "#" prefix that slot 1 uses.
+                if (conditionJson["#IconName2"] != null)
                 {
                     float iconRangeMin = 0.0f;
                     float iconRangeMax = 0.0f;
-                    if (conditionJson["IconRangeMin2"] != null)
+                    if (conditionJson["#IconRangeMin2"] != null)
                     {
-                        iconRangeMin = float.Parse((string)conditionJson["IconRangeMin2"]);
+                        iconRangeMin = float.Parse((string)conditionJson["#IconRangeMin2"]);
                     }
-                    if (conditionJson["IconRangeMax2"] != null)
+                    if (conditionJson["#IconRangeMax2"] != null)
                     {
-                        iconRangeMax = float.Parse((string)conditionJson["IconRangeMax2"]);
+                        iconRangeMax = float.Parse((string)conditionJson["#IconRangeMax2"]);
                     }
-                    yield return StartCoroutine(CoLoadIcon(type, (string)conditionJson["IconName2"], iconRangeMin, iconRangeMax));
+                    yield return StartCoroutine(CoLoadIcon(type, (string)conditionJson["#IconName2"], iconRangeMin, iconRangeMax));
                 }
 
-                if (conditionJson["IconName3"] != null)
+                if (conditionJson["#IconName3"] != null)
                 {
                     float iconRangeMin = 0.0f;
                     float iconRangeMax = 0.0f;
-                    if (conditionJson["IconRangeMin3"] != null)
+                    if (conditionJson["#IconRangeMin3"] != null)
                     {
-                        iconRangeMin = float.Parse((string)conditionJson["IconRangeMin3"]);
+                        iconRangeMin = float.Parse((string)conditionJson["#IconRangeMin3"]);
                     }
-                    if (conditionJson["IconRangeMax3"] != null)
+                    if (conditionJson["#IconRangeMax3"] != null)
                     {
-                        iconRangeMax = float.Parse((string)conditionJson["IconRangeMax3"]);
+                        iconRangeMax = float.Parse((string)conditionJson["#IconRangeMax3"]);
                     }
-                    yield return StartCoroutine(CoLoadIcon(type, (string)conditionJson["IconName3"], iconRangeMin, iconRangeMax));
+                    yield return StartCoroutine(CoLoadIcon(type, (string)conditionJson["#IconName3"], iconRangeMin, iconRangeMax));
                 }
 
             }
