@@ -1592,7 +1592,7 @@ public class DungeonSceneManger : MonoBehaviour
 
                     PlayerPrefs.SetInt(TutorialType.DemoLiveAdv.ToString(), 1);
 
-                    tutorialFlag = (bool)finishDBTutorial.Current;
+                    tutorialFlag = finishDBTutorial.Current is bool && (bool)finishDBTutorial.Current;
                 }
 
                 if (tutorialFlag)
