@@ -103,6 +103,10 @@ public class FriendCostumeUIControl : MonoBehaviour
         // data they use.
         m_Data = data;
 
+        m_AccessoryButton.onClick.RemoveAllListeners();
+        m_UpperbodyButton.onClick.RemoveAllListeners();
+        m_UnderbodyButton.onClick.RemoveAllListeners();
+
         //	各情報をセットする
         m_AccessoryButton.onClick.AddListener( 
             () => 
