@@ -491,9 +491,8 @@ public class HomeSceneManager : MonoBehaviour
             // offered again on this device.
             PlayerPrefs.SetInt(GameId.TutorialType.Home.ToString(), 1);
             // If CoEndTutorial ended through yield break after an error, Current still holds the
-            // last thing it yielded, which is not a bool. This cast depends on the call succeeding
-            // or running offline.
-            tutorialFlag = (bool)finishDBTutorial.Current;
+            // last thing it yielded, which is not a bool. Only a bool is read as the result.
+            tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
         }
 
         // ホームチュートリアルのON/OFFをチェック
@@ -2806,6 +2805,11 @@ public class HomeSceneManager : MonoBehaviour
                 // 取得した音声情報の中に衣装ボイスがあるか
                 for (int i = 0; i < m_CostumeVoiceList.Count; ++i)
                 {
+                    // The home voice sheet is bound for the whole scene and is never released here.
+                    if (m_CostumeVoiceList[i].m_SheetName == SoundDataName.VoiceHome_CueSheetName)
+                    {
+                        continue;
+                    }
                     bool isMatch = false;
                     for (int j = 0; j < result.m_Data.m_VoiceList.Length; ++j)
                     {
@@ -2856,12 +2860,13 @@ public class HomeSceneManager : MonoBehaviour
                 if (cueSheetNameList.Count != 0)
                 {
                     // The gacha SE cue sheet is also removed whenever any costume sheet is
-                    // dropped. It is not added back in this method.
+                    // dropped. It is added back once the costume sheets have been removed.
                     Lib.AudioManager.RemoveCueSheet(SoundDataName.Gacha_SE_CueSheetName);
                     for (int i = 0; i < cueSheetNameList.Count; ++i)
                     {
                         Lib.AudioManager.RemoveCueSheet(cueSheetNameList[i]);
                     }
+                    Lib.AudioManager.AddCueSheet(SoundDataName.Gacha_SE_CueSheetName);
                 }
                 if (cpkFileList.Count != 0)
                 {
