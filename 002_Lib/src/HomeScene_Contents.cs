@@ -108,6 +108,13 @@ public class HomeScene_Contents : MonoBehaviour
 
 	private void ChangeState(State state)
 	{
+        if (m_LoadContentsCoroutine != null)
+        {
+            StopCoroutine(m_LoadContentsCoroutine);
+            m_LoadContentsCoroutine = null;
+            Manager.OperateCanvasGroup.interactable = true;
+            Manager.OperateCanvasGroup.blocksRaycasts = true;
+        }
         m_State = state;
 		ObjectExtension.DestroyChildren(m_MovieContentsList.transform);
         ObjectExtension.DestroyChildren(m_ADVContentsList.transform);
@@ -268,7 +275,7 @@ public class HomeScene_Contents : MonoBehaviour
 				}
 		}
 
-        StartCoroutine(CoLoadContentsList());
+        m_LoadContentsCoroutine = StartCoroutine(CoLoadContentsList());
 	}
 
 	public void OnClick_MenuButton(int id)
@@ -572,17 +579,17 @@ public class HomeScene_Contents : MonoBehaviour
         {
             case State.Movie:
                 {
-                    yield return StartCoroutine(CoLoadMovieList());
+                    yield return CoLoadMovieList();
                     break;
                 }
             case State.ADV:
                 {
-                    yield return StartCoroutine(CoLoadADVList());
+                    yield return CoLoadADVList();
                     break;
                 }
             case State.Collection:
                 {
-                    yield return StartCoroutine(CoLoadCollectionList());
+                    yield return CoLoadCollectionList();
                     break;
                 }
         }
@@ -1265,4 +1272,5 @@ public class HomeScene_Contents : MonoBehaviour
     private static HomeScene_Contents m_Instance = null;
 
     private bool m_IsLoadEndContentsList = false;
+    private Coroutine m_LoadContentsCoroutine = null;
 }
