@@ -1674,7 +1674,7 @@ public class HomeScene_Costume : MonoBehaviour
 			sort = (SortType)PlayerPrefs.GetInt("SortCostume_" + m_CostumeSelectType + "_" + id);
 		}
 		// SortRellocation turns the select buttons back on when it finishes.
-		yield return StartCoroutine(SortRellocation(m_EquipCostumeId, sort));
+		yield return m_SortLoadCoroutine = StartCoroutine(SortRellocation(m_EquipCostumeId, sort));
 	}
 
 	// ====================================================================================================
@@ -1787,23 +1787,29 @@ public class HomeScene_Costume : MonoBehaviour
 		}
 
 		// ちゃんとデータとれてたときだけレンタル表示
-		if(m_RentalAccessoryData.m_FileName != null)
+		// 選択したデータをレンタルにして一番前においておく
+		switch (m_SelectType)
 		{
-			// 選択したデータをレンタルにして一番前においておく
-			switch (m_SelectType)
+		case GameId.CostumeSelectType.ACCESSORIES:
+			if (m_RentalAccessoryData.m_FileName != null)
 			{
-			case GameId.CostumeSelectType.ACCESSORIES:
 				m_TempData.Insert(0, m_RentalAccessoryData);
-				break;
-
-			case GameId.CostumeSelectType.TOPS:
-				m_TempData.Insert(0, m_RentalTopsData);
-				break;
-
-			case GameId.CostumeSelectType.BOTTOMS:
-				m_TempData.Insert(0, m_RentalBottomsData);
-				break;
 			}
+			break;
+
+		case GameId.CostumeSelectType.TOPS:
+			if (m_RentalTopsData.m_FileName != null)
+			{
+				m_TempData.Insert(0, m_RentalTopsData);
+			}
+			break;
+
+		case GameId.CostumeSelectType.BOTTOMS:
+			if (m_RentalBottomsData.m_FileName != null)
+			{
+				m_TempData.Insert(0, m_RentalBottomsData);
+			}
+			break;
 		}
 
 		for (int i = 0; i < m_SortButtons.Length; i++)
