@@ -728,9 +728,9 @@ public class HomeScene_Gacha : MonoBehaviour
 	public IEnumerator CoStartPreviewCostume()
 	{
 		DateTime time;
-		// An entry whose end time has passed is skipped, and the next one is started right away.
+		// An entry whose end time has passed is skipped, and the next one is started a frame later.
 		// If the end time does not parse, the entry is shown. If every entry has expired, this
-		// restarts forever without a frame wait.
+		// keeps restarting, waiting one frame before each restart.
 		if (DateTime.TryParse(m_PreviewCostumeList[m_PreviewCostumeID].m_EndTime, out time))
 		{
 			if (time < DateTime.Now)
@@ -741,6 +741,8 @@ public class HomeScene_Gacha : MonoBehaviour
 				{
 					m_PreviewCostumeID = 0;
 				}
+
+				yield return null;
 
 				// 次のプレビューを表示する
 				var co = StartCoroutine(CoStartPreviewCostume());
@@ -1028,9 +1030,12 @@ public class HomeScene_Gacha : MonoBehaviour
 			m_StepGachaAnimationData.m_NextPoint = m_NextRankPoint;
 			m_StepGachaAnimationData.m_RankPoint = m_RankPoint;
 			m_StepGachaAnimationData.m_RewardName = m_RewardName;
-			// The step before the draw is 1..5, which keeps this index inside the 5-entry reward
-			// table.
-			m_StepGachaAnimationData.m_LevelMax = m_StepRewardData[old_Step - 1].m_LevelMax;
+			// Only a step-up draw reads the reward table. The step before the draw is 1..5, which
+			// keeps this index inside its 5 entries.
+			if (gachaType == GameId.Defines.m_GACHA_TYPE_STEPUP)
+			{
+				m_StepGachaAnimationData.m_LevelMax = m_StepRewardData[old_Step - 1].m_LevelMax;
+			}
 			m_StepGachaAnimationData.m_ClearIcon = m_ClearIcon;
 			m_StepGachaAnimationData.m_NextRankPointText = m_NextRankPointObj;
 			m_StepGachaAnimationData.m_PointText = m_RankPointObj;
