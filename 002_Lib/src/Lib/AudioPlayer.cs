@@ -229,6 +229,10 @@ namespace Lib
                     {
                         // End may destroy the object; the fade is still cleared in this frame.
                         End();
+                        if (!m_AutoDestroy && !AudioManager.UseUnitySystem())
+                        {
+                            Stop();
+                        }
                         m_FadeValue.Clear();
                     }
                     break;
