@@ -214,6 +214,9 @@ namespace Lib
                 if (data.m_RetryCount > 2)
                 {
                     Debug.Log("再インストール失敗");
+                    m_InstallFailed = true;
+                    StopAllCoroutines();
+                    yield break;
                 }
             }
 
