@@ -164,6 +164,7 @@ namespace Lib
             }
 
             m_FileList.Clear();
+            m_LoadWaitFileList.Clear();
         }
 
         // ファイルを読み込む
