@@ -175,10 +175,10 @@ namespace Lib
 							{
 								Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 								manager.CreateErrorWindow( ErrorCodeList.Code.E30.ToString() );
-								// yield break skips setting LoadEnd and records no error code, so
-								// the file stays in Loading and IsLoadEnd never turns true; the
-								// only signal is the manager's error window.
-								yield break;
+								// The error is recorded and the type switch is left, so the state
+								// still reaches LoadEnd; the manager also shows an error window.
+								SetError(ErrorCode.Etc, "LoadResource Error");
+								break;
 							}
 							m_Text = textAsset.text;
 						}
@@ -198,7 +198,8 @@ namespace Lib
 							{
 								Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 								manager.CreateErrorWindow( ErrorCodeList.Code.E31.ToString() );
-								yield break;
+								SetError(ErrorCode.Etc, "LoadResource Error");
+								break;
 							}
 							m_Bytes = textAsset.bytes;
 						}
@@ -217,7 +218,8 @@ namespace Lib
 						{
 							Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 							manager.CreateErrorWindow( ErrorCodeList.Code.E32.ToString() );
-							yield break;
+							SetError(ErrorCode.Etc, "LoadResource Error");
+							break;
 						}
 						break;
 					case AssetFileType.Sprite:
@@ -234,7 +236,8 @@ namespace Lib
 						{
 							Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 							manager.CreateErrorWindow( ErrorCodeList.Code.E33.ToString() );
-							yield break;
+							SetError(ErrorCode.Etc, "LoadResource Error");
+							break;
 						}
 						break;
 					case AssetFileType.Audio:
@@ -251,7 +254,8 @@ namespace Lib
 						{
 							Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 							manager.CreateErrorWindow( ErrorCodeList.Code.E34.ToString() );
-							yield break;
+							SetError(ErrorCode.Etc, "LoadResource Error");
+							break;
 						}
 						break;
 					case AssetFileType.Prefab:
@@ -268,7 +272,8 @@ namespace Lib
 						{
 							Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 							manager.CreateErrorWindow( ErrorCodeList.Code.E35.ToString() );
-							yield break;
+							SetError(ErrorCode.Etc, "LoadResource Error");
+							break;
 						}
 						break;
 					case AssetFileType.Csv:
@@ -286,7 +291,8 @@ namespace Lib
 							{
 								Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 								manager.CreateErrorWindow( ErrorCodeList.Code.E36.ToString() );
-								yield break;
+								SetError(ErrorCode.Etc, "LoadResource Error");
+								break;
 							}
 							// The bundle form keys the grid by file name, while the Resources form
 							// keys it by the stripped path; the meaning of the trailing 1 lies
@@ -308,7 +314,8 @@ namespace Lib
 						{
 							Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 							manager.CreateErrorWindow( ErrorCodeList.Code.E37.ToString() );
-							yield break;
+							SetError(ErrorCode.Etc, "LoadResource Error");
+							break;
 						}
 						break;
 					case AssetFileType.GameObject:
@@ -325,7 +332,8 @@ namespace Lib
 						{
 							Debug.Log("File Not Found : " + assetBundleName + " : " + m_FileName);
 							manager.CreateErrorWindow( ErrorCodeList.Code.E38.ToString() );
-							yield break;
+							SetError(ErrorCode.Etc, "LoadResource Error");
+							break;
 						}
 						break;
 					}
