@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using MiniJSON;
 
 /// <summary>
@@ -216,15 +217,15 @@ public class LiveEventManager : MonoBehaviour
 
 			if (commandData["#Command"] != null) { status.SetCommand((string)commandData["#Command"]); }
 			if (commandData["#ID"] != null) { status.SetID(int.Parse((string)commandData["#ID"])); }
-			if (commandData["#StartTime"] != null) { status.SetStartTime(float.Parse((string)commandData["#StartTime"])); }
-			if (commandData["#EndTime"] != null) { status.SetEndTime(float.Parse((string)commandData["#EndTime"])); }
+			if (commandData["#StartTime"] != null) { status.SetStartTime(float.Parse((string)commandData["#StartTime"], CultureInfo.InvariantCulture)); }
+			if (commandData["#EndTime"] != null) { status.SetEndTime(float.Parse((string)commandData["#EndTime"], CultureInfo.InvariantCulture)); }
 			if (commandData["#RandomTable"] != null) { status.SetRandomTable(int.Parse((string)commandData["#RandomTable"])); }
 
 			Vector3 pos = new Vector3(0, 0, 0);
 
-			if (commandData["#x"] != null) { pos.x = float.Parse((string)commandData["#x"]); }
-			if (commandData["#y"] != null) { pos.y = float.Parse((string)commandData["#y"]); }
-			if (commandData["#z"] != null) { pos.z = float.Parse((string)commandData["#z"]); }
+			if (commandData["#x"] != null) { pos.x = float.Parse((string)commandData["#x"], CultureInfo.InvariantCulture); }
+			if (commandData["#y"] != null) { pos.y = float.Parse((string)commandData["#y"], CultureInfo.InvariantCulture); }
+			if (commandData["#z"] != null) { pos.z = float.Parse((string)commandData["#z"], CultureInfo.InvariantCulture); }
 
 			status.SetPosition(pos);
 
@@ -394,7 +395,7 @@ public class LiveEventManager : MonoBehaviour
 					{
 						// SubCommand2 is a uniform scale factor, for example 2 turns a (1, 1, 1)
 						// scale into (2, 2, 2).
-						float scale = float.Parse(m_EventStatus[i].GetSubCommand2());
+						float scale = float.Parse(m_EventStatus[i].GetSubCommand2(), CultureInfo.InvariantCulture);
 
 						Vector3 scale2 = new Vector3(obj.transform.localScale.x * scale, obj.transform.localScale.y * scale, obj.transform.localScale.z * scale);
 
@@ -405,7 +406,7 @@ public class LiveEventManager : MonoBehaviour
 					{
 						Vector3 rot2 = obj.transform.localEulerAngles;
 						// SubCommand3 adds degrees around the Y axis only.
-						rot2.y += float.Parse(m_EventStatus[i].GetSubCommand3());
+						rot2.y += float.Parse(m_EventStatus[i].GetSubCommand3(), CultureInfo.InvariantCulture);
 						obj.transform.localEulerAngles = rot2;
 					}
 
@@ -647,9 +648,9 @@ public class LiveEventManager : MonoBehaviour
 				// zero or negative values keep 1.
 				if(
 					m_EventStatus[i].GetSubCommand2() != string.Empty &&
-					float.Parse(m_EventStatus[i].GetSubCommand2()) > 0.0f)
+					float.Parse(m_EventStatus[i].GetSubCommand2(), CultureInfo.InvariantCulture) > 0.0f)
 				{
-					animatorSpeed = float.Parse(m_EventStatus[i].GetSubCommand2());
+					animatorSpeed = float.Parse(m_EventStatus[i].GetSubCommand2(), CultureInfo.InvariantCulture);
 				}
 				m_MoveStageData.m_Object.GetComponent<Animator>().speed = animatorSpeed;
 
@@ -704,7 +705,7 @@ public class LiveEventManager : MonoBehaviour
 				// An empty or missing SubCommand2 plays at full volume 1.0.
 				if (m_EventStatus[i].GetSubCommand2() != string.Empty && m_EventStatus[i].GetSubCommand2() != null)
 				{
-					volume = float.Parse(m_EventStatus[i].GetSubCommand2());
+					volume = float.Parse(m_EventStatus[i].GetSubCommand2(), CultureInfo.InvariantCulture);
 				}
 
 				Lib.AudioManager.PlayVoice(SoundDataName.VoiceLive_CueSheetName, m_EventStatus[i].GetSubCommand1(), volume, -1);
