@@ -667,8 +667,8 @@ public class LiveGameManager : MonoBehaviour
 
 		// オフラインモードでない場合はサーバーを使う
 		bool offlineMode = DebugManager.OfflineMode();
-		// In offline mode m_LiveGameData is never assigned here, so the stats read below must
-		// already be set.
+		// In offline mode m_LiveGameData is never assigned here, so the stats already in
+		// userData are kept.
 		if (offlineMode == false)
 		{
 			// 任意の数値をサーバーから補完する
@@ -712,10 +712,13 @@ public class LiveGameManager : MonoBehaviour
 		}
 
 		// 攻撃力を設定する
+		if (m_LiveGameData != null)
+		{
         userData.SetAtk(m_LiveGameData.m_Atk);
         userData.SetDef(m_LiveGameData.m_Def);
         userData.SetHp(m_LiveGameData.m_Hp);
 		userData.SetHpMax(m_LiveGameData.m_Hp);
+		}
 		// Init runs a second time so the unit picks up the stats just written to userData.
 		m_UnitStatus.Init(userData.AtkExpBoostedParam(), userData.DefExpBoostedParam(), userData.HpExpBoostedParam());
 
@@ -1064,7 +1067,7 @@ public class LiveGameManager : MonoBehaviour
 
 	/// <summary>
 	/// Runs every updated frame. Channel 3 entries whose time has passed set m_BPM, so the last one
-	/// passed wins. The value used is sound_no / 60, truncated to an int.
+	/// passed wins. The value used is sound_no, truncated to an int.
 	/// </summary>
 	private void AutoPart()
 	{
@@ -1083,7 +1086,7 @@ public class LiveGameManager : MonoBehaviour
 			
 			if (note_data.note_count <= m_NowCount)
 			{
-				int bpm = (int)(note_data.sound_no / 60);
+				int bpm = (int)(note_data.sound_no);
 				m_BPM = bpm;
 			}
 			
