@@ -69,16 +69,11 @@ public class LoginBonusPopupUIControl : MonoBehaviour
 	
 	public void CreateTomorrowBonusPopupWindow()
 	{
-		// The copy comes from the supplied prefab, not from this object, so its own Start also
-		// adds the OK listener and opens it.
+		// The copy comes from the supplied prefab, not from this object, so its own Start adds
+		// the OK listener and opens it.
 		GameObject loginBonusPopup = Instantiate(m_LoginBonusPopup);
 		
 		loginBonusPopup.transform.SetParent(m_PopupCanvas, false);
-		
-		// This adds the listener to this popup's button again, even though it is already closing.
-		m_OKButton.onClick.AddListener(OnClick_OK);
-		
-		m_UIAnime.Open();
 		
 		LoginBonusPopupUIControl bonusPopup = loginBonusPopup.GetComponent<LoginBonusPopupUIControl>();
 		
