@@ -852,6 +852,7 @@ public class MapGenerator : MonoBehaviour
 						{
 							// 安全のため仕様変更
 							Debug.Log ("マップパターンの使用制限回数が不正です");
+							m_SceneManager.AddDungeonId(m_UseIndexTable[m_UseIndexTable.Count - 1]);
 							break;
 						}
 
@@ -874,7 +875,6 @@ public class MapGenerator : MonoBehaviour
 						else
 						{
 							// 使用済みフラグ.
-							m_SceneManager.AddDungeonId(setIndex);
 							m_UseIndexTable.Add ((short)setIndex);
 
 							map = m_MapData [setIndex];
@@ -890,6 +890,11 @@ public class MapGenerator : MonoBehaviour
 								// 使用済みというか使用可能.
 								setFlag = true;
 								map.m_NowUseNum++;
+							}
+
+							if (setFlag == true)
+							{
+								m_SceneManager.AddDungeonId(setIndex);
 							}
 						}
 					}
@@ -1139,7 +1144,7 @@ public class MapGenerator : MonoBehaviour
 					// The rare spawn picks a random column from the newly built range and a random
 					// row from 1 to 8, and appears only if that cell is empty.
 					Vector3 generatePos = new Vector3(UnityEngine.Random.Range(setX, offsetX), UnityEngine.Random.Range(1, 9), 0);
-					if (m_CreateMapData[(int)generatePos.y].m_Line[(int)generatePos.x] == 0)
+					if (m_CreateMapData[MAPARRAY_MAXHEIGHT - 1 - (int)generatePos.y].m_Line[m_PickupArrayNo + (int)generatePos.x - setX] == 0)
 					{
 						EnemyGenerate(4001, generatePos, false);
 					}
@@ -1246,6 +1251,7 @@ public class MapGenerator : MonoBehaviour
 			if (isPasspermit == true)
 			{
 				// 基準地面に配置する.
+				setPosition.y = MAPARRAY_MAXHEIGHT - 1 - baseY;
 				CreateMapTip (m_GlobalMapId, setPosition, true, -1, -1);
 				m_CreateMapData[baseY].m_Line[x] = (short)m_GlobalMapId;
 			}
