@@ -160,14 +160,13 @@ return false;
         // carry over into the loaded data.
         m_BaseAnimTransData = null;
         m_BaseAnimTransData = new AnimTransData();
-        // All lists are emptied before loading, so calling this again rebuilds them rather than
-        // appending duplicate rows.
+        // The lists filled from the CSV files are emptied before loading, so calling this again
+        // rebuilds them rather than appending duplicate rows.
         m_CostumeAnimTransDataList.Clear();
         m_TouchUnitAnimTransDataList.Clear();
         m_LeavingAnimTransDataList.Clear();
         m_NormalLeavingAnimTransDataList.Clear();
         m_LimitLeavingAnimTransDataList.Clear();
-        m_SubstituteAnimTransDataList.Clear();
         m_NotPlayPreviewAnimTransDataList.Clear();
         #endregion
 
@@ -238,7 +237,10 @@ return false;
             grid = file.Csv;
         }
          
-        yield return StartCoroutine(CoCreateList(filePath,grid));
+        if (grid != null)
+        {
+            yield return StartCoroutine(CoCreateList(filePath,grid));
+        }
        
         yield return null;
     }
