@@ -154,8 +154,9 @@ public class MonoAnimatorOverrideManager:MonoBehaviour {
 
 		//強制終了中の扱い
 		if( isHomeScene ) {
-			// Only a unit registered before gets its parts cleared and its backed-up controller
-			// restored. A first-time or different unit keeps its current controller.
+			// A unit registered before gets its parts cleared and its backed-up controller
+			// restored. A first-time or different unit keeps its current controller; only the
+			// earlier unit's part data is dropped.
 			if( m_HomeSceneMainModel_ != null && m_HomeSceneMainModel_.m_Unit == unit ) {
 				//全ての挙動をクリアにして
 				m_HomeSceneMainModel_.Clear( isHomeScene );
@@ -170,6 +171,11 @@ public class MonoAnimatorOverrideManager:MonoBehaviour {
 				yield return null;
 
 			}
+			else {
+				m_HomeSceneMainModel_.m_DedicatedAccessoryData = null;
+				m_HomeSceneMainModel_.m_DedicatedTopsData = null;
+				m_HomeSceneMainModel_.m_DedicatedBottomsData = null;
+			}
 		}
 		else {
 			if( m_HomeSceneSubModel_ != null && m_HomeSceneSubModel_.m_Unit == unit ) {
@@ -183,6 +189,11 @@ public class MonoAnimatorOverrideManager:MonoBehaviour {
 
 				yield return null;
 
+			}
+			else {
+				m_HomeSceneSubModel_.m_DedicatedAccessoryData = null;
+				m_HomeSceneSubModel_.m_DedicatedTopsData = null;
+				m_HomeSceneSubModel_.m_DedicatedBottomsData = null;
 			}
 		}
 
@@ -382,6 +393,7 @@ public class MonoAnimatorOverrideManager:MonoBehaviour {
 
 			if( m_AnimatorFile.IsLoadError() ) {
 				Debug.LogError( "服専用モーション : " + m_AnimatorFilePass + " の読み込みに失敗" );
+				yield break;
 			}
 
 
