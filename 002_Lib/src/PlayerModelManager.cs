@@ -426,10 +426,9 @@ public class PlayerModelManager : MonoBehaviour
         Dictionary< int, string >.Enumerator iEnumLoadId = m_LoadIdList.GetEnumerator();
         while( iEnumLoadId.MoveNext() )
         {
-            // A head request or the special key -1 removes the current accessory. The key -1
-            // exists only for that removal and loads nothing.
-            if( ( 1000 <= iEnumLoadId.Current.Key && iEnumLoadId.Current.Key <= 1999 ) ||
-                iEnumLoadId.Current.Key == -1 )
+            // A head request that changes the head, or the special key -1, removes the current
+            // accessory. The key -1 exists only for that removal and loads nothing.
+            if( iEnumLoadId.Current.Key == -1 )
             {
                 // アクセサリ消去
                 deleteAccessoryData = true;
@@ -459,6 +458,12 @@ public class PlayerModelManager : MonoBehaviour
             {
                 // 既に同じファイルがあるのならここで終了
                 continue;
+            }
+
+            if( 1000 <= iEnumLoadId.Current.Key && iEnumLoadId.Current.Key <= 1999 )
+            {
+                // アクセサリ消去
+                deleteAccessoryData = true;
             }
 
             LoadWork work = new LoadWork();
@@ -844,7 +849,7 @@ public class PlayerModelManager : MonoBehaviour
         {
             if( m_Data[ i ].m_Object == null ) continue;
 
-            int layer_max = m_Data[ i ].m_Animator.layerCount - 1;
+            int layer_max = m_Data[ i ].m_Animator.layerCount;
             for( int j = 0; j < layer_max; ++j )
             {
                 m_Data[ i ].m_Animator.Play(
@@ -862,7 +867,7 @@ public class PlayerModelManager : MonoBehaviour
     public void FitAnimatorHead()
     {
         // レイヤー数
-        float layer_max = m_Data[ 0 ].m_Animator.layerCount - 1;
+        float layer_max = m_Data[ 0 ].m_Animator.layerCount;
 
         // 時間情報
         List< float > normalized_time_list = new List<float>();
@@ -879,7 +884,7 @@ public class PlayerModelManager : MonoBehaviour
         {
             if( m_Data[ i ].m_Object == null ) continue;
 
-            int layer_max2 = m_Data[ i ].m_Animator.layerCount - 1;
+            int layer_max2 = m_Data[ i ].m_Animator.layerCount;
             for( int j = 0; j < layer_max2; ++j )
             {
                 m_Data[ i ].m_Animator.Play(
