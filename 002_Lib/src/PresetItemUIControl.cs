@@ -145,7 +145,7 @@ public class PresetItemUIControl : MonoBehaviour
 		}
 		// Any part whose file name is "rental" blocks the save and shows a warning instead, so
 		// borrowed outfits never reach a preset.
-		if (model.HeadFileName == "rental" || model.UpperFileName == "rental" || model.UnderFileName == "rental" )
+		if (model.HeadFileName == "rental" || model.UpperFileName == "rental" || model.UnderFileName == "rental" || model.AccFileName == "rental" )
 		{
 			// レンタルは登録できないようにする
 			var _window = CreateGeneralWindow();
