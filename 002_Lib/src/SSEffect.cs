@@ -43,7 +43,7 @@ public class SSEffect : MonoBehaviour {
 	 */
 	private Script_SpriteStudio_Root GetRoot() {
 		// The prefab must be started by hand before Root exists. A child Root replaces the one on
-		// this object, and the last child is used.
+		// this object, and the last child holding one is used.
 		if (m_Root == null) {
 			
 			Script_SpriteStudio_ControlPrefab controlPrefab = gameObject.GetComponent<Script_SpriteStudio_ControlPrefab>();
@@ -56,7 +56,10 @@ public class SSEffect : MonoBehaviour {
 			for (int i=0; i < childIndex; i++) {
 				child = gameObject.transform.GetChild(i);
 				
-				m_Root = child.gameObject.GetComponent<Script_SpriteStudio_Root>();
+				Script_SpriteStudio_Root childRoot = child.gameObject.GetComponent<Script_SpriteStudio_Root>();
+				if (childRoot != null) {
+					m_Root = childRoot;
+				}
 			}
 			m_Root.ManualStart();
 		}
@@ -103,19 +106,17 @@ public class SSEffect : MonoBehaviour {
 
 		SetUpdateMode(updateMode);
 
-		// 開始ディレイ時間があるなら、ここで止めておく
-		if (0 < m_StartDelayTime) {
-			// The pause set by a delay is overwritten at once by the next line when m_PauseFlag is
-			// false; Root.enabled is then the only thing holding back the delay.
-			GetRoot().AnimationPause(true);
-		}
-
 		// ポーズ状態に合わせる
 		GetRoot().AnimationPause(m_PauseFlag);
 
 		if (! m_PauseFlag) {
 			GetRoot().AnimationPlay(-1, -1, -1, 0, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE,
 			                     string.Empty, int.MinValue, string.Empty, int.MaxValue);
+		}
+
+		// 開始ディレイ時間があるなら、ここで止めておく
+		if (0 < m_StartDelayTime) {
+			GetRoot().AnimationPause(true);
 		}
 
 		m_InitEndFlag = true;
@@ -298,9 +299,10 @@ public class SSEffect : MonoBehaviour {
 		
 		// 時間ゼロなら即設定
 		if (time == 0) {
-			// An instant set does not update m_NextFadeRate, so a later call with the same rate
-			// still runs.
+			// An instant set also records m_NextFadeRate, so a later call with the same rate
+			// does nothing.
 			GetRoot().RateOpacity = rate;
+			m_NextFadeRate = rate;
 		}
 		else {
 			// iTween calls CoFade by name through SendMessage, so that method must keep its name.
