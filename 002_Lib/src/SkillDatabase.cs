@@ -183,9 +183,9 @@ public class SkillDatabase : MonoBehaviour, ISetupSystemData
 				if(!skill["ID"].Equals(string.Empty))       {data.m_Id = int.Parse((string)skill["ID"]);}
 				if(!skill["Name"].Equals(string.Empty))     {data.m_Name = (string)skill["Name"];}
 				if(!skill["MovementTypeID"].Equals(string.Empty)) {data.m_MovementType = (MovementType)int.Parse((string)skill["MovementTypeID"]);}
-				// Offsets are parsed as int, so a value with a decimal point such as "1.5" throws.
-				if(!skill["PosOffsetX"].Equals(string.Empty))  {data.m_PosOffsetX = int.Parse((string)skill["PosOffsetX"]);}
-				if(!skill["PosOffsetY"].Equals(string.Empty)) {data.m_PosOffsetY = int.Parse((string)skill["PosOffsetY"]);}
+				// Offsets are parsed as float, so a value with a decimal point such as "1.5" is accepted.
+				if(!skill["PosOffsetX"].Equals(string.Empty))  {data.m_PosOffsetX = float.Parse((string)skill["PosOffsetX"]);}
+				if(!skill["PosOffsetY"].Equals(string.Empty)) {data.m_PosOffsetY = float.Parse((string)skill["PosOffsetY"]);}
 				if(!skill["TargetAreaTypeID"].Equals(string.Empty)) {data.m_TargetAreaType = (TargetAreaType)int.Parse((string)skill["TargetAreaTypeID"]);}
 				if(!skill["DamageTypeID"].Equals(string.Empty))       {data.m_DamageType = (DamageType)int.Parse((string)skill["DamageTypeID"]);}
 				if(!skill["DamagePower"].Equals(string.Empty)) {data.m_DamagePower = float.Parse((string)skill["DamagePower"]);}
