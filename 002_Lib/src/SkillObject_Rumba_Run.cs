@@ -7,8 +7,8 @@ public class SkillObject_Rumba_Run : MonoBehaviour {
 			transform.parent.position.y,
 			transform.parent.position.z);
 		transform.localScale = new Vector3(1,1,1);
-		// Sets all four quaternion parts to zero rather than using Quaternion.identity.
-		transform.localRotation = new Quaternion(0,0,0,0);
+		// Resets the local rotation to Quaternion.identity.
+		transform.localRotation = Quaternion.identity;
 
 		UnitAnimation anime = transform.parent.gameObject.GetComponent<UnitAnimation>();
 		// Switches the parent and its linked animators from the normal run blend to the ride run
