@@ -325,7 +325,14 @@ public class UnitMove : MonoBehaviour
 		// A zero-frame move teleports at once and leaves IsMoving false.
 		if( 0 == moveFrame )
 		{
-			transform.localPosition = pos;
+			if( UseRectTransform )
+			{
+				m_RectTransform.anchoredPosition = pos;
+			}
+			else
+			{
+				transform.localPosition = pos;
+			}
 			return;
 		}
 
@@ -362,6 +369,16 @@ public class UnitMove : MonoBehaviour
 		}
 
 		m_MovingFlag = false;
+	}
+
+	///	<summary>
+	/// <para>終了位置のワールド座標.</para>
+	///	</summary>
+	private	Vector3	EndWorldPos( Vector3 current )
+	{
+		Vector3	delta = m_EndPos - current;
+		Transform	parent = m_Transform.parent;
+		return m_Transform.position + ( parent != null ? parent.TransformVector( delta ) : delta );
 	}
 
 	///	<summary>
@@ -418,7 +435,7 @@ public class UnitMove : MonoBehaviour
 					// restored so the turn can be animated by UnitRotate instead.
 					Vector3	store = m_RectTransform.localEulerAngles;
 
-					m_RectTransform.LookAt( m_EndPos );
+					m_RectTransform.LookAt( EndWorldPos( m_RectTransform.anchoredPosition ) );
 
 					Vector3	newDirection = m_RectTransform.localEulerAngles;
 
@@ -439,7 +456,7 @@ public class UnitMove : MonoBehaviour
 				{
 					Vector3	store = m_Transform.localEulerAngles;
 
-					m_Transform.LookAt( m_EndPos );
+					m_Transform.LookAt( EndWorldPos( m_Transform.localPosition ) );
 
 					Vector3	newDirection = m_Transform.localEulerAngles;
 
