@@ -176,7 +176,7 @@ public class AdvAudioSetting
 				string fileName = Path.GetFileNameWithoutExtension( filePath );
 				// The bundle name is the path's directory without a leading '/'. Example:
 				// "/adv/ep01_audio.csv" gives bundle "adv" and asset "ep01_audio".
-				if( assetBundleName[ 0 ] == '/' )
+				if( assetBundleName.Length > 0 && assetBundleName[ 0 ] == '/' )
 				{
 					assetBundleName = assetBundleName.Substring( 1 );
 				}

@@ -142,7 +142,7 @@ public class AdvBackgroundCanvasSetting
 				// leading slash is removed.
 				string assetBundleName = Path.GetDirectoryName(filePath);
 				string fileName = Path.GetFileNameWithoutExtension(filePath);
-				if(assetBundleName[0] == '/')
+				if(assetBundleName.Length > 0 && assetBundleName[0] == '/')
 				{
 					assetBundleName = assetBundleName.Substring(1);
 				}

@@ -361,9 +361,9 @@ public class AdvTextureSetting
                 string assetBundleName = Path.GetDirectoryName(filePath);
                 string fileName = Path.GetFileNameWithoutExtension(filePath);
 
-                // Throws on a path with no directory part, since GetDirectoryName then returns an
-                // empty string.
-                if (assetBundleName[0] == '/')
+                // A path with no directory part gives an empty bundle name, since GetDirectoryName
+                // then returns an empty string.
+                if (assetBundleName.Length > 0 && assetBundleName[0] == '/')
                 {
                     assetBundleName = assetBundleName.Substring(1);
                 }
