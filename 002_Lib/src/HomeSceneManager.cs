@@ -2270,7 +2270,7 @@ public class HomeSceneManager : MonoBehaviour
             var finishDBTutorial = CoEndTutorial(GameId.TutorialType.BeforeLiveAdv);
             yield return StartCoroutine(finishDBTutorial);
             PlayerPrefs.SetInt(GameId.TutorialType.BeforeLiveAdv.ToString(), 1);
-            beforeAdvFlag = (bool)finishDBTutorial.Current;
+            beforeAdvFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
         }
         
         if (beforeAdvFlag)
@@ -3167,7 +3167,7 @@ public class HomeSceneManager : MonoBehaviour
                         var finishDBTutorial = CoEndTutorial(GameId.TutorialType.IdolRankUp);
                         yield return StartCoroutine(finishDBTutorial);
                         PlayerPrefs.SetInt(GameId.TutorialType.IdolRankUp.ToString(), 1);
-                        rankUpTutorialFlag = (bool)finishDBTutorial.Current;
+                        rankUpTutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
                     }
 
                     // ホームランコロチュートリアルのON/OFFをチェック

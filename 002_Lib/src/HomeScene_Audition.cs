@@ -226,9 +226,9 @@ public class HomeScene_Audition : MonoBehaviour
             // from the server at most once per device even if the player quits mid-tutorial.
             PlayerPrefs.SetInt(TutorialType.Audition.ToString(), 1);
 
-            // The tutorial coroutine's last yielded value is read as a bool here, so CoEndTutorial
-            // must yield a bool as its final step or this cast throws.
-            tutorialFlag = (bool)finishDBTutorial.Current;
+            // The tutorial coroutine's last yielded value is read as the result; after a failed
+            // request it is not a bool, and no tutorial plays.
+            tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
         }
         if(tutorialFlag)
         {

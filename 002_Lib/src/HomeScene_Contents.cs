@@ -817,7 +817,7 @@ public class HomeScene_Contents : MonoBehaviour
             IEnumerator finishDBTutorial = Manager.CoEndTutorial(GameId.TutorialType.Contents);
             yield return StartCoroutine(finishDBTutorial);
             PlayerPrefs.SetInt(GameId.TutorialType.Contents.ToString(), 1);
-            tutorialFlag = (bool)finishDBTutorial.Current;
+            tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
         }
 
         if (tutorialFlag)

@@ -468,7 +468,7 @@ public class HomeScene_Costume : MonoBehaviour
 				PlayerPrefs.SetInt(GameId.TutorialType.Costume.ToString(), 1);
 				// The tutorial-ending coroutine's last yielded value tells whether the tutorial
 				// should play.
-				tutorialFlag = (bool)finishDBTutorial.Current;
+				tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
 			}
 
 			if (tutorialFlag)

@@ -538,7 +538,7 @@ public class HomeScene_DungeonSelect : MonoBehaviour
             yield return StartCoroutine(finishDBTutorial);
             PlayerPrefs.SetInt(GameId.TutorialType.DungeonSelect.ToString(), 1);
             // The coroutine's last yielded value tells whether the tutorial should be shown.
-            tutorialFlag = (bool)finishDBTutorial.Current;
+            tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
         }
         if (tutorialFlag)
         {

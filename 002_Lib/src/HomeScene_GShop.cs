@@ -391,8 +391,8 @@ public class HomeScene_GShop : MonoBehaviour
 
 				PlayerPrefs.SetInt( GameId.TutorialType.GShop.ToString(), 1 );
 				// Current holds the last value CoEndTutorial yielded, read once the nested
-				// coroutine has finished. It must be a bool, or this cast throws.
-				tutorialFlag = (bool)finishDBTutorial.Current;
+				// coroutine has finished. Only a bool is read as the result.
+				tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
 			}
 			// 初回のみチュートリアルを表示する
 			if( tutorialFlag == true )

@@ -258,7 +258,7 @@ public class HomeScene_Gacha : MonoBehaviour
 			PlayerPrefs.SetInt(GameId.TutorialType.Gacha.ToString(), 1);
 
 			// The coroutine's last yielded value is read as its boolean result.
-			tutorialFlag = (bool)finishDBTutorial.Current;
+			tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
 		}
 		// チュートリアルが終了したレベルを受け取ってそのレベルを実行する
 

@@ -249,9 +249,9 @@ public class HomeScene_Live : MonoBehaviour {
 			var finishDBTutorial = Manager.CoEndTutorial(TutorialType.Live);
 			yield return StartCoroutine( finishDBTutorial );
 			PlayerPrefs.SetInt( GameId.TutorialType.Live.ToString(), 1 );
-			// The coroutine's last yielded value is read as the server result, so CoEndTutorial
-			// has to end by yielding a bool.
-			tutorialFlag = (bool)finishDBTutorial.Current;
+			// The coroutine's last yielded value is read as the server result; after a failed
+			// request it is not a bool, and no tutorial plays.
+			tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
 		}
 		if(tutorialFlag) {
 			var tutorialName = string.Format("live_{0:D2}", 1 );

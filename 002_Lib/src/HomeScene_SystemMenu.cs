@@ -414,7 +414,7 @@ public class HomeScene_SystemMenu : MonoBehaviour
                 PlayerPrefs.SetInt(GameId.TutorialType.Menu.ToString(), 1);
                 // After the nested coroutine has finished, Current holds the last value it
                 // yielded. That value is read as "show the tutorial".
-                tutorialFlag = (bool)finishDBTutorial.Current;
+                tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
             }
 
             if (tutorialFlag)
@@ -2591,7 +2591,7 @@ public class HomeScene_SystemMenu : MonoBehaviour
                 var finishDBTutorial = Manager.CoEndTutorial(GameId.TutorialType.Friend);
                 yield return StartCoroutine(finishDBTutorial);
                 PlayerPrefs.SetInt(GameId.TutorialType.Friend.ToString(), 1);
-                tutorialFlag = (bool)finishDBTutorial.Current;
+                tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
             }
 
             if (tutorialFlag)

@@ -508,7 +508,7 @@ public class HomeScene_VIPShop : MonoBehaviour
 			PlayerPrefs.SetInt( GameId.TutorialType.VipShop.ToString(), 1 );
 			// The server coroutine's last yielded value is taken as a bool. It decides whether the
 			// tutorial is shown.
-			tutorialFlag = (( bool )finishDBTutorial.Current);
+			tutorialFlag = (finishDBTutorial.Current is bool) && (bool)finishDBTutorial.Current;
 		}
 		if( tutorialFlag )
 		{
