@@ -159,10 +159,11 @@ public class AdvMoveModelController : MonoBehaviour
 		if( m_OnMoveEndDelegate != null )
 		{
 			m_OnMoveEndDelegate();
+			m_OnMoveEndDelegate = null;
 		}
         m_IsMoving = false;
 
-        // Destroy triggers OnDestroy, which calls the end delegate a second time.
+        // Destroy triggers OnDestroy, which finds the end delegate already cleared.
         Destroy( this );
     }
 

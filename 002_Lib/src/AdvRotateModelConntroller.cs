@@ -160,10 +160,11 @@ public class AdvRotateModelConntroller : MonoBehaviour
 		if( m_OnRotateEndDelegate != null )
 		{
 			m_OnRotateEndDelegate();
+			m_OnRotateEndDelegate = null;
 		}
         m_IsRotating = false;
 
-        // Destroy triggers OnDestroy, which calls the end delegate again.
+        // Destroy triggers OnDestroy, which finds the end delegate already cleared.
         Destroy( this );
     }
 
