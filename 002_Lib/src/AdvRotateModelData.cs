@@ -58,9 +58,10 @@ public class AdvRotateModelData {
 		string rotType = row.ParseCell<string>(AdvColumnName.Arg2, string.Empty);
 		string dataList = row.ParseCell<string>(AdvColumnName.Arg3, string.Empty);
 		m_WaitType = row.ParseCell<WaitType>(AdvColumnName.Arg6, WaitType.Wait);
-		// Enum.Parse throws when Arg2 is empty or names no RotType member, so a bad row fails here
-		// rather than falling back to Normal.
-		m_RotType = (RotType)System.Enum.Parse(typeof(RotType), rotType);
+		// An empty Arg2, or one that names no RotType member, keeps Normal.
+		if (System.Enum.IsDefined(typeof(RotType), rotType)) {
+			m_RotType = (RotType)System.Enum.Parse(typeof(RotType), rotType);
+		}
 		// The parse result is ignored; on failure the table is left as the parser set it, and
 		// readers check each key with ContainsKey.
 		AdvUtility.TryParseVector4(dataList, out m_RotatingDataList);
