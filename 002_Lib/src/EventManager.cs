@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Lib;
 
 public class EventManager : MonoBehaviour
@@ -782,7 +783,7 @@ public class EventManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Script parameters arrive as strings P1 and up, and are parsed with the current culture. P1
+	/// Script parameters arrive as strings P1 and up, and are parsed with the invariant culture. P1
 	/// is the object slot index, 0 to 63.
 	/// </summary>
 	void Command_SetPosition(IDictionary info)
@@ -791,9 +792,9 @@ public class EventManager : MonoBehaviour
         ObjectData objectData = m_ActiveEvent.m_ObjectWork[workIndex];
         if (objectData == null) { return; }
         if (objectData.m_Object == null) { return; }
-        float x = float.Parse((string)info["P2"]);
-        float y = float.Parse((string)info["P3"]);
-        float z = float.Parse((string)info["P4"]);
+        float x = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float y = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float z = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         objectData.m_Object.transform.localPosition = new Vector3(x, y, z);
 	}
 
@@ -803,9 +804,9 @@ public class EventManager : MonoBehaviour
         ObjectData objectData = m_ActiveEvent.m_ObjectWork[workIndex];
         if (objectData == null) { return; }
         if (objectData.m_Object == null) { return; }
-        float x = float.Parse((string)info["P2"]);
-        float y = float.Parse((string)info["P3"]);
-        float z = float.Parse((string)info["P4"]);
+        float x = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float y = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float z = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         objectData.m_Object.transform.localEulerAngles = new Vector3(x, y, z);
 	}
 
@@ -815,9 +816,9 @@ public class EventManager : MonoBehaviour
         ObjectData objectData = m_ActiveEvent.m_ObjectWork[workIndex];
         if (objectData == null) { return; }
         if (objectData.m_Object == null) { return; }
-        float x = float.Parse((string)info["P2"]);
-        float y = float.Parse((string)info["P3"]);
-        float z = float.Parse((string)info["P4"]);
+        float x = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float y = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float z = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         objectData.m_Object.transform.localScale = new Vector3(x, y, z);
 	}
 
@@ -1000,9 +1001,9 @@ public class EventManager : MonoBehaviour
         UnitMove move = objectData.m_Object.GetComponent<UnitMove>();
         if (move == null) { return; }
 
-        float px = float.Parse((string)info["P2"]);
-        float py = float.Parse((string)info["P3"]);
-        float pz = float.Parse((string)info["P4"]);
+        float px = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float py = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float pz = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
 
         int frame = int.Parse((string)info["P5"]);
 
@@ -1055,7 +1056,7 @@ public class EventManager : MonoBehaviour
 	{
 		int workIndex = int.Parse((string)info["P1"]);
 		string name = (string)info["P2"];
-		float weight = float.Parse((string)info["P3"]);
+		float weight = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
 
         // -2 addresses the scene's own model, m_Monochrome, instead of a slot.
         if (workIndex == -2)
@@ -1158,7 +1159,7 @@ public class EventManager : MonoBehaviour
         float volume = 1f;
         if (info["P4"] != null)
         {
-            volume = float.Parse((string)info["P4"]);
+            volume = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         }
 
         AudioManager.PlaySE(path, asset, playerIndex, volume, false);
@@ -1173,7 +1174,7 @@ public class EventManager : MonoBehaviour
     void Command_FadeSE(IDictionary info)
     {
 		int playerIndex = int.Parse((string)info["P1"]);
-        float time = float.Parse((string)info["P2"]);
+        float time = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
 		AudioManager.FadeOutSE(playerIndex, time);
     }
 
@@ -1186,7 +1187,7 @@ public class EventManager : MonoBehaviour
 
     void Command_FadeBGM(IDictionary info)
     {
-		float time = float.Parse((string)info["P1"]);
+		float time = float.Parse((string)info["P1"], CultureInfo.InvariantCulture);
         AudioManager.FadeOutBGM_All(time);
     }
 
@@ -1198,7 +1199,7 @@ public class EventManager : MonoBehaviour
         float volume = 1f;
         if (info["P4"] != null)
         {
-            volume = float.Parse((string)info["P4"]);
+            volume = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         }
 
         AudioManager.PlayVoice(path, asset, volume, playerIndex);
@@ -1213,7 +1214,7 @@ public class EventManager : MonoBehaviour
     void Command_FadeVoice(IDictionary info)
     {
         int playerIndex = int.Parse((string)info["P1"]);
-        float time = float.Parse((string)info["P2"]);
+        float time = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
         AudioManager.FadeOutVoice(playerIndex, time);
     }
 
@@ -1221,10 +1222,10 @@ public class EventManager : MonoBehaviour
     {
         int playerIndex = int.Parse((string)info["P1"]);
 
-        float w1 = float.Parse((string)info["P2"]);
-        float w2 = float.Parse((string)info["P3"]);
-        float w3 = float.Parse((string)info["P4"]);
-        float power = float.Parse((string)info["P5"]);
+        float w1 = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float w2 = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float w3 = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
+        float power = float.Parse((string)info["P5"], CultureInfo.InvariantCulture);
 
         // The slot must hold an object; there is no null check here.
         RandomWind[] scripts = m_ActiveEvent.m_ObjectWork[playerIndex].m_Object.GetComponentsInChildren<RandomWind>();
@@ -1239,7 +1240,7 @@ public class EventManager : MonoBehaviour
     {
         int playerIndex = int.Parse((string)info["P1"]);
 
-        float gravity = float.Parse((string)info["P2"]);
+        float gravity = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
         string groupName = null;
         if (info["P3"] != null)
         {
@@ -1284,9 +1285,9 @@ public class EventManager : MonoBehaviour
         if (objectData == null) { return; }
         if (objectData.m_Object == null) { return; }
 
-        float x = float.Parse((string)info["P2"]);
-        float y = float.Parse((string)info["P3"]);
-        float z = float.Parse((string)info["P4"]);
+        float x = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float y = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float z = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         int frame = int.Parse((string)info["P5"]);
 
         UnitMove.MoveType movetype = UnitMove.MoveType.Normal;
@@ -1372,9 +1373,9 @@ public class EventManager : MonoBehaviour
 
         if (targetObject == null) { return; }
 
-        float x = float.Parse((string)info["P2"]);
-        float y = float.Parse((string)info["P3"]);
-        float z = float.Parse((string)info["P4"]);
+        float x = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float y = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float z = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         // P5 is parsed as an integer and used directly as seconds for iTween, unlike the
         // frame-based timings elsewhere. The tween ignores the time scale.
         float t = int.Parse((string)info["P5"]);
@@ -1403,9 +1404,9 @@ public class EventManager : MonoBehaviour
 
         if (targetObject == null) { return; }
 
-        float x = float.Parse((string)info["P2"]);
-        float y = float.Parse((string)info["P3"]);
-        float z = float.Parse((string)info["P4"]);
+        float x = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float y = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float z = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         float t = int.Parse((string)info["P5"]);
 
         iTween.RotateTo(targetObject, iTween.Hash("rotation", new Vector3(x, y, z), "time", t, "easeType", iTween.EaseType.linear, "ignoretimescale", true));
@@ -2074,9 +2075,9 @@ public class EventManager : MonoBehaviour
     void Command_SetLightColor(IDictionary info)
     {
         int targetIndex = int.Parse((string)info["P1"]);
-        float r = float.Parse((string)info["P2"]);
-        float g = float.Parse((string)info["P3"]);
-        float b = float.Parse((string)info["P4"]);
+        float r = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float g = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float b = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
 
         Light light = null;
         if (targetIndex == -5)
@@ -2123,9 +2124,9 @@ public class EventManager : MonoBehaviour
         Light light = targetObject.GetComponent<Light>();
         if (light == null) { return; }
 
-        float r = float.Parse((string)info["P2"]);
-        float g = float.Parse((string)info["P3"]);
-        float b = float.Parse((string)info["P4"]);
+        float r = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
+        float g = float.Parse((string)info["P3"], CultureInfo.InvariantCulture);
+        float b = float.Parse((string)info["P4"], CultureInfo.InvariantCulture);
         float t = int.Parse((string)info["P5"]);
 
         iTween.ColorTo(light.gameObject, iTween.Hash("color", new Color(r, g, b), "time", t, "easeType", iTween.EaseType.linear, "ignoretimescale", true));
@@ -2171,7 +2172,7 @@ public class EventManager : MonoBehaviour
 
 	void Command_SetTimeScale(IDictionary info)
 	{
-        float timeScale = float.Parse((string)info["P1"]);
+        float timeScale = float.Parse((string)info["P1"], CultureInfo.InvariantCulture);
         // This changes the global time scale, and nothing here restores it when the event ends or
         // is skipped.
         Time.timeScale = timeScale;
@@ -2242,8 +2243,8 @@ public class EventManager : MonoBehaviour
                 return;
             }
 
-            float alpha = float.Parse((string)info["P1"]);
-            float time = float.Parse((string)info["P2"]);
+            float alpha = float.Parse((string)info["P1"], CultureInfo.InvariantCulture);
+            float time = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
 
             sceneManger.CrossFadeAlpha(alpha, time, false);
         }
@@ -2255,8 +2256,8 @@ public class EventManager : MonoBehaviour
                 return;
             }
 
-            float alpha = float.Parse((string)info["P1"]);
-            float time = float.Parse((string)info["P2"]);
+            float alpha = float.Parse((string)info["P1"], CultureInfo.InvariantCulture);
+            float time = float.Parse((string)info["P2"], CultureInfo.InvariantCulture);
 
             sceneManger.CrossFadeAlpha(alpha, time, true);
         }
