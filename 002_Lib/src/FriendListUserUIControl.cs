@@ -38,11 +38,14 @@ public class FriendListUserUIControl : MonoBehaviour
 
     /// <summary>
     /// Fills the row for either a pending request (inviteMode true) or an existing friend.
-    /// Listeners are added, never removed, so calling this twice on the same row makes each click
-    /// fire twice.
+    /// The listeners of an earlier call are removed first, so a reused row fires each click once.
     /// </summary>
     public IEnumerator CoLoadFriendUser( HomeScene_SystemMenu scene, FriendData data, bool inviteMode  )
     {
+        this.m_Accept.onClick.RemoveAllListeners();
+        this.m_Delete.onClick.RemoveAllListeners();
+        this.m_Preview.onClick.RemoveAllListeners();
+
         // 招待モードのとき
         if( inviteMode == true )
         {
