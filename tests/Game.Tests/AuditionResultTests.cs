@@ -45,4 +45,20 @@ public class AuditionResultTests : IDisposable
         Assert.Contains("m_ResultUIControl/m_TotalExp: 累計経験値:00025", m_Session.Output);
         Assert.Contains("m_ResultUIControl/m_IdolRank: 001", m_Session.Output);
     }
+
+    [Fact]
+    public void ASmallGainPartwayIntoARank_MovesTheGaugeInASecond_AndHomeKeepsTheWornAccessory()
+    {
+        // 60 of the first rank's 100 stored, a gain of 20, and an accessory worn on the default head
+        m_Session.PlayerAtHome("Jade", u => { u.AuditionId = 1; u.AuditionRuns = 2; u.Exp = 60; u.Equip = new[] { 1001, 2001, 3001, 4001 }; u.AuditionCostume = u.Equip; });
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 1", "frames 200", "press HomeScene_DungeonSelect.OnClick_TopButton 0", "frames 60",
+            "press DungeonEnterConfirmUIControl.m_EnterDungeonButton", "frames 400", "press TutorialManager.OnClick_Close", "frames 10",
+            "press DungeonSceneManger.OnClick_PauseButton m_PauseButton", "frames 10", "press DungeonPauseUIControl.OnClick_GiveUp", "frames 10",
+            "press DungeonReconUIControl.OnClick_Yes", "frames 300", "press GeneralWindowUIControl.OnClick_OK", "frames 600", "show",
+            "press HomeScene_AuditionResult.OnClickOKButton", "frames 300");
+        Assert.Contains("m_ResultUIControl/m_Exp: 080/100", m_Session.Output);
+        var home = UnityEngine.Object.FindObjectOfType<HomeSceneManager>();
+        Assert.Equal("TopMenu", Host.Scenes.Get(home, "m_State").ToString());
+        Assert.Equal(4001, ((PlayerModelManager)Host.Scenes.Get(home, "m_UnitModel")).AccId);
+    }
 }

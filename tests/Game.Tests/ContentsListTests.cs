@@ -36,4 +36,13 @@ public class ContentsListTests : IDisposable
         Assert.Equal(2, user.PaidPoint);   // 5 less the movie's 3
         Assert.Equal(CriManaPlayer.Status.Playing, UnityEngine.Object.FindObjectOfType<CriManaPlayer>().GetStatus());
     }
+
+    [Fact]
+    public void TabsSwitchedWhileTheMoviesLoad_ListEachMovieOnce()
+    {
+        m_Session.PlayerAtHome("Ivy");
+        m_Session.Run("press HomeSceneManager.ChangeMenu 5", "frames 120", "press HomeScene_Contents.OnClick_MenuButton 0",
+            "press HomeScene_Contents.OnClick_MenuButton 2", "press HomeScene_Contents.OnClick_MenuButton 0", "frames 200");
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ContentsMovieItem>().Length);   // the server's two movies
+    }
 }
