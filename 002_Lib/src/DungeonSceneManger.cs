@@ -5166,22 +5166,22 @@ public class DungeonSceneManger : MonoBehaviour
 
     public int GetResumeDataId()
     {
-        bool flag1 = false;
-        bool flag2 = false;
+        bool hasResume1 = false;
+        bool hasResume2 = false;
 
         if (PlayerPrefs.HasKey("ResumeTimeA1") && PlayerPrefs.HasKey("ResumeTimeB1") && PlayerPrefs.HasKey("ResumeSave1"))
         {
-            flag1 = true;
+            hasResume1 = true;
         }
 
         if (PlayerPrefs.HasKey("ResumeTimeA2") && PlayerPrefs.HasKey("ResumeTimeB2") && PlayerPrefs.HasKey("ResumeSave2"))
         {
-            flag2 = true;
+            hasResume2 = true;
         }
 
 
         //作成IDから判定
-        if (flag1 && flag2 && PlayerPrefs.HasKey("ResumeNewId"))
+        if (hasResume1 && hasResume2 && PlayerPrefs.HasKey("ResumeNewId"))
         {
             int id = PlayerPrefs.GetInt("ResumeNewId", -1);
 
@@ -5196,15 +5196,15 @@ public class DungeonSceneManger : MonoBehaviour
         }
 
         //0 - 1でだけ判定できるやり方
-        if (flag1 && !flag2)
+        if (hasResume1 && !hasResume2)
         {
             return 1;
         }
-        else if (!flag1 && flag2)
+        else if (!hasResume1 && hasResume2)
         {
             return 2;
         }
-        else if (!flag1 && !flag2)
+        else if (!hasResume1 && !hasResume2)
         {
             return 1;
         }

@@ -1396,33 +1396,33 @@ public class LiveGameManager : MonoBehaviour
 		}
 
 		// 縦横どちらの移動量が大きいかでスワイプ方向を判定する
-		SoundNoType	choke_type = SoundNoType.None;
+		SoundNoType	swipe_type = SoundNoType.None;
 		// The larger axis decides the direction. An equal split goes horizontal, and zero movement
 		// counts as a right swipe.
 		if (Mathf.Abs(m_checkVector.y) <= Mathf.Abs(m_checkVector.x))
 		{
 			if ( 0.0f <= m_checkVector.x)
 			{
-				choke_type = SoundNoType.SwipeRight;
+				swipe_type = SoundNoType.SwipeRight;
 			}
 			else
 			{
-				choke_type = SoundNoType.SwipeLeft;
+				swipe_type = SoundNoType.SwipeLeft;
 			}
 		}
 		else
 		{
 			if ( 0.0f <= m_checkVector.y)
 			{
-				choke_type = SoundNoType.SwipeTypeStart;
+				swipe_type = SoundNoType.SwipeTypeStart;
 			}
 			else
 			{
-				choke_type = SoundNoType.SwipeDown;
+				swipe_type = SoundNoType.SwipeDown;
 			}
 		}
 		
-		NoteAction(checkChannel, choke_type);
+		NoteAction(checkChannel, swipe_type);
 	}
 
 	public void OnPointerUpLeft(BaseEventData data)

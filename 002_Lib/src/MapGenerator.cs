@@ -378,7 +378,7 @@ public class MapGenerator : MonoBehaviour
 		};
 
 		DungeonEffectManager effectManagerInstance = DungeonEffectManager.GetInstance ();
-		List<Transform> nulnyentityList = null;
+		List<Transform> detachEnemyList = null;
 
 		for (int targetObjNum = 0; targetObjNum < checkObjectList.Length; targetObjNum++)
 		{
@@ -412,11 +412,11 @@ public class MapGenerator : MonoBehaviour
 							if (0f <= checkObject.transform.position.y)
 							{
 								m_SceneManager.DeadlineDamage (checkObject.gameObject.GetComponent<UnitStatus>());
-								if (nulnyentityList == null)
+								if (detachEnemyList == null)
 								{
-									nulnyentityList = new List<Transform>();
+									detachEnemyList = new List<Transform>();
 								}
-								nulnyentityList.Add(checkObject);
+								detachEnemyList.Add(checkObject);
 							}
 							else
 							{
@@ -455,11 +455,11 @@ public class MapGenerator : MonoBehaviour
 			}
 		}
 
-		if (nulnyentityList != null)
+		if (detachEnemyList != null)
 		{
-			for (int i = 0; i < nulnyentityList.Count; i++)
+			for (int i = 0; i < detachEnemyList.Count; i++)
 			{
-				nulnyentityList[i].SetParent (null);
+				detachEnemyList[i].SetParent (null);
 			}
 		}
 	}
