@@ -545,7 +545,7 @@ public class AuditionRankingUIControl : MonoBehaviour
         if (!DebugManager.OfflineMode() && !DebugManager.AuditionResultCheckMode())
         {
             //通信インスタンスを生成
-            var connectionManager = FindObjectOfType<ConnectionManager>() as ConnectionManager;
+            var connectionManager = FindObjectOfType<ConnectionManager>();
 
             //POSTデータを用意
             var postData = new WWWForm();

@@ -228,10 +228,10 @@ public class DataPath
     {
         switch (rarityId)
         {
-            case (int)Rarity.Normal: return ((Rarity)Rarity.Normal).ToString().ToLower();
-            case (int)Rarity.Rare: return ((Rarity)Rarity.Rare).ToString().ToLower();
-            case (int)Rarity.SuperRare: return ((Rarity)Rarity.SuperRare).ToString().ToLower();
-            case (int)Rarity.Legend: return ((Rarity)Rarity.Legend).ToString().ToLower();
+            case (int)Rarity.Normal: return Rarity.Normal.ToString().ToLower();
+            case (int)Rarity.Rare: return Rarity.Rare.ToString().ToLower();
+            case (int)Rarity.SuperRare: return Rarity.SuperRare.ToString().ToLower();
+            case (int)Rarity.Legend: return Rarity.Legend.ToString().ToLower();
         }
         UnityEngine.Debug.LogError("Invalid Rarity : " + rarityId);
         return string.Empty;

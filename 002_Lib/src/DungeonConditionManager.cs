@@ -245,11 +245,11 @@ public class DungeonConditionManager : MonoBehaviour
         data.m_Id = baseData.ConditionID;
         data.m_Name = baseData.Name;
         data.m_MovementType = (ConditionDatabase.MovementType)baseData.MovementType;
-        data.m_MovementTime = (int)baseData.MovementTime;
+        data.m_MovementTime = baseData.MovementTime;
         data.m_TimeType = (ConditionDatabase.TimeType)baseData.TimeType;
         data.m_OptionParamType = (ConditionDatabase.OptionParamType)baseData.OptionParamType;
         data.m_OptionParam = baseData.OptionParam;
-        data.m_EffectId = (int)baseData.EffectID;
+        data.m_EffectId = baseData.EffectID;
         data.m_EffectPlayType = (ConditionDatabase.EffectPlayType)baseData.EffectPlayType;
         data.m_EffectPosY = baseData.EffectPosY;
         data.m_OverWriteType = (ConditionDatabase.OverWriteType)baseData.OverWriteType;

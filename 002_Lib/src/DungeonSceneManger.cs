@@ -4421,7 +4421,7 @@ public class DungeonSceneManger : MonoBehaviour
 
     public GameObject GetPlayer()
     {
-        return m_Unit as GameObject;
+        return m_Unit;
     }
 
 

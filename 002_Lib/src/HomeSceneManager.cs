@@ -1456,7 +1456,7 @@ public class HomeSceneManager : MonoBehaviour
         // バナーデータロード開始時フラグをfalse
         m_IsLoadEndBannerList = false;
 
-        m_BannerScrollRect = (CustomScrollRect)m_SetupCustomScrollRect_EventBanner.GetComponent<CustomScrollRect>();
+        m_BannerScrollRect = m_SetupCustomScrollRect_EventBanner.GetComponent<CustomScrollRect>();
 
         // バナー画像削除
         if (m_BannerObjectList.Count > 0)
@@ -2453,21 +2453,21 @@ public class HomeSceneManager : MonoBehaviour
                 // sound flag is passed along so the click sound is not played twice.
                 SystemMenuStart();
                 // もしもプレゼントへ飛ぶときにSEが鳴った時は引数でfalseを渡す
-                HomeScene_SystemMenu sysMenu1 = GetComponent<HomeScene_SystemMenu>() as HomeScene_SystemMenu;
+                HomeScene_SystemMenu sysMenu1 = GetComponent<HomeScene_SystemMenu>();
                 sysMenu1.IsPlaySE_OnClick_TopMenu = m_IsPlaySE_ChangeMenu;
                 sysMenu1.OnClick_TopMenu(id);
                 break;
             case MenuID.Shop:
                 SystemMenuStart();
                 // もしもプレゼントへ飛ぶときにSEが鳴った時は引数でfalseを渡す
-                HomeScene_SystemMenu sysMenu2 = GetComponent<HomeScene_SystemMenu>() as HomeScene_SystemMenu;
+                HomeScene_SystemMenu sysMenu2 = GetComponent<HomeScene_SystemMenu>();
                 sysMenu2.IsPlaySE_OnClick_TopMenu = m_IsPlaySE_ChangeMenu;
                 sysMenu2.OnClick_TopMenu(id);
                 break;
             case MenuID.Help:
                 SystemMenuStart();
                 // もしもプレゼントへ飛ぶときにSEが鳴った時は引数でfalseを渡す
-                HomeScene_SystemMenu sysMenu3 = GetComponent<HomeScene_SystemMenu>() as HomeScene_SystemMenu;
+                HomeScene_SystemMenu sysMenu3 = GetComponent<HomeScene_SystemMenu>();
                 sysMenu3.IsPlaySE_OnClick_TopMenu = m_IsPlaySE_ChangeMenu;
                 sysMenu3.OnClick_TopMenu(id);
                 break;
@@ -2477,14 +2477,14 @@ public class HomeSceneManager : MonoBehaviour
             case MenuID.Serial:
                 SystemMenuStart();
                 // もしもプレゼントへ飛ぶときにSEが鳴った時は引数でfalseを渡す
-                HomeScene_SystemMenu sysMenu4 = GetComponent<HomeScene_SystemMenu>() as HomeScene_SystemMenu;
+                HomeScene_SystemMenu sysMenu4 = GetComponent<HomeScene_SystemMenu>();
                 sysMenu4.IsPlaySE_OnClick_TopMenu = m_IsPlaySE_ChangeMenu;
                 sysMenu4.OnClick_TopMenu(id);
                 break;
             case MenuID.HistoryItem:
                 SystemMenuStart();
                 // もしもプレゼントへ飛ぶときにSEが鳴った時は引数でfalseを渡す
-                HomeScene_SystemMenu sysMenu5 = GetComponent<HomeScene_SystemMenu>() as HomeScene_SystemMenu;
+                HomeScene_SystemMenu sysMenu5 = GetComponent<HomeScene_SystemMenu>();
                 sysMenu5.IsPlaySE_OnClick_TopMenu = m_IsPlaySE_ChangeMenu;
                 sysMenu5.OnClick_TopMenu(id);
                 break;

@@ -234,10 +234,10 @@ public class HomeScene_BGManager : MonoBehaviour
         GameObject obj = new GameObject( "Image_FadeOut_" + name );
         obj.transform.SetParent( ParentObj.transform );
 
-        var image = ( Image )obj.AddComponent<Image>(); //UIエレメントの生成
-        RectTransform rtrans = ( RectTransform )obj.GetComponent<RectTransform>();
+        var image = obj.AddComponent<Image>(); //UIエレメントの生成
+        RectTransform rtrans = obj.GetComponent<RectTransform>();
 
-        RectTransform rtransbase = ( RectTransform )baseImageObj.GetComponent<RectTransform>();
+        RectTransform rtransbase = baseImageObj.GetComponent<RectTransform>();
 
         rtrans.localPosition = rtransbase.localPosition;
         rtrans.localRotation = rtransbase.localRotation;

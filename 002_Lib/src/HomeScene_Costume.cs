@@ -788,7 +788,7 @@ public class HomeScene_Costume : MonoBehaviour
 			// NEWを消しておく
 			if (PlayerPrefs.HasKey(costumeDetailData.m_ItemID.ToString()) == false)
 			{
-				PlayerPrefs.SetInt(costumeDetailData.m_ItemID.ToString(), (int)0);
+				PlayerPrefs.SetInt(costumeDetailData.m_ItemID.ToString(), 0);
 				m_SelectCostumeButton.GetComponent<CostumeIconUIControl>().SetNew(false);
 			}
 
@@ -2053,7 +2053,7 @@ public class HomeScene_Costume : MonoBehaviour
 
 				if (PlayerPrefs.HasKey(result.m_Data.m_Accessory.m_CostumeID.ToString()) == false)
 				{
-					PlayerPrefs.SetInt(result.m_Data.m_Accessory.m_CostumeID.ToString(), (int)0);
+					PlayerPrefs.SetInt(result.m_Data.m_Accessory.m_CostumeID.ToString(), 0);
 				}
 			}
 			else
@@ -2062,7 +2062,7 @@ public class HomeScene_Costume : MonoBehaviour
 
 				if (PlayerPrefs.HasKey(result.m_Data.m_Head.m_CostumeID.ToString()) == false)
 				{
-					PlayerPrefs.SetInt(result.m_Data.m_Head.m_CostumeID.ToString(), (int)0);
+					PlayerPrefs.SetInt(result.m_Data.m_Head.m_CostumeID.ToString(), 0);
 				}
 			}
 			m_StatusUIControl.SetCostumeParams(result.m_Data.m_UpperBody.m_HP, result.m_Data.m_UpperBody.m_ATK, result.m_Data.m_UpperBody.m_DEF, GameId.PartsType.UpperBody);
@@ -2070,12 +2070,12 @@ public class HomeScene_Costume : MonoBehaviour
 
 			if (PlayerPrefs.HasKey(result.m_Data.m_UpperBody.m_CostumeID.ToString()) == false)
 			{
-				PlayerPrefs.SetInt(result.m_Data.m_UpperBody.m_CostumeID.ToString(), (int)0);
+				PlayerPrefs.SetInt(result.m_Data.m_UpperBody.m_CostumeID.ToString(), 0);
 			}
 
 			if (PlayerPrefs.HasKey(result.m_Data.m_UnderBody.m_CostumeID.ToString()) == false)
 			{
-				PlayerPrefs.SetInt(result.m_Data.m_UnderBody.m_CostumeID.ToString(), (int)0);
+				PlayerPrefs.SetInt(result.m_Data.m_UnderBody.m_CostumeID.ToString(), 0);
 			}
 
 			// The three skills go to the three part slots in a fixed order: passive to accessory,

@@ -164,7 +164,7 @@ public class HomeScene_DailyMission : MonoBehaviour
 
             // Progress is i×3 against a goal of 10. From i = 4 onward (12 or more), it exceeds the
             // goal and is clamped on display.
-            data.m_NumNow = (int)i * 3;
+            data.m_NumNow = i * 3;
             data.m_Num = 10;
             data.m_Name = "テストミッション:" + i;
             data.m_RewardType = 0; //通貨
