@@ -128,8 +128,8 @@ public class AdvSceneStarter_HomeScene_Audition : AdvSceneStarter
 
 		// HomeMenuPanelを表示する
 		m_HomeSceneManager.IsPlaySE_ChangeMenu = false;
-		// Menu 0 is shown without its change sound while the screen is still covered.
-		m_HomeSceneManager.ChangeMenu(0);
+		// The Home menu is shown without its change sound while the screen is still covered.
+		m_HomeSceneManager.ChangeMenu((int)GameId.MenuID.Home);
 
 		// ユニット
 		m_Unit.GetComponent<PlayerModelManager>().SetRendererEnabled(true,true);

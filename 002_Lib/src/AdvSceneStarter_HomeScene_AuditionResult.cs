@@ -105,7 +105,7 @@ public class AdvSceneStarter_HomeScene_AuditionResult : AdvSceneStarter
 
 		// HomeMenuPanelを表示する（結果画面を閉じる）
 		m_HomeSceneManager.IsPlaySE_ChangeMenu = false;
-		m_HomeSceneManager.ChangeMenu(0);
+		m_HomeSceneManager.ChangeMenu((int)GameId.MenuID.Home);
 
 		// BGMを再生
 		Lib.AudioManager.FadeOutBGM_All(0.0f);

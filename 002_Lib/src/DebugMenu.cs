@@ -301,7 +301,7 @@ public class DebugMenu : MonoBehaviour
             case HomeId.CheckAuditionResult:
                 // The check-mode flag is set before the menu switch so the opened menu can see it.
                 DebugManager.SetAuditionResultCheckMode(true);
-                GameObject.Find("SceneManager").GetComponent<HomeSceneManager>().ChangeMenu(10);
+                GameObject.Find("SceneManager").GetComponent<HomeSceneManager>().ChangeMenu((int)GameId.MenuID.AuditionResult);
                 DebugManager.ChangeDebugView();
                 break;
 

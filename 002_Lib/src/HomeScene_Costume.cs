@@ -673,12 +673,12 @@ public class HomeScene_Costume : MonoBehaviour
 			window = Manager.CreateGeneralConfirmWindow();
 			window.Title.text = MessageData.m_MSG_INFOTITLE;
 			window.Message.text = MessageData.m_MSG_COSTUME_TRYING;
-			window.SetYesEvent(() => { OnClick_TopMenu(0); });
+			window.SetYesEvent(() => { OnClick_TopMenu((int)GameId.MenuID.Home); });
 			m_ActiveConfirmWindow_BackHome = window.gameObject;
 		}
 		else
 		{
-			OnClick_TopMenu(0);
+			OnClick_TopMenu((int)GameId.MenuID.Home);
 		}
 	}
 

@@ -850,7 +850,7 @@ public class HomeScene_DungeonSelect : MonoBehaviour
                 {
                     yield return null;
                 }
-                Manager.ChangeMenu(0);
+                Manager.ChangeMenu((int)GameId.MenuID.Home);
 
                 yield break;
 
@@ -865,7 +865,7 @@ public class HomeScene_DungeonSelect : MonoBehaviour
                 generalConfirmWindowUIData.Message.text = ErrorCodeList.E426;
                 generalConfirmWindowUIData.SetYesEvent(() =>
                 {
-                    Manager.ChangeMenu(14);
+                    Manager.ChangeMenu((int)GameId.MenuID.RecoverStamina);
                 }
                 );
 

@@ -1362,7 +1362,7 @@ public class HomeScene_VIPShop : MonoBehaviour
 	/// </summary>
 	private void Change()
 	{
-		StartCoroutine( CoResetCostumeAndChangeMenu( Manager.OnClick_TopMenu, 3 ) );
+		StartCoroutine( CoResetCostumeAndChangeMenu( Manager.OnClick_TopMenu, (int)GameId.MenuID.Gacha ) );
 	}
 
 	/// <summary>
