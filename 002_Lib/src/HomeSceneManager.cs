@@ -191,7 +191,7 @@ public class HomeSceneManager : MonoBehaviour
     [SerializeField]
     private GameId.AuditionCostumeSelectType m_AuditionCostumeSelectType = GameId.AuditionCostumeSelectType.Normal;
     [SerializeField, HeaderAttribute("オーディション衣装選択用の情報")]
-    private int m_SelectAuditionId = -1;
+    private int m_SelectAuditionId = GameId.Defines.m_AUDITION_NONE;
 
     // 終了処理完了：終了処理が完了する前にユニットの更新再開は行わないための確認用
     private bool m_CompletedEndProcess = true;
@@ -862,7 +862,7 @@ public class HomeSceneManager : MonoBehaviour
 
         // Dungeon select cannot be entered until the player has joined an audition. A value of -1
         // means none.
-        if (id == (int)GameId.MenuID.Dungeon && UserData.GetInstance().AuditionID == -1)
+        if (id == (int)GameId.MenuID.Dungeon && UserData.GetInstance().AuditionID == GameId.Defines.m_AUDITION_NONE)
         {
             return;
         }
@@ -1947,7 +1947,7 @@ public class HomeSceneManager : MonoBehaviour
     private void DungeonSelectStart()
     {
         // オーディションに参加していない場合
-        if (UserData.GetInstance().AuditionID == -1)
+        if (UserData.GetInstance().AuditionID == GameId.Defines.m_AUDITION_NONE)
         {
             // オーディションに参加していない場合は参加に誘導する
             StartCoroutine(CoWarningDungeonSelect());
@@ -3072,7 +3072,7 @@ public class HomeSceneManager : MonoBehaviour
             }
 
             // オーディション情報
-            if (data.AuditionID == -1)
+            if (data.AuditionID == GameId.Defines.m_AUDITION_NONE)
             {
                 uiData.AuditionData.SetActive(false);
             }
@@ -3338,7 +3338,7 @@ public class HomeSceneManager : MonoBehaviour
             }
 
             // オーディション情報
-            if (data.AuditionID == -1)
+            if (data.AuditionID == GameId.Defines.m_AUDITION_NONE)
             {
                 uiData.AuditionData.SetActive(false);
             }

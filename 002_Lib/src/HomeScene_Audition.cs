@@ -242,7 +242,7 @@ public class HomeScene_Audition : MonoBehaviour
         ChangeState(State.Select);
 
         // 他画面からオーディションタブに来たかどうか
-        if(Manager.SelectAuditionId != -1)
+        if(Manager.SelectAuditionId != GameId.Defines.m_AUDITION_NONE)
         {
             for(int i = 0; i < m_AuditionList.Count; i++)
             {
@@ -253,7 +253,7 @@ public class HomeScene_Audition : MonoBehaviour
                     OnClick_TopMenu(m_AuditionList[i]);
                 }
             }
-            Manager.SelectAuditionId = -1;
+            Manager.SelectAuditionId = GameId.Defines.m_AUDITION_NONE;
         }
 
         Manager.OperateCanvasGroup.interactable = true;
@@ -447,7 +447,7 @@ public class HomeScene_Audition : MonoBehaviour
                 {
                     // AuditionID of -1 means the player is in no audition; otherwise the player
                     // must withdraw from the current one before a new entry is offered.
-                    if(UserData.GetInstance().AuditionID != -1)
+                    if(UserData.GetInstance().AuditionID != GameId.Defines.m_AUDITION_NONE)
                     {
                         // エントリー中のオーディションがある
                         generalConfirmWindowUIData = Manager.CreateGeneralConfirmWindow();
@@ -1090,7 +1090,7 @@ public class HomeScene_Audition : MonoBehaviour
         yield return(StartCoroutine(CoLoadCategory((int)m_SelectType)));
 
         // ユーザーデータ情報の画面反映
-        UserData.GetInstance().SetAuditionID(-1);
+        UserData.GetInstance().SetAuditionID(GameId.Defines.m_AUDITION_NONE);
 
         HomeUIControl ui = GameObject.FindObjectOfType<HomeUIControl>();
         ui.UpdateUI();

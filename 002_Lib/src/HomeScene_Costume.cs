@@ -341,7 +341,7 @@ public class HomeScene_Costume : MonoBehaviour
 		}
 
 		// 衣装の決め方分岐
-		if (Manager.SelectAuditionId != -1)
+		if (Manager.SelectAuditionId != GameId.Defines.m_AUDITION_NONE)
 		{
 			// オーディションからの読み込みだよ
 			var audition = GetComponent<HomeScene_Audition>();
@@ -2294,7 +2294,7 @@ public class HomeScene_Costume : MonoBehaviour
 
 
 		// Live layout applies only when no audition is selected.
-		if (Manager.SelectAuditionId == -1 && Manager.AuditionCostumeSelectType == GameId.AuditionCostumeSelectType.Live)
+		if (Manager.SelectAuditionId == GameId.Defines.m_AUDITION_NONE && Manager.AuditionCostumeSelectType == GameId.AuditionCostumeSelectType.Live)
 		{
 			costumeSelectRectTransform.gameObject.transform.FindChild("Background").gameObject.SetActive(false);
 			costumeSelectRectTransform.gameObject.transform.FindChild("Background_Black").gameObject.SetActive(true);
@@ -2469,7 +2469,7 @@ public class HomeScene_Costume : MonoBehaviour
 		Manager.OperateCanvasGroup.interactable = false;
 		Manager.OperateCanvasGroup.blocksRaycasts = false;
 		// 画面の装備を送り
-		if (Manager.SelectAuditionId != -1)
+		if (Manager.SelectAuditionId != GameId.Defines.m_AUDITION_NONE)
 		{
 			yield return StartCoroutine(ChangeCostume_AnimatorSync(costumeData));
 		}

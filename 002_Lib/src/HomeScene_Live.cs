@@ -1361,7 +1361,7 @@ public class HomeScene_Live : MonoBehaviour {
 
 		// The audition id is reset and the selector is put in Live mode so the costume menu edits
 		// the live outfit.
-		this.GetComponent<HomeSceneManager>().SelectAuditionId = -1;
+		this.GetComponent<HomeSceneManager>().SelectAuditionId = GameId.Defines.m_AUDITION_NONE;
 		this.GetComponent<HomeSceneManager>().AuditionCostumeSelectType = AuditionCostumeSelectType.Live;
 		this.GetComponent<HomeSceneManager>().ChangeMenu(Id);
 	}

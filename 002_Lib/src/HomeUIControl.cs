@@ -226,7 +226,7 @@ public class HomeUIControl : MonoBehaviour {
 
         // An AuditionID of -1 means no audition; the whole block is hidden and its texts are left
         // as they were.
-        if ( userData.AuditionID == -1 )
+        if ( userData.AuditionID == GameId.Defines.m_AUDITION_NONE )
         {
             this.AuditionData.SetActive(false);
         }

@@ -578,7 +578,7 @@ public class UserData : MonoBehaviour, ISetupSystemData
     /// </summary>
     public bool CheckJoinAuditionState()
     {
-        return (AuditionID != -1);
+        return (AuditionID != GameId.Defines.m_AUDITION_NONE);
     }
 
     /// <summary>
