@@ -114,9 +114,9 @@ public class AdvGraphicObjectInfoMonochrome
 	/// </summary>
 	public AdvGraphicObjectInfoMonochrome()
 	{
-		m_CostumeIdDictionary.Add(1001, "default");
-		m_CostumeIdDictionary.Add(2001, "default");
-		m_CostumeIdDictionary.Add(3001, "default");
+		m_CostumeIdDictionary.Add(Defines.m_DEFAULT_COSTUME_ID, "default");
+		m_CostumeIdDictionary.Add(Defines.m_DEFAULT_COSTUME_UPPERBODY_ID, "default");
+		m_CostumeIdDictionary.Add(Defines.m_DEFAULT_COSTUME_UNDERBODY_ID, "default");
 
 		//未設定の場合は、nullを見る為のダミー。
 		m_CostumeIdDictionary.Add(-1, string.Empty);

@@ -540,9 +540,9 @@ public class HomeSceneManager : MonoBehaviour
             // ダミー情報の読み込み
             UserData data = UserData.GetInstance();
             // The offline placeholder outfit. An accessory ID of -1 stands for no accessory.
-            data.Head.m_CostumeID = 1001;
-            data.UpperBody.m_CostumeID = 2001;
-            data.UnderBody.m_CostumeID = 3001;
+            data.Head.m_CostumeID = GameId.Defines.m_DEFAULT_COSTUME_ID;
+            data.UpperBody.m_CostumeID = GameId.Defines.m_DEFAULT_COSTUME_UPPERBODY_ID;
+            data.UnderBody.m_CostumeID = GameId.Defines.m_DEFAULT_COSTUME_UNDERBODY_ID;
             data.Accessory.m_CostumeID = -1;
             data.PaidPoint = 99999;
         }
