@@ -3,7 +3,7 @@
 // HttpListener on loopback answers each .php the client posts to with a ConnectionResult (or a bare
 // StatusData) packed by the game's own MsgPack.ObjectPacker, computed from the request, an in-memory
 // state and catalogue.json. It lists and serves the files under media/, serves the folders of
-// 002_Lib/Resources as asset bundles, and answers the web views with short plain pages. Errors are
+// Resources/ as asset bundles, and answers the web views with short plain pages. Errors are
 // answered with HTTP 200 and the status codes the client handles (other HTTP codes mean "no
 // connection" to the client).
 using System;
@@ -197,7 +197,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// assetBundles/&lt;platform&gt;/&lt;bundle&gt;: the folder 002_Lib/Resources/&lt;bundle&gt;, or its file of that
+		/// assetBundles/&lt;platform&gt;/&lt;bundle&gt;: the folder Resources/&lt;bundle&gt;, or its file of that
 		/// name (what the client reads when it loads locally), as a zip archive, the engine stand-in's AssetBundle. Art that
 		/// does not ship has neither: its bundle is an empty archive, whose LoadAsset gives the blank art that Resources.Load gives.
 		/// </summary>
@@ -206,7 +206,7 @@ namespace GameServer
 			var rest = After(path, "assetBundles");
 			string dir = null;
 			for (var d = new DirectoryInfo(Root); d != null && dir == null && rest != null; d = d.Parent)
-				if (Directory.Exists(System.IO.Path.Combine(d.FullName, "002_Lib", "Resources"))) dir = System.IO.Path.Combine(d.FullName, "002_Lib", "Resources", rest);
+				if (Directory.Exists(System.IO.Path.Combine(d.FullName, "Resources"))) dir = System.IO.Path.Combine(d.FullName, "Resources", rest);
 			if (dir == null) return null;
 			string from = Directory.Exists(dir) ? dir : System.IO.Path.GetDirectoryName(dir);
 			var files = from == dir ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories)

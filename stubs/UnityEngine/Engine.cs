@@ -61,7 +61,7 @@ namespace UnityEngine
 			get { if (s_Persistent == null) s_Persistent = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistent"); Directory.CreateDirectory(s_Persistent); return s_Persistent; }
 			set { s_Persistent = value; }
 		}
-		internal static string ResourcesPath { get { return s_Resources ?? (s_Resources = FindUp(Path.Combine("002_Lib", "Resources"))); } }
+		internal static string ResourcesPath { get { return s_Resources ?? (s_Resources = FindUp("Resources")); } }
 		static string FindUp(string rel)
 		{
 			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
