@@ -66,7 +66,7 @@ public class AdvCommandCharacter : AdvCommandBase
 		// runs, and this row's own voice then plays.
 		m_IsTextEnd = m_Text.Length > 0;
 		if( isVoiceLoading == false ) {
-	    	m_IsInited = true;
+			m_IsInited = true;
 		}
   }
 

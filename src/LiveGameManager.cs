@@ -714,10 +714,10 @@ public class LiveGameManager : MonoBehaviour
 		// 攻撃力を設定する
 		if (m_LiveGameData != null)
 		{
-        userData.SetAtk(m_LiveGameData.m_Atk);
-        userData.SetDef(m_LiveGameData.m_Def);
-        userData.SetHp(m_LiveGameData.m_Hp);
-		userData.SetHpMax(m_LiveGameData.m_Hp);
+			userData.SetAtk(m_LiveGameData.m_Atk);
+			userData.SetDef(m_LiveGameData.m_Def);
+			userData.SetHp(m_LiveGameData.m_Hp);
+			userData.SetHpMax(m_LiveGameData.m_Hp);
 		}
 		// Init runs a second time so the unit picks up the stats just written to userData.
 		m_UnitStatus.Init(userData.AtkExpBoostedParam(), userData.DefExpBoostedParam(), userData.HpExpBoostedParam());
@@ -1086,7 +1086,7 @@ public class LiveGameManager : MonoBehaviour
 			
 			if (note_data.note_count <= m_NowCount)
 			{
-				int bpm = (int)(note_data.sound_no);
+				int bpm = (int)note_data.sound_no;
 				m_BPM = bpm;
 			}
 			
