@@ -226,9 +226,9 @@ public class Define
     public static Dir8 DecDir8(Dir8 dir, float rotY)
     {
         Dir8 retVal = Dir8.N;
-        // The extra 7 makes the result one step smaller than a plain subtraction; for example E
-        // minus 0 degrees gives NE.
-        retVal = (Dir8)((7+ (int)dir - (int)RotToDir8(rotY)) % 8);
+        // The extra 8 keeps the sum from going negative; for example N minus a 100 degree turn
+        // (E, 2) gives W (6).
+        retVal = (Dir8)((8+ (int)dir - (int)RotToDir8(rotY)) % 8);
 
         return retVal;
     }

@@ -91,8 +91,9 @@ public class EnemyAction_BeachBall : MonoBehaviour, IEnemyAction
 			return;
 		}
 
-		// A custom gravity is applied here because Init turns off the built-in gravity.
-		m_Body.AddForce(m_Gravity, ForceMode.Acceleration);
+		// A custom gravity is applied here because Init turns off the built-in gravity. Forces added
+		// in frames are summed until the next physics step, so each frame adds its share of a step.
+		m_Body.AddForce(m_Gravity * (Time.deltaTime / Time.fixedDeltaTime), ForceMode.Acceleration);
 
 		if (m_LandCheck.LandingFlag)
 		{

@@ -202,7 +202,7 @@ public class EnemyDatabase : MonoBehaviour, ISetupSystemData
 			for(int iLoop = 0; iLoop < result.m_Data.m_EnemyData.Length; iLoop++){
 				Data setData = new Data();
 				setData.m_Atk = result.m_Data.m_EnemyData[iLoop].m_ATK;
-				setData.m_Def = result.m_Data.m_EnemyData[iLoop].m_ATK;
+				setData.m_Def = result.m_Data.m_EnemyData[iLoop].m_DEF;
 				setData.m_ActionType = (EnemyDatabase.ActionType)result.m_Data.m_EnemyData[iLoop].m_ActionType;
 				setData.m_DamageActionType = (EnemyDatabase.DamageActionType)result.m_Data.m_EnemyData[iLoop].m_DamageTypeActionTypeId;
 				setData.m_Hp = result.m_Data.m_EnemyData[iLoop].m_HP;

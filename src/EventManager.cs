@@ -537,8 +537,7 @@ public class EventManager : MonoBehaviour
 
 	/// <summary>
 	/// Loads the script text, parses it as a JSON array of command objects, and runs them in order,
-	/// then frees the event. If the load fails, it breaks out without calling DestroyActiveEvent,
-	/// so ActiveFlag stays set.
+	/// then frees the event. If the load fails, it frees the event and breaks out.
 	/// </summary>
 	IEnumerator CoEvent()
 	{
@@ -580,16 +579,17 @@ public class EventManager : MonoBehaviour
             {
                 work = FileManager.Load(m_ActiveEvent.m_ScriptFileName, AssetFileType.Text, AssetFileStrageType.Resources, LoadPriority.Default);
             }
-            // The load is polled once per frame. The error check is only reached while the load
-            // has not ended.
+            // The load is polled once per frame. A failed load also ends, so the error is checked
+            // after it; the event is freed so the next queued one can start.
             while (!work.IsLoadEnd())
             {
-                if (work.IsLoadError())
-                {
-                    Debug.LogError("スクリプトファイルが見つかりません : " + work.FileName);
-                    yield break;
-                }
                 yield return null;
+            }
+            if (work.IsLoadError())
+            {
+                Debug.LogError("スクリプトファイルが見つかりません : " + work.FileName);
+                DestroyActiveEvent();
+                yield break;
             }
             scriptFile = work.Text;
         }

@@ -205,6 +205,7 @@ public class HomeUIControl : MonoBehaviour {
     {
         UserData userData = UserData.GetInstance();
 
+        this.UserName.text = userData.NickName;
         this.IdolRank.text = userData.IdolRank.ToString();
         // "N0" adds digit grouping with no decimals, so 1234567 shows as 1,234,567 under the
         // current culture.

@@ -235,12 +235,12 @@ public class MonoAnimControl : MonoBehaviour
 	{
 		m_IsPlayLeavingMotion = false;
 
-		// Rerolls once per frame until the index differs from the previous pick and that entry is
-		// currently playable.
+		// Rerolls once per frame until the index differs from the previous pick (when there is more
+		// than one) and that entry is currently playable.
 		int randomNum = UnityEngine.Random.Range(0, m_LeavingAnimTransDataList.Count);
 
 		// アニメーションを再生する ( 現状 LimitLeavingAnimTransData はアニメーション差し替え )
-		while (randomNum == m_PrevRandomNum || ( !m_LeavingAnimTransDataList [randomNum].IsPossiblePlay )) {
+		while ((randomNum == m_PrevRandomNum && 1 < m_LeavingAnimTransDataList.Count) || ( !m_LeavingAnimTransDataList [randomNum].IsPossiblePlay )) {
 			randomNum = UnityEngine.Random.Range (0, m_LeavingAnimTransDataList.Count);
 			yield return null;
 		}
@@ -524,8 +524,9 @@ public class MonoAnimControl : MonoBehaviour
 		}
 
 		int randomNum = UnityEngine.Random.Range (0, m_TouchUnitAnimTransDataList.Count);
-		// Rerolls until the index differs from the previous touch and the entry is of type Normal.
-		while (randomNum == m_PrevTouchRandomNum || m_TouchUnitAnimTransDataList[randomNum].m_MotionType != MonoAnimControlManager.AnimTransData.MotionType.Normal) {
+		// Rerolls until the index differs from the previous touch (when there is more than one) and
+		// the entry is of type Normal.
+		while ((randomNum == m_PrevTouchRandomNum && 1 < m_TouchUnitAnimTransDataList.Count) || m_TouchUnitAnimTransDataList[randomNum].m_MotionType != MonoAnimControlManager.AnimTransData.MotionType.Normal) {
 			randomNum = UnityEngine.Random.Range (0, m_TouchUnitAnimTransDataList.Count);
 		}
 		m_PrevTouchRandomNum = randomNum;
@@ -557,8 +558,8 @@ public class MonoAnimControl : MonoBehaviour
 
 		int randomNum = UnityEngine.Random.Range (0, m_CostumeAnimTransDataList.Count);
 		// Shares m_PrevTouchRandomNum with touches, so a costume pick also avoids the index of the
-		// last touch.
-		while (randomNum == m_PrevTouchRandomNum || m_CostumeAnimTransDataList[randomNum].m_MotionType != MonoAnimControlManager.AnimTransData.MotionType.Costume) {
+		// last touch, when there is more than one costume entry.
+		while ((randomNum == m_PrevTouchRandomNum && 1 < m_CostumeAnimTransDataList.Count) || m_CostumeAnimTransDataList[randomNum].m_MotionType != MonoAnimControlManager.AnimTransData.MotionType.Costume) {
 			randomNum = UnityEngine.Random.Range (0, m_CostumeAnimTransDataList.Count);
 		}
 		m_PrevTouchRandomNum = randomNum;
@@ -582,7 +583,7 @@ public class MonoAnimControl : MonoBehaviour
 		}
 
 		int randomNum = UnityEngine.Random.Range (0, m_TouchUnitAnimTransDataList.Count);
-		while (randomNum == m_PrevTouchRandomNum || m_TouchUnitAnimTransDataList[randomNum].m_MotionType != MonoAnimControlManager.AnimTransData.MotionType.Normal) {
+		while ((randomNum == m_PrevTouchRandomNum && 1 < m_TouchUnitAnimTransDataList.Count) || m_TouchUnitAnimTransDataList[randomNum].m_MotionType != MonoAnimControlManager.AnimTransData.MotionType.Normal) {
 			randomNum = UnityEngine.Random.Range (0, m_TouchUnitAnimTransDataList.Count);
 		}
 		m_PrevTouchRandomNum = randomNum;

@@ -34,6 +34,18 @@ public class HomeMenuTests : IDisposable
     }
 
     [Fact]
+    public void ANameChangedInTheSystemMenu_IsInTheHeader_OnceAnAuditionEntryRefreshesIt()
+    {
+        m_Session.PlayerAtHome("Cleo");
+        m_Session.Run("press HomeSceneManager.OnClick_TopMenu 6", "frames 100", "press HomeScene_SystemMenu.ChangeNickName", "frames 30",
+            "type NickNameChangeUIControl.m_InputField Bobby", "frames 10", "press NickNameChangeUIControl.OnClick_ChangeButton", "frames 10",
+            "press GeneralConfirmWindowUIControl.m_YesButton", "frames 60", "press GeneralWindowUIControl.OnClick_OK", "frames 60");
+        EnterAudition();
+        m_Session.Run("show");
+        Assert.Contains("HomeUIControl/m_UserName: Bobby\n", m_Session.Output.Substring(m_Session.Output.LastIndexOf("scene:")));
+    }
+
+    [Fact]
     public void TheDungeonSelect_EntersTheDungeon_ForItsStamina()
     {
         GameServer.User user = m_Session.PlayerAtHome("Dora");

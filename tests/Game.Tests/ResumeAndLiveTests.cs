@@ -26,6 +26,7 @@ public class ResumeAndLiveTests : IDisposable
         m_Session.Run(yes ? "press GeneralConfirmWindowUIControl.m_YesButton" : "press GeneralConfirmWindowUIControl.m_NoButton", "frames 300", "show");
         Assert.True((yes ? SceneName.Dungeon : SceneName.Home) == Application.loadedLevelName, m_Session.Output);
         if (yes) Assert.Contains("STAGE:5", m_Session.Output);
+        if (yes) Assert.Equal(5, EnemyDatabase.Get(1001).m_Def);   // the server's walking enemy: attack 20, defence 5
         Assert.Equal(yes, user.Resume);
         Assert.Equal(yes, PlayerPrefs.HasKey("ResumeVer"));
     }
